@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+public class AccountConfigRoot : NSConfigObject
+{
+    public AccountSwitchConfig switchConfig { get; private set; }
+    
+    public override void initialize(Dictionary<string, object> parameters)
+    {
+        // 工程没有想好，配置有没有必要继续分层处理
+        base.initialize(parameters);
+
+        switchConfig = new AccountSwitchConfig();
+        // Switch settings live under the "switch" key.
+        switchConfig.initialize(parameters.dictionaryValue("switch"));
+    }
+}

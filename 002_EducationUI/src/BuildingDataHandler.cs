@@ -1,0 +1,4 @@
+public class BuildingDataHandler : SimpleConfigHandler<BuildingConfigRoot, BuildingDataHandler>
+{
+    public override string module => EduModule.Building;
+}
