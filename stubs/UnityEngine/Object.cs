@@ -1,0 +1,418 @@
+// Stand-in for Unity's object model (UnityEngine): Object, GameObject, Component, Behaviour,
+// MonoBehaviour and Transform. Messages (Awake, OnEnable, Start, Update, ...) are found by name
+// as Unity does and are run by EngineHost in Unity's order. A destroyed object compares equal to null.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
+        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+    }
+
+    public class Object
+    {
+        static int s_NextId;
+        readonly int m_InstanceId = ++s_NextId;
+        internal bool m_Destroyed;
+        string m_Name;
+
+        public virtual string name { get => m_Name; set => m_Name = value; }
+        public HideFlags hideFlags { get; set; }
+
+        public int GetInstanceID() => m_InstanceId;
+
+        static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool an = IsNull(a), bn = IsNull(b);
+            if (an || bn) return an && bn;
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => !IsNull(o);
+
+        public override bool Equals(object other) => other is Object o ? this == o : (other == null && m_Destroyed);
+        public override int GetHashCode() => m_InstanceId;
+        public override string ToString() => m_Destroyed ? "null" : $"{name} ({GetType().Name})";
+
+        public static void Destroy(Object obj) => Destroy(obj, 0f);
+        public static void Destroy(Object obj, float t)
+        {
+            if (IsNull(obj)) return;
+            EngineHost.ScheduleDestroy(obj);
+        }
+        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+        {
+            if (IsNull(obj)) return;
+            EngineHost.DestroyNow(obj);
+        }
+
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
+            if (go != null) go.transform.root.gameObject.m_DontDestroyOnLoad = true;
+        }
+
+        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
+        {
+            T clone = Instantiate(original);
+            Transform t = clone is GameObject g ? g.transform : (clone as Component)?.transform;
+            if (t != null) { t.position = position; t.rotation = rotation; }
+            return clone;
+        }
+        public static Object Instantiate(Object original) => Instantiate(original, null);
+
+        static Object Instantiate(Object original, Transform parent)
+        {
+            if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original is GameObject go) return go.Clone(parent, go.name + "(Clone)");
+            if (original is Component c)
+            {
+                GameObject copy = c.gameObject.Clone(parent, c.gameObject.name + "(Clone)");
+                return copy.GetComponent(c.GetType());
+            }
+            var o = (Object)original.MemberwiseClone();
+            o.m_Destroyed = false;
+            return o;
+        }
+    }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> m_Components = new List<Component>();
+        internal bool m_DontDestroyOnLoad;
+        internal bool m_IsAsset;
+        internal int m_SceneHandle;
+        bool m_ActiveSelf = true;
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            m_SceneHandle = EngineHost.ActiveSceneHandle;
+            var t = new Transform();
+            t.m_GameObject = this;
+            m_Components.Add(t);
+            EngineHost.Register(this);
+            foreach (var type in components) AddComponent(type);
+        }
+
+        public Transform transform => (Transform)m_Components[0];
+        public GameObject gameObject => this;
+        public int layer { get; set; }
+        public string tag { get; set; } = "Untagged";
+        public bool isStatic { get; set; }
+        public bool activeSelf => m_ActiveSelf;
+        public bool activeInHierarchy => !m_Destroyed && !m_IsAsset && m_ActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetSceneByHandle(m_SceneHandle);
+
+        public bool CompareTag(string t) => tag == t;
+
+        public void SetActive(bool value)
+        {
+            if (m_ActiveSelf == value) return;
+            bool was = activeInHierarchy;
+            m_ActiveSelf = value;
+            bool now = activeInHierarchy;
+            if (was != now) EngineHost.ActivationChanged(this, now);
+        }
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type type)
+        {
+            if (type == typeof(Transform)) return transform;
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.m_GameObject = this;
+            c.name = name;
+            m_Components.Add(c);
+            if (c is TextMesh && GetComponent(typeof(MeshRenderer)) == null) AddComponent(typeof(MeshRenderer));
+            EngineHost.ComponentAdded(c);
+            return c;
+        }
+
+        public T GetComponent<T>() => GetComponent(typeof(T)) is T t ? t : default;
+
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in m_Components)
+                if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+
+        public Component GetComponent(string type)
+        {
+            foreach (var c in m_Components)
+                if (!c.m_Destroyed && c.GetType().Name == type) return c;
+            return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            var list = new List<T>();
+            foreach (var c in m_Components) if (!c.m_Destroyed && c is T t) list.Add(t);
+            return list.ToArray();
+        }
+
+        public static GameObject Find(string name)
+        {
+            foreach (var go in EngineHost.AllGameObjects())
+                if (go.activeInHierarchy && go.name == name) return go;
+            return null;
+        }
+
+        internal GameObject Clone(Transform parent, string cloneName)
+        {
+            bool wasActive = m_ActiveSelf;
+            var copy = new GameObject(cloneName) { layer = layer, tag = tag, hideFlags = hideFlags };
+            copy.m_ActiveSelf = false;
+            Transform src = transform, dst = copy.transform;
+            dst.localPosition = src.localPosition;
+            dst.localRotation = src.localRotation;
+            dst.localScale = src.localScale;
+            if (parent != null) dst.SetParent(parent, false);
+            var added = new List<Component>();
+            foreach (var c in m_Components)
+            {
+                if (c is Transform || c.m_Destroyed) continue;
+                var nc = (Component)Activator.CreateInstance(c.GetType(), true);
+                nc.m_GameObject = copy;
+                nc.name = cloneName;
+                CopySerializedFields(c, nc);
+                copy.m_Components.Add(nc);
+                added.Add(nc);
+            }
+            foreach (Transform child in src)
+                child.gameObject.Clone(dst, child.gameObject.name);
+            copy.m_ActiveSelf = wasActive;
+            foreach (var nc in added) EngineHost.ComponentAdded(nc);
+            if (copy.activeInHierarchy) EngineHost.ActivationChanged(copy, true);
+            return copy;
+        }
+
+        static void CopySerializedFields(Component from, Component to)
+        {
+            for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
+                        f.SetValue(to, f.GetValue(from));
+        }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject m_GameObject;
+
+        public GameObject gameObject => m_GameObject;
+        public Transform transform => m_GameObject?.transform;
+        public string tag { get => m_GameObject.tag; set => m_GameObject.tag = value; }
+        public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
+
+        public bool CompareTag(string t) => m_GameObject.tag == t;
+        public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
+        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
+    }
+
+    public class Behaviour : Component
+    {
+        bool m_Enabled = true;
+
+        public bool enabled
+        {
+            get => m_Enabled;
+            set
+            {
+                if (m_Enabled == value) return;
+                bool was = isActiveAndEnabled;
+                m_Enabled = value;
+                if (this is MonoBehaviour mb && was != isActiveAndEnabled) EngineHost.EnabledChanged(mb, !was);
+            }
+        }
+
+        public bool isActiveAndEnabled => m_Enabled && !m_Destroyed && m_GameObject != null && m_GameObject.activeInHierarchy;
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool m_Awoken, m_Started, m_OnEnableDone;
+
+        public bool useGUILayout { get; set; } = true;
+
+        public static void print(object message) => Debug.Log(message);
+
+        public void StopAllCoroutines() { }
+    }
+
+    public class Transform : Component, IEnumerable
+    {
+        Transform m_Parent;
+        readonly List<Transform> m_Children = new List<Transform>();
+        Vector3 m_LocalPosition;
+        Quaternion m_LocalRotation = Quaternion.identity;
+        Vector3 m_LocalScale = Vector3.one;
+
+        internal Transform() { }
+
+        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
+        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
+        public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
+        public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => m_LocalRotation = Quaternion.Euler(value); }
+
+        public Vector3 position
+        {
+            get => m_Parent == null ? m_LocalPosition : m_Parent.TransformPoint(m_LocalPosition);
+            set => m_LocalPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value);
+        }
+
+        public Quaternion rotation
+        {
+            get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
+            set => m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
+        }
+
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+
+        public Vector3 lossyScale
+        {
+            get
+            {
+                Vector3 s = m_LocalScale;
+                for (Transform p = m_Parent; p != null; p = p.m_Parent) s = Vector3.Scale(s, p.m_LocalScale);
+                return s;
+            }
+        }
+
+        public Vector3 right { get => rotation * Vector3.right; set => rotation = FromTo(Vector3.right, value); }
+        public Vector3 up { get => rotation * Vector3.up; set => rotation = FromTo(Vector3.up, value); }
+        public Vector3 forward => rotation * Vector3.forward;
+
+        static Quaternion FromTo(Vector3 from, Vector3 to)
+        {
+            Vector3 axis = Vector3.Cross(from, to);
+            float angle = Vector3.Angle(from, to);
+            return axis.sqrMagnitude < 1E-12f ? (angle > 90f ? Quaternion.AngleAxis(180f, Vector3.forward) : Quaternion.identity) : Quaternion.AngleAxis(angle, axis);
+        }
+
+        public Transform parent { get => m_Parent; set => SetParent(value, true); }
+        public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
+        public int childCount => m_Children.Count;
+        public Transform GetChild(int index) => m_Children[index];
+        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
+
+        public void SetParent(Transform p) => SetParent(p, true);
+
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == m_Parent) return;
+            for (Transform a = p; a != null; a = a.m_Parent)
+                if (a == this) throw new InvalidOperationException("A transform cannot be its own ancestor.");
+            bool wasActive = gameObject.activeInHierarchy;
+            Vector3 pos = position, scale = lossyScale;
+            Quaternion rot = rotation;
+            m_Parent?.m_Children.Remove(this);
+            m_Parent = p;
+            p?.m_Children.Add(this);
+            if (p != null) gameObject.m_SceneHandle = p.gameObject.m_SceneHandle;
+            if (worldPositionStays)
+            {
+                rotation = rot;
+                position = pos;
+                Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+                m_LocalScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
+            }
+            bool nowActive = gameObject.activeInHierarchy;
+            if (wasActive != nowActive) EngineHost.ActivationChanged(gameObject, nowActive);
+        }
+
+        static float Div(float a, float b) => b == 0f ? a : a / b;
+
+        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.m_Children.IndexOf(this);
+        public void SetSiblingIndex(int index)
+        {
+            if (m_Parent == null) return;
+            m_Parent.m_Children.Remove(this);
+            m_Parent.m_Children.Insert(Mathf.Clamp(index, 0, m_Parent.m_Children.Count), this);
+        }
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+        public void DetachChildren() { foreach (var c in m_Children.ToArray()) c.SetParent(null); }
+        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
+
+        public Transform Find(string n)
+        {
+            string[] parts = n.Split('/');
+            Transform t = this;
+            foreach (var part in parts)
+            {
+                Transform next = null;
+                foreach (var c in t.m_Children) if (c.gameObject.name == part) { next = c; break; }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 v = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
+            return m_Parent == null ? v : m_Parent.TransformPoint(v);
+        }
+        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
+
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            if (m_Parent != null) p = m_Parent.InverseTransformPoint(p);
+            Vector3 v = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
+            return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
+        }
+        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
+
+        public Vector3 TransformVector(Vector3 v)
+        {
+            Vector3 r = m_LocalRotation * Vector3.Scale(m_LocalScale, v);
+            return m_Parent == null ? r : m_Parent.TransformVector(r);
+        }
+        public Vector3 TransformVector(float x, float y, float z) => TransformVector(new Vector3(x, y, z));
+
+        public Vector3 InverseTransformVector(Vector3 v)
+        {
+            if (m_Parent != null) v = m_Parent.InverseTransformVector(v);
+            Vector3 r = Quaternion.Inverse(m_LocalRotation) * v;
+            return new Vector3(Div(r.x, m_LocalScale.x), Div(r.y, m_LocalScale.y), Div(r.z, m_LocalScale.z));
+        }
+
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+
+        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
+        public void Translate(Vector3 translation, Space relativeTo) =>
+            position += relativeTo == Space.World ? translation : TransformDirection(translation);
+        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
+
+        public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
+        public void Rotate(Vector3 eulers, Space relativeTo)
+        {
+            Quaternion q = Quaternion.Euler(eulers);
+            if (relativeTo == Space.Self) m_LocalRotation = m_LocalRotation * q;
+            else rotation = q * rotation;
+        }
+        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+
+        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
+    }
+
+    public enum Space { World, Self }
+}
