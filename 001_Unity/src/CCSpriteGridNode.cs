@@ -150,6 +150,7 @@ public class CCSpriteGridNode : CCNode
         render.material.mainTexture = texture;
 
         _textureSize = new Vector2(texture.width / SingletonData<BattleUtils>.Instance.scale, texture.height / SingletonData<BattleUtils>.Instance.scale);
+        size = _textureSize;
 
 		float left = 0;
 		float bottom = 0;

@@ -176,11 +176,14 @@ namespace UnityEngine
         public static void UnloadUnusedAssets() { }
     }
 
-    /// <summary>A prefab stands here as a JSON description: {"name": "...", "components": ["TypeName", ...]}.
+    /// <summary>A prefab stands here as a JSON description: {"name": "...", "components": [...]}, each
+    /// component either "TypeName" or {"type": "TypeName", "fields": {"publicField": value, ...}} with
+    /// the serialized values of its public fields (enums by name or number).
     /// Loading builds an asset object (not in the scene, no messages); Instantiate makes live copies.</summary>
     static class Prefab
     {
         static readonly Dictionary<string, GameObject> s_Loaded = new Dictionary<string, GameObject>();
+        static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { IncludeFields = true, Converters = { new System.Text.Json.Serialization.JsonStringEnumConverter() } };
 
         internal static GameObject Load(string file)
         {
@@ -188,7 +191,21 @@ namespace UnityEngine
             using var doc = JsonDocument.Parse(File.ReadAllText(file));
             var go = new GameObject(doc.RootElement.GetProperty("name").GetString()) { m_IsAsset = true };
             foreach (var c in doc.RootElement.GetProperty("components").EnumerateArray())
-                go.AddComponent(FindType(c.GetString()));
+            {
+                if (c.ValueKind == JsonValueKind.String)
+                {
+                    go.AddComponent(FindType(c.GetString()));
+                    continue;
+                }
+                Type type = FindType(c.GetProperty("type").GetString());
+                Component component = go.AddComponent(type);
+                if (!c.TryGetProperty("fields", out var fields)) continue;
+                foreach (var f in fields.EnumerateObject())
+                {
+                    var field = type.GetField(f.Name) ?? throw new MissingFieldException(type.FullName, f.Name);
+                    field.SetValue(component, f.Value.Deserialize(field.FieldType, s_Options));
+                }
+            }
             return s_Loaded[file] = go;
         }
 

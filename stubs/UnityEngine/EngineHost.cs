@@ -1,8 +1,8 @@
 // Stand-in for Unity's player loop (UnityEngine). EngineHost is the host side that Unity itself
 // would be: the host program (player/) or a test registers the scenes, loads one and steps frames.
-// Per frame: Start for new behaviours, FixedUpdate, Update, LateUpdate, then the destroy queue and
-// a pending scene load. Time advances by FrameStep each frame. An exception thrown by a message is
-// logged and kept in Exceptions, and the loop goes on, as in Unity.
+// Per frame: Start for new behaviours, FixedUpdate, Update, LateUpdate, OnGUI, then the destroy
+// queue and a pending scene load. Time advances by FrameStep each frame. An exception thrown by a
+// message is logged and kept in Exceptions, and the loop goes on, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -48,13 +48,18 @@ namespace UnityEngine
             s_Active = new Scene(0, -1, "");
             Time.Reset();
             Input.Reset();
+            Physics2D.Reset();
+            GUI.BeginPass();
+            RenderTexture.active = null;
+            AndroidDevice.Reset();
         }
 
-        /// <summary>Loads a scene now, as the player does at start.</summary>
+        /// <summary>Loads a scene now and starts its behaviours, as the player does before its first frame.</summary>
         public static void LoadSceneNow(int buildIndex)
         {
             s_PendingScene = buildIndex;
             LoadPending();
+            RunStarts();
         }
 
         public static void Step()
@@ -68,6 +73,9 @@ namespace UnityEngine
                 if (mb.m_Started && mb.isActiveAndEnabled) Invoke(mb, "Update");
             foreach (var mb in s_Behaviours.ToArray())
                 if (mb.m_Started && mb.isActiveAndEnabled) Invoke(mb, "LateUpdate");
+            GUI.BeginPass();
+            foreach (var mb in s_Behaviours.ToArray())
+                if (mb.m_Started && mb.isActiveAndEnabled) Invoke(mb, "OnGUI");
             EndOfFrame();
             Input.EndFrame();
         }
@@ -241,13 +249,21 @@ namespace UnityEngine
             }
         }
 
+        static readonly HashSet<string> s_OneParameter = new HashSet<string>
+        {
+            "OnApplicationPause", "OnApplicationFocus", "OnTriggerEnter2D", "OnTriggerStay2D", "OnTriggerExit2D",
+            "OnCollisionEnter2D", "OnCollisionStay2D", "OnCollisionExit2D",
+        };
+
         static MethodInfo Find(Type type, string message)
         {
             if (s_Methods.TryGetValue((type, message), out var found)) return found;
             for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
             {
+                // A message with its Unity parameter (OnApplicationPause(bool)) or none (Update());
+                // an overload with the other count, such as Update(float), is not the message.
                 foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (m.Name == message && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition)
+                    if (m.Name == message && !m.IsGenericMethodDefinition && m.GetParameters().Length == (s_OneParameter.Contains(message) ? 1 : 0))
                     {
                         found = m;
                         break;

@@ -175,40 +175,58 @@ namespace UnityEngine
 
         internal GameObject Clone(Transform parent, string cloneName)
         {
-            bool wasActive = m_ActiveSelf;
+            // Unity's Instantiate: build the whole copy, copy serialized fields with references into
+            // the copied hierarchy remapped to their copies, then wake its behaviours.
+            var map = new Dictionary<Object, Object>();
+            var pairs = new List<(Component from, Component to)>();
+            GameObject copy = CloneStructure(parent, cloneName, map, pairs);
+            foreach (var (from, to) in pairs) CopySerializedFields(from, to, map);
+            foreach (var (_, to) in pairs) EngineHost.ComponentAdded(to);
+            return copy;
+        }
+
+        GameObject CloneStructure(Transform parent, string cloneName, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
+        {
             var copy = new GameObject(cloneName) { layer = layer, tag = tag, hideFlags = hideFlags };
-            copy.m_ActiveSelf = false;
+            copy.m_ActiveSelf = m_ActiveSelf;
             Transform src = transform, dst = copy.transform;
             dst.localPosition = src.localPosition;
             dst.localRotation = src.localRotation;
             dst.localScale = src.localScale;
             if (parent != null) dst.SetParent(parent, false);
-            var added = new List<Component>();
+            map[this] = copy;
+            map[src] = dst;
             foreach (var c in m_Components)
             {
                 if (c is Transform || c.m_Destroyed) continue;
                 var nc = (Component)Activator.CreateInstance(c.GetType(), true);
                 nc.m_GameObject = copy;
-                nc.name = cloneName;
-                CopySerializedFields(c, nc);
                 copy.m_Components.Add(nc);
-                added.Add(nc);
+                map[c] = nc;
+                pairs.Add((c, nc));
             }
             foreach (Transform child in src)
-                child.gameObject.Clone(dst, child.gameObject.name);
-            copy.m_ActiveSelf = wasActive;
-            foreach (var nc in added) EngineHost.ComponentAdded(nc);
-            if (copy.activeInHierarchy) EngineHost.ActivationChanged(copy, true);
+                child.gameObject.CloneStructure(dst, child.gameObject.name, map, pairs);
             return copy;
         }
 
-        static void CopySerializedFields(Component from, Component to)
+        static void CopySerializedFields(Component from, Component to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)))
-                        f.SetValue(to, f.GetValue(from));
+                    if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && Serializable(f.FieldType))
+                    {
+                        object value = f.GetValue(from);
+                        if (value is Object o && map.TryGetValue(o, out var mapped)) value = mapped;
+                        f.SetValue(to, value);
+                    }
         }
+
+        static bool Serializable(Type t) =>
+            t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
+            || (t.IsArray && Serializable(t.GetElementType()))
+            || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]))
+            || (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t));
     }
 
     public class Component : Object

@@ -61,9 +61,45 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+
+    /// <summary>Pixels are kept (rows bottom-up, as in Unity), created blank on first write.</summary>
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        Color32[] m_Pixels;
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            this.width = width;
+            this.height = height;
+            format = textureFormat;
+        }
+
+        public TextureFormat format { get; }
+
+        internal Color32[] pixels => m_Pixels ??= new Color32[width * height];
+
+        /// <summary>Copies the rect (pixels, origin bottom-left) of the active render texture, or of the
+        /// blank screen when none is active, to (destX, destY). Only the part inside both is copied.</summary>
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            RenderTexture rt = RenderTexture.active;
+            int srcW = rt != null ? rt.width : Screen.width, srcH = rt != null ? rt.height : Screen.height;
+            int x0 = (int)source.x, y0 = (int)source.y, w = (int)source.width, h = (int)source.height;
+            if (x0 < 0 || y0 < 0 || x0 + w > srcW || y0 + h > srcH) Debug.LogError("Trying to read pixel out of bounds");
+            Color32[] dst = pixels;
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                {
+                    int sx = x0 + x, sy = y0 + y, dx = destX + x, dy = destY + y;
+                    if (sx < 0 || sy < 0 || sx >= srcW || sy >= srcH || dx < 0 || dy < 0 || dx >= width || dy >= height) continue;
+                    dst[dy * width + dx] = rt != null ? rt.pixels[sy * srcW + sx] : default;
+                }
+        }
+
+        /// <summary>Uploads to the GPU in Unity; the pixels here are already where they are read from.</summary>
+        public void Apply() { }
     }
 
     public sealed class Sprite : Object

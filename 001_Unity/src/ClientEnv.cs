@@ -1,0 +1,8 @@
+public enum ClientEnv
+{
+    Production,
+    Dev,
+    Testing,
+    Preview,
+    Normal,
+}
