@@ -1,5 +1,6 @@
 // Stand-in for Unity's rendering components (UnityEngine): renderers, meshes, materials, textures,
-// sprites, fonts and TextMesh. Nothing is drawn; the values the game sets are kept for it to read.
+// sprites, fonts and TextMesh. Nothing is drawn; the values the game sets (and the pixels a texture
+// reads) are kept for it to read.
 namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
