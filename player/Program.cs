@@ -21,7 +21,14 @@ static class Program
             go.AddComponent<UIPanel>();
             go.AddComponent<StartController>();
         });
-        EngineHost.RegisterScene("Loading", null);
+        EngineHost.RegisterScene("Loading", () => new GameObject("Loading").AddComponent<LoadingController>());
+        EngineHost.RegisterScene("Education", () =>
+        {
+            var go = new GameObject("Education");
+            go.AddComponent<UIPanel>();
+            go.AddComponent<EducationController>();
+            go.AddComponent<PretreatEducationController>();
+        });
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"scene {scene.buildIndex}: {scene.name}");
         EngineHost.LoadSceneNow(0);
 

@@ -35,6 +35,21 @@ namespace FairyGUI
             sequence.AppendCallback(callback);
         }
 
+        public static void stopAllActions(this GObject node) {
+            DOTween.Kill(node);
+        }
+
+        /// <summary>
+        /// A point of the object's space in targetNode's space, or, when targetNode is null, in
+        /// targetObject's space (GRoot's when that is null too).
+        /// </summary>
+        public static UnityEngine.Vector2 transformPoint(this GObject node, UnityEngine.Vector2 pt, INode targetNode, GObject targetObject) {
+            if (targetNode == null) {
+                return node.TransformPoint(pt, targetObject);
+            }
+            return targetNode.convertToNodeSpace(node.convertToWorldSpace(pt));
+        }
+
         public static TweenCallback showCallBack(this GObject node) {
             return () => node.visible = true;
         }

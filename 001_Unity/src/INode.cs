@@ -17,6 +17,7 @@ public interface INode
     int titleHashCode { get; }
     int layer { get; set; }
     Transform tf { get; }
+    GameObject go { get; }
     bool paused { get; }
     bool visible { get; set; }
     bool cascadeOpacityEnabled { get; }

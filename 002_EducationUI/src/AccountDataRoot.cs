@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// 账户数据根
 /// </summary>
-public class AccountDataRoot : UnitSimpleData<AccountConfigRoot>
+public class AccountDataRoot : UnitSimpleData<AccountConfigRoot>, IUpdateTimeObject
 {
     /// <summary>
     /// 切换
@@ -47,6 +47,13 @@ public class AccountDataRoot : UnitSimpleData<AccountConfigRoot>
         switchData.reloadByData(parameters.dictionaryValue("switch"), config.switchConfig);
         
         cacheData["switch"] = switchData.toCacheData();
+    }
+
+    protected override void updateValue()
+    {
+        base.updateValue();
+        // Ticked each second, so the switch count resets when its refresh time comes.
+        Global.Instance.addUpdateTime(this, DataHandler<AccountDataHandler>.Instance);
     }
 
     public bool updateByNtpTime(int ntpTime)

@@ -181,7 +181,7 @@ public class BattleObject
 
     private void unloadRoom()
     {
-        unitManager.deleteUnits(UnitType.Room);
+        unitManager.deleteUnits(UnitGroup.Room);
         room = null;
     }
 
@@ -218,7 +218,7 @@ public class BattleObject
 
     private void unloadBuilding()
     {
-        unitManager.deleteUnits(UnitType.Building);
+        unitManager.deleteUnits(UnitGroup.Building);
     }
     #endregion
 
@@ -242,7 +242,7 @@ public class BattleObject
 
     private void unloadHuman()
     {
-        unitManager.deleteUnits(UnitType.Human);
+        unitManager.deleteUnits(UnitGroup.Human);
     }
     #endregion
 

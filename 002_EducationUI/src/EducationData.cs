@@ -498,6 +498,12 @@ public class EducationData
     {
         stageDataRoot.passStage(stageData, stageIndex, passed);
         saveStage();
+        foreach (UnlockSystemData data in unlockSystemDataRoot.dataList)
+        {
+            data.unlockByStage(maxPassStage);
+            data.unlockByStageBattleCount(stageData.id, stageData.battleCount);
+        }
+        saveUnlockSystem();
     }
 
     public void saveStage()
@@ -621,6 +627,10 @@ public class EducationData
     /** 用户等级事件 */
     private void onChangeLevelEvent(int level)
     {
+        foreach (UnlockSystemData data in unlockSystemDataRoot.dataList)
+        {
+            data.unlockByLevel(level);
+        }
         saveUnlockSystem();
     }
 }

@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using FairyGUI;
-using SSJJDataModel;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using CommonUI;
-using DataModel;
 using GameLib.NotificationCenter;
 using GameHTTP;
-using GameSDK;
 using Google.Protobuf;
 using GuideUI;
 
@@ -576,7 +573,7 @@ public class Global
 
             // Escape does nothing while the spinner is visible or before the common package is
             // loaded.
-            if (_loadingNode != null && _loadingNode.visible)
+            if (_loadingNode != null && _loadingNode.show)
             {
                 return;
             }

@@ -55,7 +55,7 @@ public class LGSDKManager : MonoBehaviour
     {
         get
         {
-            return LightGameSdkHelper.LightGameSDK;
+            return LightGameSDK.GetSDK();
         }
     }
 

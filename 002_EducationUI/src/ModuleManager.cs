@@ -53,6 +53,24 @@ public sealed class ModuleManager : ConfigHandler<ModuleManager>
         Singleton<DatabaseManager>.Instance.registerKey(DictionaryConvert.getKeys(moduleDatas));
     }
 
+    /// <summary>
+    /// Start-up of the player data, run by the loading window: this module list (which opens the
+    /// database), every module's config, the login (it sets the per-user secret that the private
+    /// tables are read with), then every module's data.
+    /// </summary>
+    public void LoadGameData()
+    {
+        loadAsync = false;
+        LoadConfig();
+        foreach (IConfigHandler handler in _moduleConfigs.Values)
+        {
+            handler.loadAsync = false;
+            handler.LoadConfig();
+        }
+        DataHandler<UserBaseDataHandler>.Instance.loginStart();
+        ReloadGameData();
+    }
+
     public void ReloadGameData()
     {
         // User defaults are reloaded before every module, which may read from them.

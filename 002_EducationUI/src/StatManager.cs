@@ -2,8 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Fans each tracking call out to every StatObject registered in _statObjs; with none registered,
-/// every call is a no-op.
+/// Fans each tracking call out to every StatObject registered in _statObjs.
 /// </summary>
 public class StatManager : Singleton<StatManager>
 {
@@ -30,9 +29,8 @@ public class StatManager : Singleton<StatManager>
         //各个统计初始化，支付你可以加入平台统计初始化
         foreach (string key in objKeys)
         {
-            StatObject statObj = null;
-            // statObj is always null here, so nothing is registered and _statObjs stays empty
-            // after Awake.
+            // A key whose back end has no StatObject registers nothing.
+            StatObject statObj = StatObjectFactory.Create(key);
             if (statObj != null)
             {
                 statObj.onInit();

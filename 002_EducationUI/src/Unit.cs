@@ -629,7 +629,7 @@ public class Unit : NSObject, LocusProtocol
             {
                 if(body.bodyType != RigidbodyType2D.Static)
                 {
-                    body.freezeRotation = FloatConvert.isAbsZero(value);
+                    body.freezeRotation = FloatConvert.isZero(value);
                 }
                 body.angularVelocity = value;
             }

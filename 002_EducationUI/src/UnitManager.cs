@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using EducationUI;
-using GameLib.ESDataStructure;
 using UnityEngine;
 
 // 定义一个分组，而不是定义enum，可以随时增加

@@ -80,9 +80,9 @@ public class BattleNode : GComponent
 
 	public void updateBattle(float dt)
 	{
-		// Frames are ignored unless the battle state is Start, so update is not forwarded to the
-		// battle object in other states.
-		if (this.mainNode.battleState != BattleMode.Start)
+		// Frames are ignored unless a battle is running, so update is not forwarded to the battle
+		// object in other states.
+		if (this.mainNode.battleState != BattleStatus.Battle)
 		{
 			return;
 		}

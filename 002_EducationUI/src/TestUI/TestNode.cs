@@ -54,6 +54,41 @@ namespace TestUI
                 {"title", "评价提醒"},
                 {"action", "testPopupRateWindow"},
             },
+            new Dictionary<string, object>()
+            {
+                {"title", "震动 Warning"},
+                {"action", "triggerWarning"},
+            },
+            new Dictionary<string, object>()
+            {
+                {"title", "震动 Error"},
+                {"action", "triggerError"},
+            },
+            new Dictionary<string, object>()
+            {
+                {"title", "震动 Success"},
+                {"action", "triggerSuccess"},
+            },
+            new Dictionary<string, object>()
+            {
+                {"title", "震动 Light"},
+                {"action", "triggerLight"},
+            },
+            new Dictionary<string, object>()
+            {
+                {"title", "震动 Medium"},
+                {"action", "triggerMedium"},
+            },
+            new Dictionary<string, object>()
+            {
+                {"title", "震动 Heavy"},
+                {"action", "triggerHeavy"},
+            },
+            new Dictionary<string, object>()
+            {
+                {"title", "震动 SelectionChange"},
+                {"action", "triggerSelectionChange"},
+            },
         };
 
         public FairyGUI.GGraph background;
@@ -149,8 +184,8 @@ namespace TestUI
         }
 
         /// <summary>
-        /// The haptic and reload helpers below are not in the action table, so they run only if an
-        /// entry names them.
+        /// The haptic helpers below have their rows; the reload helper is not in the action table,
+        /// so it runs only if an entry names it.
         /// </summary>
         private void triggerWarning()
         {

@@ -1,13 +1,9 @@
-using FairDynamicData;
 using FairyGUI;
 using System;
 using UnityEngine;
 using DG.Tweening;
 using System.Collections;
 using System.Collections.Generic;
-using FairGame.Service;
-using FairGame.Manager;
-using FairGame.Data;
 using Spine.Unity.Modules;
 using Spine.Unity.Modules.AttachmentTools;
 using UObject = UnityEngine.Object;

@@ -1,0 +1,26 @@
+namespace FenvaDex.Union
+{
+    /// <summary>
+    /// The game settings section: its items (the SDK's background music on and off) are run by
+    /// FunctionDispatcher for every section, so nothing is left to do here.
+    /// </summary>
+    public class GameSettingsFunctionScript : Singeton<GameSettingsFunctionScript>, IFunctionDispatcher
+    {
+        public void FunctionDispatch(string itemNameId)
+        {
+            Log.D("game_settings: " + itemNameId);
+        }
+    }
+
+    /// <summary>
+    /// The game event verification section: the SDK checks the reported events on its own side, so
+    /// an item here is only logged.
+    /// </summary>
+    public class GameEventVerificationFuncstionScript : Singeton<GameEventVerificationFuncstionScript>, IFunctionDispatcher
+    {
+        public void FunctionDispatch(string itemNameId)
+        {
+            Log.D("game_event_verification: " + itemNameId);
+        }
+    }
+}

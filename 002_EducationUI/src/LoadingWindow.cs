@@ -1,0 +1,45 @@
+using FairyGUI;
+using GameLib.NotificationCenter;
+using LoadingUI;
+
+/// <summary>
+/// The loading screen. The frame after it shows, it loads the game data and the shared UI and
+/// asks for the education scene; it closes when that scene posts
+/// "LoadingCloseWindowNotification".
+/// </summary>
+public class LoadingWindow : Window
+{
+    public const string PackageName = "LoadingUI";
+    public const string CloseNotification = "LoadingCloseWindowNotification";
+
+    protected override void OnInit()
+    {
+        CacheManager.AddPackage(PackageName);
+        contentPane = LoadingNode.CreateInstance();
+        contentPane.MakeFullScreen();
+    }
+
+    protected override void OnShown()
+    {
+        NotificationCenter.Default.Register(CloseNotification, this, msg => Hide());
+        Timers.inst.Add(0, 1, LoadGame);
+    }
+
+    protected override void OnHide()
+    {
+        NotificationCenter.Default.RemoveRegister(CloseNotification, this);
+        Timers.inst.Remove(LoadGame);
+        Dispose();
+        CacheManager.RemovePackage(PackageName);
+    }
+
+    private void LoadGame(object param)
+    {
+        ConfigHandler<ModuleManager>.Instance.LoadGameData();
+        SingletonData<SettingManager>.Instance.firstLogin = DataHandler<UserBaseDataHandler>.Instance.registerStatus == RegisterStatus.Over;
+        SingletonData<SettingManager>.Instance.LoadCommonPackages();
+        Global.Instance.CreateNetworkLoadingNode();
+        Global.Instance.CreateLocusAnimationNode();
+        Global.Instance.LoadNewScene(SceneName.Education);
+    }
+}

@@ -1,0 +1,10 @@
+namespace NetworkLoadingUI
+{
+    public class NetworkLoadingUIBinder
+    {
+        public static void BindAll()
+        {
+            FairyGUI.UIObjectFactory.SetPackageItemExtension(NetworkLoadingNode.URL, typeof(NetworkLoadingNode));
+        }
+    }
+}
