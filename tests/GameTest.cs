@@ -22,17 +22,31 @@ public abstract class GameTest : IDisposable
         Restart();
     }
 
-    /// <summary>Forgets the world and the game's singletons, as a new process would.</summary>
+    /// <summary>Forgets the world and the game's singletons, as a new process would: the lazy ones
+    /// (SingletonData) are dropped, the eager ones (DataHandler, ConfigHandler) made anew.</summary>
     protected static void Restart()
     {
         EngineHost.Reset();
         foreach (Type type in typeof(CCNode).Assembly.GetTypes())
         {
-            if (type.IsGenericTypeDefinition) continue;
+            if (type.IsGenericTypeDefinition || type.IsAbstract) continue;
             for (Type t = type.BaseType; t != null; t = t.BaseType)
-                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(SingletonData<>))
-                    t.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            {
+                if (!t.IsGenericType) continue;
+                Type definition = t.GetGenericTypeDefinition();
+                FieldInfo instance = t.GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic);
+                if (definition == typeof(SingletonData<>))
+                    instance.SetValue(null, null);
+                else if (definition == typeof(DataHandler<>) || definition == typeof(ConfigHandler<>))
+                    instance.SetValue(null, Activator.CreateInstance(t.GetGenericArguments()[0]));
+            }
         }
+        const BindingFlags Static = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+        foreach (string name in new[] { "_instance", "OnPause", "OnFocus" })
+            typeof(Global).GetField(name, Static).SetValue(null, null);
+        EducationUI.EducationNode.Instance = null;
+        typeof(GameLib.NotificationCenter.NotificationCenter).GetProperty("Default", Static)
+            .SetValue(null, Activator.CreateInstance(typeof(GameLib.NotificationCenter.NotificationCenter), true));
     }
 
     protected static void Frames(int count) => EngineHost.Run(count);

@@ -89,7 +89,8 @@ public static class ObjectConvert
     static readonly string[] Units = { "", "K", "M", "B", "T" };
 
     /// <summary>
-    /// Short number text: up to 3 significant decimals and a K/M/B/T unit, e.g. 1234 gives "1.23K".
+    /// Short number text: three significant digits, cut (not rounded), and a K/M/B/T unit, e.g. 9999
+    /// gives "9.99K".
     /// </summary>
     public static string toMPLString(double value) {
         int unit = 0;
@@ -100,8 +101,9 @@ public static class ObjectConvert
         if (Math.Abs(value) >= 1000) {
             return value.ToString("0.##e+0", CultureInfo.InvariantCulture) + Units[unit];
         }
-        string format = unit == 0 || Math.Abs(value) >= 100 ? "0" : Math.Abs(value) >= 10 ? "0.#" : "0.##";
-        return value.ToString(format, CultureInfo.InvariantCulture) + Units[unit];
+        double scale = unit == 0 || Math.Abs(value) >= 100 ? 1 : Math.Abs(value) >= 10 ? 10 : 100;
+        value = Math.Truncate(value * scale + 1e-9) / scale;
+        return value.ToString("0.##", CultureInfo.InvariantCulture) + Units[unit];
     }
 
     /// <summary>

@@ -6,8 +6,7 @@ public enum RegisterStatus
 
 public enum AccountStatus
 {
-    None,
-    Login
+    None
 }
 
 public delegate void OnLoginSuccessAction(string accountId, string accountName, int loginType, bool isRealNameVerified);
@@ -15,9 +14,8 @@ public delegate void OnLoginSuccessAction(string accountId, string accountName, 
 public delegate void OnLoginFailed(int errno);
 
 /// <summary>
-/// How the current account logged in.
+/// How the current account logged in; no login route sets one here.
 /// </summary>
 public class AccountLoginAction
 {
-    public int loginType;
 }

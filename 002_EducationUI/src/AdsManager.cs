@@ -131,7 +131,10 @@ public class AdsManager : SingletonData<AdsManager>
 
     private void onRewarded(string adSlot, string args)
     {
-        _rewarded = _pending && adSlot == AdsConfig.RewardedVideoSlot;
+        if (_pending && adSlot == AdsConfig.RewardedVideoSlot)
+        {
+            _rewarded = true;
+        }
     }
 
     private void onClosed(string adSlot, string args)

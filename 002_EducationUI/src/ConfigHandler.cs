@@ -46,7 +46,7 @@ public interface IDatabaseAccess
 public static class DataHandlerUtils
 {
     /// <summary>
-    /// Prepended to config URLs and table names of handlers that ask for it.
+    /// Prepended to the config URLs and table names of data handlers that ask for it.
     /// </summary>
     public static string ExtraPrefix = "";
 }
@@ -86,7 +86,6 @@ public abstract class ConfigHandler<T> : IConfigHandler where T : new()
     protected string _configRelativeURL;
     protected Dictionary<string, object> _config;
     public bool isProtobuf = false;
-    public bool hasConfigExtraPrefix = false;
 
     public static T Instance
     {
@@ -112,22 +111,17 @@ public abstract class ConfigHandler<T> : IConfigHandler where T : new()
     public void LoadConfig()
     {
         configLoaded = false;
-        string url = _configRelativeURL;
-        if (url != null && hasConfigExtraPrefix)
-        {
-            url = DataHandlerUtils.ExtraPrefix + url;
-        }
-        if (url == null)
+        if (_configRelativeURL == null)
         {
             OnLoadConfig(null);
         }
         else if (loadAsync)
         {
-            SingletonData<FileUtils>.Instance.LoadFromFileAsync<TextAsset>(url, OnLoadConfig);
+            SingletonData<FileUtils>.Instance.LoadFromFileAsync<TextAsset>(_configRelativeURL, OnLoadConfig);
         }
         else
         {
-            OnLoadConfig(SingletonData<FileUtils>.Instance.LoadFromFile<TextAsset>(url));
+            OnLoadConfig(SingletonData<FileUtils>.Instance.LoadFromFile<TextAsset>(_configRelativeURL));
         }
     }
 

@@ -66,7 +66,7 @@ public class EnergyAddWindow : PopupWindow
         {
             return;
         }
-        EducationNode.Instance.playRewardedVideoAd("EnergyAdd", "adsBtn", result =>
+        EducationNode.Instance.playRewardedVideoAd("免费能量", "adsBtn", result =>
         {
             if (result)
             {

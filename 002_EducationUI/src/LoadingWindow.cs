@@ -3,8 +3,9 @@ using GameLib.NotificationCenter;
 using LoadingUI;
 
 /// <summary>
-/// The loading screen. The frame after it shows, it loads the game data and the shared UI and
-/// asks for the education scene; it closes when that scene posts
+/// The loading screen. It starts the shared UI and the Global hub at once (Global's Start, which
+/// readies the SDKs and notifications, then runs before the game loads); at the next timer tick it
+/// loads the game data and asks for the education scene. It closes when that scene posts
 /// "LoadingCloseWindowNotification".
 /// </summary>
 public class LoadingWindow : Window
@@ -22,6 +23,9 @@ public class LoadingWindow : Window
     protected override void OnShown()
     {
         NotificationCenter.Default.Register(CloseNotification, this, msg => Hide());
+        SingletonData<SettingManager>.Instance.LoadCommonPackages();
+        Global.Instance.CreateNetworkLoadingNode();
+        Global.Instance.CreateLocusAnimationNode();
         Timers.inst.Add(0, 1, LoadGame);
     }
 
@@ -37,9 +41,6 @@ public class LoadingWindow : Window
     {
         ConfigHandler<ModuleManager>.Instance.LoadGameData();
         SingletonData<SettingManager>.Instance.firstLogin = DataHandler<UserBaseDataHandler>.Instance.registerStatus == RegisterStatus.Over;
-        SingletonData<SettingManager>.Instance.LoadCommonPackages();
-        Global.Instance.CreateNetworkLoadingNode();
-        Global.Instance.CreateLocusAnimationNode();
         Global.Instance.LoadNewScene(SceneName.Education);
     }
 }

@@ -187,12 +187,11 @@ public class Room : Unit
     {
         Vector2 maxPos = roomSize;
         Vector2 minPos = Vector2.zero;
-        // The rect starts at the far corner with negative size; Rect reports xMin and yMin as the
-        // smaller edge, so those are zero here.
+        // The rect spans the room from its near corner, so xMin and yMin are zero.
         roomBox = new Rect(
-            maxPos.x, maxPos.y,
-            minPos.x - maxPos.x,
-            minPos.y - maxPos.y
+            minPos.x, minPos.y,
+            maxPos.x - minPos.x,
+            maxPos.y - minPos.y
             );
 
         // Path cells are half a building cell, so each building cell spans two path cells on each

@@ -110,6 +110,8 @@ public sealed class UserBaseDataHandler : DataHandler<UserBaseDataHandler>
         ConfigHandler<ModuleManager>.Instance.DropDB();
         ConfigHandler<ModuleManager>.Instance.ReloadGameData();
         _baseData.reloadDataByRegister();
+        // The private tables are keyed by the new user from here on.
+        Singleton<DatabaseManager>.Instance.setSecretSourceKey(_baseData.userId);
         if (!CommonConfig.IsProduction())
         {
             Common.Log("register registerData " + JsonParse.SerializeObject(_baseData.cacheData));
@@ -151,6 +153,12 @@ public sealed class UserBaseDataHandler : DataHandler<UserBaseDataHandler>
     public void loginStart()
     {
         ReloadUserData();
+        // A first start has no user yet: registering one also ends the login.
+        if (!_baseData.hasInitData)
+        {
+            register();
+            return;
+        }
         this.login();
         this.loginEnd();
     }

@@ -22,7 +22,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static string version { get; set; } = "1.0.0";
         public static bool isPlaying => true;
-        public static bool isQuitting { get; private set; }
+        public static bool isQuitting { get; internal set; }
 
         public static string persistentDataPath
         {

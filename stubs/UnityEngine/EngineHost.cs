@@ -47,6 +47,7 @@ namespace UnityEngine
             s_PendingScene = -1;
             s_Active = new Scene(0, -1, "");
             Time.Reset();
+            Application.isQuitting = false;
             Input.Reset();
             Physics2D.Reset();
             GUI.BeginPass();
