@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using ClockStone;
 using FairyGUI;
 using FenvaDex.Union;
@@ -15,7 +14,6 @@ public class ServiceTests : GameTest
 {
     public ServiceTests()
     {
-        typeof(Global).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         LightGameSDKHost.Reset();
         AppsFlyer.Reset();
         FirebaseAnalytics.Reset();
