@@ -50,7 +50,7 @@ static class Program
                     Report(Find(args[1]), o => HostInput.Swipe(o, float.Parse(args[2]), float.Parse(args[3])), "swiped");
                     break;
                 case "tree":
-                    Print(GRoot.inst, "");
+                    Print(GRoot.inst, "", false);
                     break;
                 case "quit":
                     Application.Quit();
@@ -83,14 +83,15 @@ static class Program
         else Console.WriteLine(act(obj) ? done : "not reachable");
     }
 
-    static void Print(GComponent comp, string indent)
+    static void Print(GComponent comp, string indent, bool hidden)
     {
         for (int i = 0; i < comp.numChildren; i++)
         {
             GObject child = comp.GetChildAt(i);
+            bool childHidden = hidden || !child.visible || !child.onStage;
             string text = child.text == null ? "" : $" \"{child.text}\"";
-            Console.WriteLine($"{indent}{i} {child.GetType().Name} {child.name}{(child.visible ? "" : " (hidden)")}{text}");
-            if (child is GComponent sub) Print(sub, indent + "  ");
+            Console.WriteLine($"{indent}{i} {child.GetType().Name} {child.name}{(childHidden ? " (hidden)" : "")}{text}");
+            if (child is GComponent sub) Print(sub, indent + "  ", childHidden);
         }
     }
 }

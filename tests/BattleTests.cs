@@ -59,7 +59,9 @@ public class BattleTests : GameTest
         var grid = (GridGraph)Assert.Single(AstarPath.active.ScannedGraphs);
         Assert.Equal(100 * 100, grid.CountNodes());
 
-        Assert.True(HostInput.Click(node.uiNode.stageList.GetChildAt(1)));
+        // The stage list is off stage in the battle; a click that reached it would not restart it either.
+        Assert.False(HostInput.Click(node.uiNode.stageList.GetChildAt(1)));
+        node.uiNode.stageList.onClickItem.Call(node.uiNode.stageList.GetChildAt(1));
         Assert.Same(battle, node.battleNode.battleObject);
     }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using ClockStone;
 using EducationUI;
 using FairyGUI;
@@ -15,7 +14,6 @@ public class EducationTests : GameTest
     /// runs until the education screen is up; beforeEducation runs once "Loading" has started.</summary>
     internal static EducationNode Enter(Action beforeEducation = null)
     {
-        typeof(Global).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         EngineHost.RegisterScene("Start", null);
         EngineHost.RegisterScene("Loading", () => new GameObject("Loading").AddComponent<LoadingController>());
         EngineHost.RegisterScene("Education", () =>

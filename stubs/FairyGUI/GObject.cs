@@ -3,6 +3,7 @@
 // events. A point goes from an object to its parent by: minus pivot, scale, rotate (degrees,
 // clockwise, y down), plus pivot, plus top-left corner (xy, or xy minus the pivot point when the pivot
 // is an anchor); LocalToGlobal repeats that up to GRoot, whose space is the global one.
+using System;
 using System.Collections.Generic;
 using FairyGUI.Utils;
 using UnityEngine;
@@ -19,6 +20,10 @@ namespace FairyGUI
         Dictionary<string, EventListener> _listeners;
         internal PackageItem packageItem;
         internal List<SwipeGesture> gestures;
+        // The display gear: shown only while its parent's controller is on one of these pages.
+        internal Controller gearController;
+        internal string[] gearPages;
+        internal bool gearDisplayed => gearController == null || Array.IndexOf(gearPages, gearController.selectedPage) >= 0;
 
         public GObject() { displayObject = new DisplayObject { gOwner = this }; }
 
@@ -90,7 +95,7 @@ namespace FairyGUI
             get
             {
                 GObject o = this;
-                while (o.parent != null) o = o.parent;
+                while (o.parent != null && o.gearDisplayed) o = o.parent;
                 return o is GRoot r && r == GRoot.s_inst;
             }
         }

@@ -20,6 +20,8 @@
 // title (buttons, labels: shown by their child named "title"); url (loader); defaultItem="ui://..."
 // and scroll="vertical|horizontal|both" (list; a virtual list must scroll); items="a,b" and
 // values="x,y" (combo box). Without a name, an object built from an item is named after the item.
+// gear="c1:Battle,Result" shows the child only while the component's controller c1 is on one of those
+// pages (FairyGUI's display gear; a hidden child is off stage: onStage is false, it takes no touch).
 // <controller name="c1" pages="Education,Battle"/> adds a controller (page 0 selected) and
 // <transition name="t0" duration="0.5"/> a transition (seconds); each kind is indexed in order.
 //
@@ -121,6 +123,7 @@ namespace FairyGUI
             comp.SetSize(pi.width, pi.height);
             var controllers = new List<XML>();
             var transitions = new List<XML>();
+            var gears = new List<(GObject, string)>();
             foreach (XML e in pi.xml.Elements())
             {
                 if (e.name == "controller") controllers.Add(e);
@@ -130,9 +133,16 @@ namespace FairyGUI
                     GObject child = CreateChild(pi.owner, e);
                     child.Setup(e);
                     comp.AddChild(child);
+                    if (e.GetAttribute("gear") is string gear) gears.Add((child, gear));
                 }
             }
             foreach (XML e in controllers) comp._controllers.Add(new Controller(e.GetAttribute("name", ""), e.GetAttributeArray("pages") ?? new string[0]));
+            foreach (var (child, gear) in gears)
+            {
+                string[] parts = gear.Split(':');
+                child.gearController = comp._controllers.Find(c => c.name == parts[0]) ?? throw new Exception($"FairyGUI: no controller {parts[0]} in {pi.name}");
+                child.gearPages = parts[1].Split(',');
+            }
             foreach (XML e in transitions) comp._transitions.Add(new Transition(e.GetAttribute("name", ""), e.GetAttributeFloat("duration", 0)));
         }
 
