@@ -6,6 +6,8 @@
 //   tree               print GRoot's display list (index, type, name, hidden, text)
 //   quit
 // A PATH walks GRoot's display list by child name or index, e.g. StartNode/0/logo.
+// --test-tool turns on the developer test tool (CommonConfig.supportTestTool), as a non-production
+// build has it.
 using System;
 using FairyGUI;
 using UnityEngine;
@@ -13,8 +15,9 @@ using UnityEngine.SceneManagement;
 
 static class Program
 {
-    static void Main()
+    static void Main(string[] args)
     {
+        if (Array.IndexOf(args, "--test-tool") >= 0) CommonConfig.supportTestTool = true;
         EngineHost.RegisterScene("Start", () =>
         {
             var go = new GameObject("Start");
@@ -35,19 +38,19 @@ static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            string[] args = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            if (args.Length == 0) continue;
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
             Console.WriteLine("> " + line.Trim());
-            switch (args[0])
+            switch (words[0])
             {
                 case "frames":
-                    EngineHost.Run(int.Parse(args[1]));
+                    EngineHost.Run(int.Parse(words[1]));
                     break;
                 case "click":
-                    Report(Find(args[1]), o => HostInput.Click(o), "clicked");
+                    Report(Find(words[1]), o => HostInput.Click(o), "clicked");
                     break;
                 case "swipe":
-                    Report(Find(args[1]), o => HostInput.Swipe(o, float.Parse(args[2]), float.Parse(args[3])), "swiped");
+                    Report(Find(words[1]), o => HostInput.Swipe(o, float.Parse(words[2]), float.Parse(words[3])), "swiped");
                     break;
                 case "tree":
                     Print(GRoot.inst, "", false);
@@ -56,7 +59,7 @@ static class Program
                     Application.Quit();
                     return;
                 default:
-                    Console.WriteLine("unknown command: " + args[0]);
+                    Console.WriteLine("unknown command: " + words[0]);
                     break;
             }
         }

@@ -40,6 +40,7 @@ public class PopupWindow : Window, IPopupWindow
 
     public PopupWindow()
     {
+        name = GetType().Name;
         modal = true;
         onAddedToStage.Add(AddedToStage);
         onRemovedFromStage.Add(RemovedFromStage);
