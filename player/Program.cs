@@ -13,11 +13,11 @@ using FairyGUI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-static class Program
+public static class Program
 {
-    static void Main(string[] args)
+    /// <summary>The scenes in build order: 0 the splash, 1 "Loading", 2 the education scene.</summary>
+    public static void RegisterScenes()
     {
-        if (Array.IndexOf(args, "--test-tool") >= 0) CommonConfig.supportTestTool = true;
         EngineHost.RegisterScene("Start", () =>
         {
             var go = new GameObject("Start");
@@ -32,6 +32,12 @@ static class Program
             go.AddComponent<EducationController>();
             go.AddComponent<PretreatEducationController>();
         });
+    }
+
+    static void Main(string[] args)
+    {
+        if (Array.IndexOf(args, "--test-tool") >= 0) CommonConfig.supportTestTool = true;
+        RegisterScenes();
         SceneManager.sceneLoaded += (scene, mode) => Console.WriteLine($"scene {scene.buildIndex}: {scene.name}");
         EngineHost.LoadSceneNow(0);
 

@@ -14,15 +14,7 @@ public class EducationTests : GameTest
     /// runs until the education screen is up; beforeEducation runs once "Loading" has started.</summary>
     internal static EducationNode Enter(Action beforeEducation = null)
     {
-        EngineHost.RegisterScene("Start", null);
-        EngineHost.RegisterScene("Loading", () => new GameObject("Loading").AddComponent<LoadingController>());
-        EngineHost.RegisterScene("Education", () =>
-        {
-            var go = new GameObject("Education");
-            go.AddComponent<UIPanel>();
-            go.AddComponent<EducationController>();
-            go.AddComponent<PretreatEducationController>();
-        });
+        Program.RegisterScenes();
         EngineHost.LoadSceneNow(1);
         beforeEducation?.Invoke();
         Frames(5);

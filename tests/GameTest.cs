@@ -47,6 +47,11 @@ public abstract class GameTest : IDisposable
         EducationUI.EducationNode.Instance = null;
         typeof(GameLib.NotificationCenter.NotificationCenter).GetProperty("Default", Static)
             .SetValue(null, Activator.CreateInstance(typeof(GameLib.NotificationCenter.NotificationCenter), true));
+        LightGameSDKHost.Reset();
+        AppsFlyer.Reset();
+        Firebase.Analytics.FirebaseAnalytics.Reset();
+        BuglyAgent.Reset();
+        ApmAgent.Reset();
     }
 
     protected static void Frames(int count) => EngineHost.Run(count);

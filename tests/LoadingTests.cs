@@ -16,18 +16,7 @@ public class LoadingTests : GameTest
 {
     public LoadingTests()
     {
-        typeof(Global).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        BuglyAgent.Reset();
-        AppsFlyer.Reset();
-        EngineHost.RegisterScene("Start", null);
-        EngineHost.RegisterScene("Loading", () => new GameObject("Loading").AddComponent<LoadingController>());
-        EngineHost.RegisterScene("Education", () =>
-        {
-            var go = new GameObject("Education");
-            go.AddComponent<UIPanel>();
-            go.AddComponent<EducationController>();
-            go.AddComponent<PretreatEducationController>();
-        });
+        Program.RegisterScenes();
     }
 
     static PopupManager Popups => SingletonData<PopupManager>.Instance;

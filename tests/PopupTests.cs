@@ -270,7 +270,6 @@ public class PopupTests : GameTest
     [Fact]
     public void FpsOverlayShowsTheSmoothedFrameTime()
     {
-        typeof(Global).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         CommonConfig.canShowFPS = true;
         Assert.NotNull(Global.Instance.gameObject.GetComponent<FPSDisplay>());
         Frames(60);

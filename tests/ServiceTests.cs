@@ -12,15 +12,6 @@ using Xunit;
 /// <summary>Issue 5: sound, notification centre, reminders, statistics, ads and the SDK functions.</summary>
 public class ServiceTests : GameTest
 {
-    public ServiceTests()
-    {
-        LightGameSDKHost.Reset();
-        AppsFlyer.Reset();
-        FirebaseAnalytics.Reset();
-        BuglyAgent.Reset();
-        ApmAgent.Reset();
-    }
-
     static LGSDKManager StartSdk()
     {
         LGSDKManager.InitManager();

@@ -10,13 +10,7 @@ public class StartSceneTests : GameTest
     [Fact]
     public void SplashShowsThenSwitchesToLoadingAfterOneSecond()
     {
-        EngineHost.RegisterScene("Start", () =>
-        {
-            var go = new GameObject("Start");
-            go.AddComponent<UIPanel>();
-            go.AddComponent<StartController>();
-        });
-        EngineHost.RegisterScene("Loading", null);
+        Program.RegisterScenes();
         EngineHost.LoadSceneNow(0);
         Frames(1);
 
@@ -28,9 +22,9 @@ public class StartSceneTests : GameTest
 
         Frames(55);
         Assert.Equal("Start", SceneManager.GetActiveScene().name);
-        Frames(10);
+        for (int i = 0; i < 10 && SceneManager.GetActiveScene().name == "Start"; i++) Frames(1);
         Assert.Equal("Loading", SceneManager.GetActiveScene().name);
         Assert.Null(UIPackage.GetByName(StartController.PackageName));
-        Assert.Equal(0, GRoot.inst.numChildren);
+        Assert.DoesNotContain(GRoot.inst.GetChildren(), o => o is StartNode);
     }
 }
