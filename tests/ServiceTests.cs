@@ -24,7 +24,8 @@ public class ServiceTests : GameTest
     [Fact]
     public void SoundPlaysPausesStopsMutesAndKeepsItsSwitches()
     {
-        AudioObject music = GameSoundManager.playMusic("EducationBGM", 1, 0);
+        SingletonData<SoundManager>.Instance.configAll();
+        AudioObject music = SoundManager.playMusic("EducationBGM", 1, 0);
         Assert.NotNull(SingletonMonoBehaviour<AudioController>.DoesInstanceExist().GetComponent<AudioListener>());
         Assert.Same(music, AudioController.GetCurrentMusic());
         SoundManager.pauseMusic();
@@ -34,21 +35,22 @@ public class ServiceTests : GameTest
         SoundManager.setMusicVolume(0.5f);
         Assert.Equal(0.5f, music.volumeTotal);
 
-        AudioObject sfx = GameSoundManager.playSFX("ShopBGM", 1);
+        AudioObject sfx = SoundManager.playSFX("ShopBGM", 1);
         SoundManager.setSFXMuted(true);
         Assert.Equal(0f, sfx.volumeTotal);
         Assert.Equal(0f, Stage.inst.soundVolume);
         SoundManager.stopSFX();
-        GameSoundManager.stopMusic();
+        SoundManager.stopMusic();
         Assert.Empty(AudioController.GetPlayingAudioObjects(true));
 
         // The saved switches and volumes are applied when the sound system next starts.
         SoundManager.setMusicSwitchSetting(false);
         SoundManager.setSFXVolumeSetting(0.25f);
         Restart();
-        Assert.Null(GameSoundManager.playMusic("EducationBGM"));
+        SingletonData<SoundManager>.Instance.configAll();
+        Assert.Null(SoundManager.playMusic("EducationBGM"));
         Assert.Equal(0.25f, AudioController.GetCategoryVolume(SoundManager.CategorySFX));
-        Assert.NotNull(GameSoundManager.playSFX("ShopBGM"));
+        Assert.NotNull(SoundManager.playSFX("ShopBGM"));
     }
 
     [Fact]

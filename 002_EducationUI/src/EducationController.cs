@@ -63,7 +63,7 @@ public class EducationController : MonoBehaviour
     {
         eduPanel = null;
 
-        GameSoundManager.stopMusic();
+        SoundManager.stopMusic();
         
         // Stops coroutines before packages are removed, so none touches released UI.
         StopAllCoroutines();
@@ -86,7 +86,7 @@ public class EducationController : MonoBehaviour
 
         Common.PropertyTestLog("Profile EducationController Post Notification ");
         
-        GameSoundManager.playMusic("EducationBGM", 1, 0);
+        SoundManager.playMusic("EducationBGM", 1, 0);
 
         Common.PropertyTestLog("Profile EducationController playMusic ");
 

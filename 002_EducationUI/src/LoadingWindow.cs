@@ -40,6 +40,8 @@ public class LoadingWindow : Window
     private void LoadGame(object param)
     {
         ConfigHandler<ModuleManager>.Instance.LoadGameData();
+        // The sound system starts with the saved music and sound switches and volumes.
+        SingletonData<SoundManager>.Instance.configAll();
         SingletonData<SettingManager>.Instance.firstLogin = DataHandler<UserBaseDataHandler>.Instance.registerStatus == RegisterStatus.Over;
         Global.Instance.LoadNewScene(SceneName.Education);
     }

@@ -673,7 +673,7 @@ namespace EducationUI
 
         private void playShopSFX()
         {
-            GameSoundManager.playSFX("ShopBGM", 1);
+            SoundManager.playSFX("ShopBGM", 1);
         }
 
         private void OnApplicationFocus(bool focusStatus)
