@@ -21,7 +21,6 @@ namespace UnityEngine
 
         public static int targetFrameRate { get; set; } = -1;
         public static string version { get; set; } = "1.0.0";
-        public static bool isPlaying => true;
         public static bool isQuitting { get; internal set; }
 
         public static string persistentDataPath
@@ -101,10 +100,7 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) => Values[key] = value;
-        public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out int i) ? i : defaultValue;
-        public static void SetInt(string key, int value) => Values[key] = value.ToString();
         public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {

@@ -26,7 +26,6 @@ namespace UnityEngine
 
         internal static int ActiveSceneHandle => s_Active.handle;
         internal static Scene ActiveScene => s_Active;
-        internal static IEnumerable<(string name, Action build)> Scenes => s_Scenes;
 
         /// <summary>Adds a scene to the build list; its build index is its position.</summary>
         public static void RegisterScene(string name, Action build) => s_Scenes.Add((name, build));
@@ -314,7 +313,6 @@ namespace UnityEngine
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
     }
 }
@@ -337,15 +335,11 @@ namespace UnityEngine.SceneManagement
         internal int handle { get; }
         public int buildIndex { get; }
         public string name { get; }
-        public bool isLoaded => handle == EngineHost.ActiveSceneHandle;
-        public bool IsValid() => handle != 0;
     }
 
     public static class SceneManager
     {
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
-        public static int sceneCountInBuildSettings { get { int n = 0; foreach (var _ in EngineHost.Scenes) n++; return n; } }
 
         public static Scene GetActiveScene() => EngineHost.ActiveScene;
 

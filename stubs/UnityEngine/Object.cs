@@ -256,10 +256,6 @@ namespace UnityEngine
     {
         internal bool m_Awoken, m_Started, m_OnEnableDone;
 
-        public bool useGUILayout { get; set; } = true;
-
-        public static void print(object message) => Debug.Log(message);
-
         public void StopAllCoroutines() { }
     }
 

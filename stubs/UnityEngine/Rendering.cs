@@ -13,7 +13,6 @@ namespace UnityEngine
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
         public Material material { get => m_Material ??= new Material((Shader)null); set => m_Material = value; }
-        public Material sharedMaterial { get => m_Material; set => m_Material = value; }
     }
 
     public class MeshRenderer : Renderer { }
