@@ -26,9 +26,6 @@ namespace DG.Tweening
         public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration) =>
             Register(new ValueTweener<Vector2>(getter, setter, endValue, duration, Vector2.LerpUnclamped));
 
-        public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration) =>
-            Register(new ValueTweener<Vector3>(getter, setter, endValue, duration, Vector3.LerpUnclamped));
-
         public static Tweener To(DOGetter<Color> getter, DOSetter<Color> setter, Color endValue, float duration) =>
             Register(new ValueTweener<Color>(getter, setter, endValue, duration, Color.LerpUnclamped));
 

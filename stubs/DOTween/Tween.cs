@@ -12,7 +12,7 @@ namespace DG.Tweening
         public object id;
         public object target;
 
-        internal bool isIndependentUpdate, isSequenced, recyclable, killed, complete;
+        internal bool isIndependentUpdate, isSequenced, killed, complete;
         internal int loops = 1, completedLoops, createdFrame;
         internal float position, elapsed;
         internal bool loopStarted;

@@ -32,11 +32,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Kept for DOTween's pooling; has no effect here.</summary>
-        public static T SetRecyclable<T>(this T t, bool recyclable) where T : Tween
-        {
-            if (t != null) t.recyclable = recyclable;
-            return t;
-        }
+        public static T SetRecyclable<T>(this T t, bool recyclable) where T : Tween => t;
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {

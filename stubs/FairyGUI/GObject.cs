@@ -198,7 +198,6 @@ namespace FairyGUI
     /// <summary>A display object that hosts a Unity GameObject (a Spine skeleton, an effect) in the UI.</summary>
     public class GoWrapper : DisplayObject
     {
-        public GoWrapper() { }
         public GoWrapper(GameObject go) { SetWrapTarget(go, false); }
 
         public GameObject wrapTarget { get; private set; }

@@ -35,8 +35,6 @@ namespace FairyGUI
             AdjustModalLayer();
         }
 
-        public void HideWindow(Window win) => win.Hide();
-
         public void HideWindowImmediately(Window win)
         {
             if (win.parent == this) RemoveChild(win);

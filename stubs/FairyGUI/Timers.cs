@@ -18,7 +18,6 @@ namespace FairyGUI
             public TimerCallback callback;
             public float interval, elapsed;
             public int repeat;
-            public object param;
             public bool removed;
         }
 
@@ -33,23 +32,18 @@ namespace FairyGUI
             }
         }
 
-        public void Add(float interval, int repeat, TimerCallback callback) => Add(interval, repeat, callback, null);
-
         /// <summary>Calls callback every interval seconds, repeat times (0: until removed).</summary>
-        public void Add(float interval, int repeat, TimerCallback callback, object callbackParam)
+        public void Add(float interval, int repeat, TimerCallback callback)
         {
             Entry t = Find(callback);
             if (t == null) _entries.Add(t = new Entry { callback = callback });
             t.interval = interval;
             t.repeat = repeat;
-            t.param = callbackParam;
             t.elapsed = 0;
         }
 
         /// <summary>Calls callback every frame until removed.</summary>
-        public void AddUpdate(TimerCallback callback) => Add(0, 0, callback, null);
-
-        public bool Exists(TimerCallback callback) => Find(callback) != null;
+        public void AddUpdate(TimerCallback callback) => Add(0, 0, callback);
 
         public void Remove(TimerCallback callback)
         {
@@ -71,7 +65,7 @@ namespace FairyGUI
                 if (t.elapsed + 1e-5f < t.interval) continue;
                 t.elapsed = Mathf.Max(0, t.elapsed - t.interval);
                 if (t.repeat > 0 && --t.repeat == 0) Remove(t.callback);
-                t.callback(t.param);
+                t.callback(null);
             }
         }
     }

@@ -21,7 +21,7 @@ namespace FairyGUI
 
     public class GGroup : GObject { }
 
-    public enum AutoSizeType { None, Both, Height, Shrink }
+    public enum AutoSizeType { Both = 1, Height = 2 }
 
     public class TextFormat
     {

@@ -57,17 +57,6 @@ public class TrashMan : MonoBehaviour
         return bin.Spawn();
     }
 
-    /// <summary>An instance from the bin of this prefab; an unpooled clone when no bin holds it.</summary>
-    public static GameObject spawn(GameObject go)
-    {
-        TrashManRecycleBin bin = go == null ? null : recycleBinForGameObjectName(go.name);
-        if (bin != null && bin.prefab == go) return bin.Spawn();
-        GameObject clone = Instantiate(go);
-        clone.transform.position = Vector3.zero;
-        clone.transform.rotation = Quaternion.identity;
-        return clone;
-    }
-
     /// <summary>Returns a pooled instance to its bin; any other object is destroyed.</summary>
     public static void despawn(GameObject go)
     {

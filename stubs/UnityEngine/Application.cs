@@ -8,9 +8,9 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+    public enum ScreenOrientation { Portrait = 1 }
 
-    public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Application
     {
@@ -114,7 +114,6 @@ namespace UnityEngine
         readonly byte[] m_Bytes;
 
         public TextAsset(byte[] bytes) { m_Bytes = bytes; }
-        public TextAsset(string text) { m_Bytes = System.Text.Encoding.UTF8.GetBytes(text); }
 
         public string text => System.Text.Encoding.UTF8.GetString(m_Bytes);
         public byte[] bytes => m_Bytes;

@@ -10,11 +10,11 @@ using System.Text;
 namespace UnityEngine
 {
     [Flags]
-    public enum CameraType { Game = 1, SceneView = 2, Preview = 4, VR = 8, Reflection = 16 }
+    public enum CameraType { Game = 1 }
 
-    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, Nothing = 4 }
 
-    public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2, DeferredShading = 3 }
+    public enum RenderingPath { UsePlayerSettings = -1 }
 
     public sealed class Camera : Behaviour
     {
@@ -45,12 +45,12 @@ namespace UnityEngine
             return new Vector3((nx + 1f) * 0.5f * pixelWidth, (ny + 1f) * 0.5f * pixelHeight, p.z);
         }
 
-        /// <summary>Renders once into targetTexture: Skybox (no skybox here) and SolidColor clear it to
-        /// backgroundColor, Depth and Nothing keep its pixels. Nothing is drawn.</summary>
+        /// <summary>Renders once into targetTexture: Skybox (no skybox here) clears it to backgroundColor,
+        /// Nothing keeps its pixels. Nothing is drawn.</summary>
         public void Render()
         {
             if (targetTexture == null) return;
-            if (clearFlags == CameraClearFlags.Skybox || clearFlags == CameraClearFlags.SolidColor)
+            if (clearFlags == CameraClearFlags.Skybox)
                 Array.Fill(targetTexture.pixels, (Color32)backgroundColor);
         }
     }

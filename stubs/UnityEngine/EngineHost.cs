@@ -21,10 +21,8 @@ namespace UnityEngine
         static readonly List<(string name, Action build)> s_Scenes = new List<(string, Action)>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static int s_PendingScene = -1;
-        static int s_NextSceneHandle = 1;
-        static Scene s_Active = new Scene(0, -1, "");
+        static Scene s_Active = new Scene(-1, "");
 
-        internal static int ActiveSceneHandle => s_Active.handle;
         internal static Scene ActiveScene => s_Active;
 
         /// <summary>Adds a scene to the build list; its build index is its position.</summary>
@@ -44,7 +42,7 @@ namespace UnityEngine
             s_Scenes.Clear();
             Exceptions.Clear();
             s_PendingScene = -1;
-            s_Active = new Scene(0, -1, "");
+            s_Active = new Scene(-1, "");
             Time.Reset();
             Application.isQuitting = false;
             Input.Reset();
@@ -66,16 +64,12 @@ namespace UnityEngine
         {
             Time.Advance(FrameStep);
             RunStarts();
-            foreach (var mb in s_Behaviours.ToArray())
-                if (mb.m_Started && mb.isActiveAndEnabled) Invoke(mb, "FixedUpdate");
+            SendToStarted("FixedUpdate");
             RunStarts();
-            foreach (var mb in s_Behaviours.ToArray())
-                if (mb.m_Started && mb.isActiveAndEnabled) Invoke(mb, "Update");
-            foreach (var mb in s_Behaviours.ToArray())
-                if (mb.m_Started && mb.isActiveAndEnabled) Invoke(mb, "LateUpdate");
+            SendToStarted("Update");
+            SendToStarted("LateUpdate");
             GUI.BeginPass();
-            foreach (var mb in s_Behaviours.ToArray())
-                if (mb.m_Started && mb.isActiveAndEnabled) Invoke(mb, "OnGUI");
+            SendToStarted("OnGUI");
             EndOfFrame();
             Input.EndFrame();
         }
@@ -94,6 +88,12 @@ namespace UnityEngine
         {
             foreach (var mb in s_Behaviours.ToArray())
                 if (mb.isActiveAndEnabled) Invoke(mb, message, arg);
+        }
+
+        static void SendToStarted(string message)
+        {
+            foreach (var mb in s_Behaviours.ToArray())
+                if (mb.m_Started && mb.isActiveAndEnabled) Invoke(mb, message);
         }
 
         static void RunStarts()
@@ -125,7 +125,7 @@ namespace UnityEngine
             foreach (var go in s_Objects.ToArray())
                 if (!go.m_Destroyed && go.transform.parent == null && !go.m_DontDestroyOnLoad && !go.m_IsAsset) DestroyNow(go);
             var entry = s_Scenes[index];
-            s_Active = new Scene(s_NextSceneHandle++, index, entry.name);
+            s_Active = new Scene(index, entry.name);
             entry.build?.Invoke();
             SceneManager.RaiseLoaded(s_Active);
         }
@@ -249,11 +249,7 @@ namespace UnityEngine
             }
         }
 
-        static readonly HashSet<string> s_OneParameter = new HashSet<string>
-        {
-            "OnApplicationPause", "OnApplicationFocus", "OnTriggerEnter2D", "OnTriggerStay2D", "OnTriggerExit2D",
-            "OnCollisionEnter2D", "OnCollisionStay2D", "OnCollisionExit2D",
-        };
+        static readonly HashSet<string> s_OneParameter = new HashSet<string> { "OnApplicationPause", "OnApplicationFocus" };
 
         static MethodInfo Find(Type type, string message)
         {
@@ -281,7 +277,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 1f / 60f;
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
@@ -293,13 +288,12 @@ namespace UnityEngine
             deltaTime = step * timeScale;
             fixedDeltaTime = deltaTime;
             time += deltaTime;
-            unscaledTime += step;
             realtimeSinceStartup += step;
         }
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0f;
+            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f;
             fixedDeltaTime = 1f / 60f;
             timeScale = 1f;
             frameCount = 0;
@@ -319,20 +313,17 @@ namespace UnityEngine
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
-        internal Scene(int handle, int buildIndex, string name) { this.handle = handle; this.buildIndex = buildIndex; this.name = name; }
+        internal Scene(int buildIndex, string name) { this.buildIndex = buildIndex; this.name = name; }
 
-        internal int handle { get; }
         public int buildIndex { get; }
         public string name { get; }
     }
@@ -351,8 +342,6 @@ namespace UnityEngine.SceneManagement
             if (index < 0) Debug.LogError($"Scene '{sceneName}' couldn't be loaded because it has not been added to the build settings.");
             else EngineHost.RequestLoad(index);
         }
-
-        internal static Scene GetSceneByHandle(int handle) => handle == EngineHost.ActiveSceneHandle ? EngineHost.ActiveScene : new Scene(handle, -1, "DontDestroyOnLoad");
 
         internal static void RaiseLoaded(Scene scene) => sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
     }

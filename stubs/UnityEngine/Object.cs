@@ -11,8 +11,7 @@ namespace UnityEngine
     [Flags]
     public enum HideFlags
     {
-        None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8,
-        DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61
+        HideInHierarchy = 1
     }
 
     public class Object
@@ -43,17 +42,14 @@ namespace UnityEngine
         public override int GetHashCode() => m_InstanceId;
         public override string ToString() => m_Destroyed ? "null" : $"{name} ({GetType().Name})";
 
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
-            if (IsNull(obj)) return;
-            EngineHost.ScheduleDestroy(obj);
+            if (!IsNull(obj)) EngineHost.ScheduleDestroy(obj);
         }
-        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
+
+        public static void DestroyImmediate(Object obj)
         {
-            if (IsNull(obj)) return;
-            EngineHost.DestroyNow(obj);
+            if (!IsNull(obj)) EngineHost.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -62,18 +58,13 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject.m_DontDestroyOnLoad = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original, null);
-        public static Object Instantiate(Object original) => Instantiate(original, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
-        static Object Instantiate(Object original, Transform parent)
+        static Object Instantiate(Object original)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-            if (original is GameObject go) return go.Clone(parent, go.name + "(Clone)");
-            if (original is Component c)
-            {
-                GameObject copy = c.gameObject.Clone(parent, c.gameObject.name + "(Clone)");
-                return copy.GetComponent(c.GetType());
-            }
+            if (original is GameObject go) return go.Clone();
+            if (original is Component c) return c.gameObject.Clone().GetComponent(c.GetType());
             var o = (Object)original.MemberwiseClone();
             o.m_Destroyed = false;
             return o;
@@ -85,15 +76,11 @@ namespace UnityEngine
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_DontDestroyOnLoad;
         internal bool m_IsAsset;
-        internal int m_SceneHandle;
         bool m_ActiveSelf = true;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
-            m_SceneHandle = EngineHost.ActiveSceneHandle;
             var t = new Transform();
             t.m_GameObject = this;
             m_Components.Add(t);
@@ -102,13 +89,10 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)m_Components[0];
-        public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => m_ActiveSelf;
         public bool activeInHierarchy => !m_Destroyed && !m_IsAsset && m_ActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetSceneByHandle(m_SceneHandle);
-
 
         public void SetActive(bool value)
         {
@@ -126,7 +110,6 @@ namespace UnityEngine
             if (type == typeof(Transform)) return transform;
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
-            c.name = name;
             m_Components.Add(c);
             if (c is TextMesh && GetComponent(typeof(MeshRenderer)) == null) AddComponent(typeof(MeshRenderer));
             EngineHost.ComponentAdded(c);
@@ -139,13 +122,6 @@ namespace UnityEngine
         {
             foreach (var c in m_Components)
                 if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_Components)
-                if (!c.m_Destroyed && c.GetType().Name == type) return c;
             return null;
         }
 
@@ -163,13 +139,13 @@ namespace UnityEngine
             return null;
         }
 
-        internal GameObject Clone(Transform parent, string cloneName)
+        internal GameObject Clone()
         {
             // Unity's Instantiate: build the whole copy, copy serialized fields with references into
             // the copied hierarchy remapped to their copies, then wake its behaviours.
             var map = new Dictionary<Object, Object>();
             var pairs = new List<(Component from, Component to)>();
-            GameObject copy = CloneStructure(parent, cloneName, map, pairs);
+            GameObject copy = CloneStructure(null, name + "(Clone)", map, pairs);
             foreach (var (from, to) in pairs) CopySerializedFields(from, to, map);
             foreach (var (_, to) in pairs) EngineHost.ComponentAdded(to);
             return copy;
@@ -229,8 +205,6 @@ namespace UnityEngine
         public override string name { get => m_GameObject != null ? m_GameObject.name : base.name; set { if (m_GameObject != null) m_GameObject.name = value; else base.name = value; } }
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
     }
 
     public class Behaviour : Component
@@ -298,10 +272,7 @@ namespace UnityEngine
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
-        public Transform GetChild(int index) => m_Children[index];
         public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
-
-        public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -314,7 +285,6 @@ namespace UnityEngine
             m_Parent?.m_Children.Remove(this);
             m_Parent = p;
             p?.m_Children.Add(this);
-            if (p != null) gameObject.m_SceneHandle = p.gameObject.m_SceneHandle;
             if (worldPositionStays)
             {
                 rotation = rot;
@@ -327,20 +297,6 @@ namespace UnityEngine
         }
 
         static float Div(float a, float b) => b == 0f ? a : a / b;
-
-        public Transform Find(string n)
-        {
-            string[] parts = n.Split('/');
-            Transform t = this;
-            foreach (var part in parts)
-            {
-                Transform next = null;
-                foreach (var c in t.m_Children) if (c.gameObject.name == part) { next = c; break; }
-                if (next == null) return null;
-                t = next;
-            }
-            return t;
-        }
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -355,21 +311,14 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(m_LocalRotation) * (p - m_LocalPosition);
             return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
         }
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
 
         public Vector3 TransformVector(Vector3 v)
         {
             Vector3 r = m_LocalRotation * Vector3.Scale(m_LocalScale, v);
             return m_Parent == null ? r : m_Parent.TransformVector(r);
         }
-        public Vector3 TransformVector(float x, float y, float z) => TransformVector(new Vector3(x, y, z));
 
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-
-        public void Translate(Vector3 translation) => Translate(translation, Space.Self);
-        public void Translate(Vector3 translation, Space relativeTo) =>
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
+        /// <summary>Moves along the transform's own axes (Space.Self).</summary>
+        public void Translate(Vector3 translation) => position += rotation * translation;
     }
-
-    public enum Space { World, Self }
 }

@@ -2,13 +2,12 @@
 // ContactPoint2D, Physics2D's layer collision matrix and LayerMask. Bookkeeping only: bodies keep
 // the values set on them and nothing is simulated, so no contact or trigger message is sent.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    public enum RigidbodyType2D { Dynamic = 0, Static = 2 }
 
-    public enum CollisionDetectionMode2D { Discrete = 0, Continuous = 1 }
+    public enum CollisionDetectionMode2D { Discrete = 0 }
 
     public sealed class Rigidbody2D : Component
     {
@@ -42,32 +41,27 @@ namespace UnityEngine
         public int GetContacts(ContactPoint2D[] contacts) => 0;
     }
 
+    /// <summary>One path (index 0), as a new collider has.</summary>
     public sealed class PolygonCollider2D : Collider2D
     {
-        readonly List<Vector2[]> m_Paths = new List<Vector2[]> { new Vector2[0] };
+        Vector2[] m_Path = new Vector2[0];
 
-        public int pathCount
+        public Vector2[] GetPath(int index)
         {
-            get => m_Paths.Count;
-            set
-            {
-                while (m_Paths.Count < value) m_Paths.Add(new Vector2[0]);
-                if (m_Paths.Count > value) m_Paths.RemoveRange(value, m_Paths.Count - value);
-            }
+            CheckIndex(index);
+            return (Vector2[])m_Path.Clone();
         }
 
-        /// <summary>Path 0.</summary>
-        public Vector2[] points { get => GetPath(0); set => SetPath(0, value); }
-
-        public Vector2[] GetPath(int index) => (Vector2[])m_Paths[CheckIndex(index)].Clone();
-
         /// <summary>Copies the points in; a null array leaves the path empty.</summary>
-        public void SetPath(int index, Vector2[] points) => m_Paths[CheckIndex(index)] = points == null ? new Vector2[0] : (Vector2[])points.Clone();
-
-        int CheckIndex(int index)
+        public void SetPath(int index, Vector2[] points)
         {
-            if (index < 0 || index >= m_Paths.Count) throw new ArgumentOutOfRangeException(nameof(index), "Path index is out of bounds.");
-            return index;
+            CheckIndex(index);
+            m_Path = points == null ? new Vector2[0] : (Vector2[])points.Clone();
+        }
+
+        static void CheckIndex(int index)
+        {
+            if (index != 0) throw new ArgumentOutOfRangeException(nameof(index), "Path index is out of bounds.");
         }
     }
 
@@ -76,29 +70,16 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
     }
 
-    /// <summary>What a collision message carries. collider and gameObject are the other party's,
-    /// otherCollider is the receiver's own. The constructor is host-side (a test building a message).</summary>
+    /// <summary>What a collision message carries (nothing sends one here): the other party's collider.</summary>
     public class Collision2D
     {
-        public Collision2D(Collider2D collider, Collider2D otherCollider, ContactPoint2D[] contacts)
-        {
-            this.collider = collider;
-            this.otherCollider = otherCollider;
-            this.contacts = contacts ?? new ContactPoint2D[0];
-        }
-
         public Collider2D collider { get; }
-        public Collider2D otherCollider { get; }
         public GameObject gameObject => collider != null ? collider.gameObject : null;
         public ContactPoint2D[] contacts { get; }
-        public int contactCount => contacts.Length;
     }
 
     public struct ContactPoint2D
     {
-        /// <summary>Host-side: a contact at a world point.</summary>
-        public ContactPoint2D(Vector2 point) { this.point = point; }
-
         public Vector2 point { get; }
     }
 
@@ -143,7 +124,6 @@ namespace UnityEngine
 
         public int value { get => m_Mask; set => m_Mask = value; }
 
-        public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int value) => new LayerMask { m_Mask = value };
 
         public static int NameToLayer(string layerName) => layerName == null ? -1 : Array.IndexOf(s_Names, layerName);

@@ -3,7 +3,7 @@
 // reads) are kept for it to read.
 namespace UnityEngine
 {
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft = 0, MiddleCenter = 4 }
 
     public class Renderer : Component
     {
@@ -28,9 +28,9 @@ namespace UnityEngine
         public Vector2[] uv { get; set; } = new Vector2[0];
         public int[] triangles { get; set; } = new int[0];
         public Color32[] colors32 { get; set; } = new Color32[0];
-        public bool isDynamic { get; private set; }
 
-        public void MarkDynamic() => isDynamic = true;
+        /// <summary>A hint for the GPU upload in Unity; nothing to do here.</summary>
+        public void MarkDynamic() { }
 
         public void Clear()
         {
@@ -61,7 +61,7 @@ namespace UnityEngine
         public virtual int height { get; set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3, RGBA32 = 4 }
 
     /// <summary>Pixels are kept (rows bottom-up, as in Unity), created blank on first write.</summary>
     public class Texture2D : Texture
@@ -113,7 +113,6 @@ namespace UnityEngine
 
     public sealed class Font : Object
     {
-        public Font() { }
         public Font(string name) { this.name = name; }
 
         public Material material { get; set; } = new Material((Shader)null);
