@@ -230,7 +230,6 @@ namespace ClockStone
         public float volumeTotal => !m_Music && m_Controller.soundMuted ? 0f : volume * audioItem.Volume * category.Volume;
 
         public bool IsPaused() => m_Paused;
-        public bool IsPlaying() => !m_Stopped && !m_Paused && m_Delay <= 0f;
 
         internal void Begin(AudioController controller, string id, AudioItem item, AudioCategory cat, float vol, float delay, float startTime, bool music)
         {

@@ -267,7 +267,6 @@ public static class LightGameSDKHost
         Calls.Clear();
         LGCallbackQueue.Clear();
         LightGameSDK.Forget();
-        LightGameSdkHelper.MailUiManager.Instance.shownMails.Clear();
     }
 
     internal static bool TakeFill() { bool f = s_FillNextRewardVideo; s_FillNextRewardVideo = false; return f; }
@@ -334,18 +333,13 @@ namespace LightGameSdkHelper
         public static void ExitAdVolumeMode() => LightGameSDKHost.Record("ExitAdVolumeMode");
     }
 
-    /// <summary>The SDK's mail page; with no screen it keeps the mail JSON it was asked to show.</summary>
+    /// <summary>The SDK's mail page; it has nothing to show on this host, so the call is recorded.</summary>
     public class MailUiManager
     {
         public static MailUiManager Instance { get; } = new MailUiManager();
 
-        internal readonly List<string> shownMails = new List<string>();
-
-        /// <summary>The mail JSON of each ShowMailUi call, in order (host side).</summary>
-        public IReadOnlyList<string> ShownMails => shownMails;
-
         MailUiManager() { }
 
-        public void ShowMailUi(string mailsJson) => shownMails.Add(mailsJson);
+        public void ShowMailUi(string mailsJson) => LightGameSDKHost.Record("ShowMailUi", mailsJson);
     }
 }

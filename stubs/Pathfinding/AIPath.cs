@@ -16,8 +16,6 @@ namespace Pathfinding
         public float radius = 0.5f;
         public float maxSpeed = 1f;
         public float maxAcceleration = -2.5f;
-        public bool canMove = true;
-        public bool canSearch = true;
         public bool enableRotation = true;
         /// <summary>Kept; not applied (agents move in their plane only).</summary>
         public Vector3 gravity = new Vector3(float.NaN, float.NaN, float.NaN);
@@ -37,7 +35,6 @@ namespace Pathfinding
         public Vector3 destination { get; set; } = s_Nowhere;
         public bool hasPath { get; private set; }
         public bool reachedEndOfPath { get; protected set; }
-        public bool reachedDestination => reachedEndOfPath && PlaneDistance(transform.position, destination) <= endReachedDistance;
 
         /// <summary>Makes the path the line to the current destination; a new end point starts a new arrival.</summary>
         public void SearchPath()
@@ -52,22 +49,14 @@ namespace Pathfinding
             reachedEndOfPath = PlaneDistance(transform.position, m_PathEnd) <= endReachedDistance;
         }
 
-        public void Teleport(Vector3 newPosition, bool clearPath = true)
-        {
-            transform.position = newPosition;
-            if (!clearPath) return;
-            hasPath = false;
-            reachedEndOfPath = false;
-        }
-
         /// <summary>Called once when the agent arrives at the end of its path.</summary>
         public virtual void OnTargetReached() { }
 
         void Update()
         {
-            if (canSearch) SearchPath();
+            SearchPath();
             if (!hasPath) return;
-            if (canMove && !reachedEndOfPath)
+            if (!reachedEndOfPath)
             {
                 Vector3 pos = transform.position, end = m_PathEnd;
                 if (orientation == OrientationMode.ZAxisForward) end.z = pos.z;
@@ -86,7 +75,8 @@ namespace Pathfinding
             orientation == OrientationMode.ZAxisForward ? Vector2.Distance(a, b) : Vector2.Distance(new Vector2(a.x, a.z), new Vector2(b.x, b.z));
     }
 
-    /// <summary>Sets its AIPath's destination to the target's position each frame and before each search.</summary>
+    /// <summary>Sets its AIPath's destination to the target's position before each search (which
+    /// AIPath makes every frame).</summary>
     public class AIDestinationSetter : MonoBehaviour
     {
         public Transform target;
@@ -95,15 +85,15 @@ namespace Pathfinding
         void OnEnable()
         {
             m_Ai = GetComponent<AIPath>();
-            if (m_Ai != null) m_Ai.onSearchPath += Update;
+            if (m_Ai != null) m_Ai.onSearchPath += SetDestination;
         }
 
         void OnDisable()
         {
-            if (m_Ai != null) m_Ai.onSearchPath -= Update;
+            if (m_Ai != null) m_Ai.onSearchPath -= SetDestination;
         }
 
-        void Update()
+        void SetDestination()
         {
             if (target != null && m_Ai != null) m_Ai.destination = target.position;
         }

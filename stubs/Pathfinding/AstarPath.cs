@@ -17,13 +17,7 @@ public class AstarPath : MonoBehaviour
     /// <summary>Host side: every graph scanned, in scan order (a graph scanned twice is listed twice).</summary>
     public readonly List<NavGraph> ScannedGraphs = new List<NavGraph>();
 
-    public NavGraph[] graphs => data.graphs;
-
-    void Awake()
-    {
-        active = this;
-        data.active = this;
-    }
+    void Awake() => active = this;
 
     void OnDestroy()
     {
@@ -45,15 +39,12 @@ namespace Pathfinding
 {
     public class AstarData
     {
-        public AstarPath active { get; internal set; }
         public NavGraph[] graphs = new NavGraph[0];
 
         public NavGraph AddGraph(Type type)
         {
             if (!typeof(NavGraph).IsAssignableFrom(type)) throw new ArgumentException(type + " is not a graph type");
             var graph = (NavGraph)Activator.CreateInstance(type);
-            graph.active = active;
-            graph.graphIndex = (uint)graphs.Length;
             Array.Resize(ref graphs, graphs.Length + 1);
             graphs[graphs.Length - 1] = graph;
             return graph;
@@ -62,9 +53,6 @@ namespace Pathfinding
 
     public abstract class NavGraph
     {
-        public AstarPath active;
-        public uint graphIndex;
-
         /// <summary>Nodes made by the last scan.</summary>
         public abstract int CountNodes();
 

@@ -12,8 +12,6 @@ namespace Spine
         }
 
         public string Name { get; }
-
-        public override string ToString() => Name;
     }
 
     public class RegionAttachment : Attachment

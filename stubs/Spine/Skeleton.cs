@@ -2,31 +2,12 @@
 // and SlotData, and the live Skeleton with Bones and Slots. World transforms follow the bone chain
 // (rotation in degrees, scale, no shear); the skeleton's own origin is (0, 0) in its GameObject.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace Spine
 {
-    public class ExposedList<T> : IEnumerable<T>
-    {
-        public T[] Items = new T[4];
-        public int Count;
-
-        public T this[int index] => Items[index];
-
-        public void Add(T item)
-        {
-            if (Count == Items.Length) Array.Resize(ref Items, Count * 2);
-            Items[Count++] = item;
-        }
-
-        public IEnumerator<T> GetEnumerator()
-        {
-            for (int i = 0; i < Count; i++) yield return Items[i];
-        }
-
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
-    }
+    /// <summary>The game only walks these lists.</summary>
+    public class ExposedList<T> : List<T> { }
 
     public class SkeletonData
     {
@@ -79,14 +60,12 @@ namespace Spine
         public string name;
         internal readonly Dictionary<string, Attachment> attachments = new Dictionary<string, Attachment>();
 
-        public SlotData(int index, string name, BoneData boneData)
+        public SlotData(string name, BoneData boneData)
         {
-            Index = index;
             this.name = name;
             BoneData = boneData;
         }
 
-        public int Index { get; }
         public string Name => name;
         public BoneData BoneData { get; }
         /// <summary>Name of the attachment shown in the setup pose, or null.</summary>
@@ -99,16 +78,14 @@ namespace Spine
 
         float a = 1f, b, c, d = 1f, worldX, worldY;
 
-        public Bone(BoneData data, Skeleton skeleton, Bone parent)
+        public Bone(BoneData data, Bone parent)
         {
             Data = data;
-            Skeleton = skeleton;
             Parent = parent;
             SetToSetupPose();
         }
 
         public BoneData Data { get; }
-        public Skeleton Skeleton { get; }
         public Bone Parent { get; }
         public float X { get; set; }
         public float Y { get; set; }
@@ -177,7 +154,7 @@ namespace Spine
 
         public SlotData Data => data;
         public Bone Bone => bone;
-        public Attachment Attachment { get => attachment; set => attachment = value; }
+        public Attachment Attachment => attachment;
 
         public void SetToSetupPose()
         {
@@ -190,16 +167,11 @@ namespace Spine
         public Skeleton(SkeletonData data)
         {
             Data = data ?? throw new ArgumentNullException(nameof(data));
-            var bones = new Bone[data.Bones.Count];
-            foreach (var bd in data.Bones)
-            {
-                Bone bone = new Bone(bd, this, bd.Parent == null ? null : bones[bd.Parent.Index]);
-                bones[bd.Index] = bone;
-                Bones.Add(bone);
-            }
+            // Bones and slots keep the data's order, so a BoneData's Index is its bone's index.
+            foreach (var bd in data.Bones) Bones.Add(new Bone(bd, bd.Parent == null ? null : Bones[bd.Parent.Index]));
             foreach (var sd in data.Slots)
             {
-                Slot slot = new Slot(sd, bones[sd.BoneData.Index]);
+                Slot slot = new Slot(sd, Bones[sd.BoneData.Index]);
                 Slots.Add(slot);
                 DrawOrder.Add(slot);
             }
@@ -215,10 +187,9 @@ namespace Spine
         public float G { get; set; } = 1f;
         public float B { get; set; } = 1f;
         public float A { get; set; } = 1f;
-        /// <summary>Seconds the skeleton has been updated for.</summary>
-        public float Time { get; set; }
 
-        public void Update(float delta) => Time += delta;
+        /// <summary>Placeholder skeletons have nothing that moves with time alone.</summary>
+        public void Update(float delta) { }
 
         public void UpdateWorldTransform()
         {
@@ -227,17 +198,7 @@ namespace Spine
 
         public void SetToSetupPose()
         {
-            SetBonesToSetupPose();
-            SetSlotsToSetupPose();
-        }
-
-        public void SetBonesToSetupPose()
-        {
             foreach (var bone in Bones) bone.SetToSetupPose();
-        }
-
-        public void SetSlotsToSetupPose()
-        {
             foreach (var slot in Slots) slot.SetToSetupPose();
         }
 

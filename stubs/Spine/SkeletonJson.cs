@@ -59,7 +59,7 @@ namespace Spine
                 if (data.FindSlot(name) != null) throw Error("duplicate slot " + name);
                 string boneName = Str(s, "bone") ?? throw Error("slot " + name + " has no bone");
                 BoneData bone = data.FindBone(boneName) ?? throw Error($"bone {boneName} of slot {name} not found");
-                var slot = new SlotData(data.Slots.Count, name, bone) { AttachmentName = Str(s, "attachment") };
+                var slot = new SlotData(name, bone) { AttachmentName = Str(s, "attachment") };
                 if (s.TryGetProperty("attachments", out JsonElement attachments))
                     foreach (JsonProperty a in attachments.EnumerateObject())
                         slot.attachments[a.Name] = ReadAttachment(a.Name, a.Value, scale);

@@ -1,9 +1,8 @@
 // Stand-in for the UTNotifications plugin (namespace UTNotifications): local notifications are kept
 // in a schedule instead of going to the OS. A scheduled notification is received (the
 // OnNotificationsReceived event) when Time.realtimeSinceStartup reaches its time, checked each
-// frame, or at once when the host calls Deliver(id); Click(id) stands for the user tapping it.
-// Notifications are allowed and enabled unless the game turns them off.
-using System;
+// frame, or at once when the host calls Deliver(id). Notifications are allowed and enabled unless
+// the game turns them off.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -14,17 +13,10 @@ namespace UTNotifications
         public int id;
         public string title;
         public string text;
-        public IDictionary<string, string> userData;
-        public string notificationProfile;
-        public int badgeNumber;
     }
 
     /// <summary>A notification button; the game passes none.</summary>
-    public sealed class Button
-    {
-        public string title;
-        public IDictionary<string, string> userData;
-    }
+    public sealed class Button { }
 
     /// <summary>Host side: one pending notification.</summary>
     public sealed class ScheduledNotification
@@ -50,7 +42,6 @@ namespace UTNotifications
 
         bool m_Initialized;
         bool m_Enabled = true;
-        int m_Badge;
         readonly List<ScheduledNotification> m_Scheduled = new List<ScheduledNotification>();
 
         /// <summary>The one manager, made on first use on a hidden object kept across scenes.</summary>
@@ -86,14 +77,14 @@ namespace UTNotifications
             if (!enabled) m_Scheduled.Clear();
         }
 
-        public void SetBadge(int badgeNumber) => m_Badge = badgeNumber;
-        public int GetBadge() => m_Badge;
+        /// <summary>There is no app icon to badge here.</summary>
+        public void SetBadge(int badgeNumber) { }
 
         public void ScheduleNotification(int triggerInSeconds, string title, string text, int id, IDictionary<string, string> userData = null, string notificationProfile = null, int badgeNumber = -1, ICollection<Button> buttons = null) =>
-            Schedule(triggerInSeconds, 0, title, text, id, userData, notificationProfile, badgeNumber);
+            Schedule(triggerInSeconds, 0, title, text, id);
 
         public void ScheduleNotificationRepeating(int firstTriggerInSeconds, int intervalSeconds, string title, string text, int id, IDictionary<string, string> userData = null, string notificationProfile = null, int badgeNumber = -1, ICollection<Button> buttons = null) =>
-            Schedule(firstTriggerInSeconds, intervalSeconds, title, text, id, userData, notificationProfile, badgeNumber);
+            Schedule(firstTriggerInSeconds, intervalSeconds, title, text, id);
 
         public void CancelNotification(int id) => m_Scheduled.RemoveAll(s => s.notification.id == id);
 
@@ -109,18 +100,7 @@ namespace UTNotifications
             return true;
         }
 
-        /// <summary>Host side: the user taps the notification with this id; it is received and the
-        /// click is reported. False when none is scheduled.</summary>
-        public bool Click(int id)
-        {
-            ScheduledNotification s = m_Scheduled.Find(x => x.notification.id == id);
-            if (s == null) return false;
-            Advance(s);
-            OnNotificationClicked?.Invoke(s.notification);
-            return true;
-        }
-
-        void Schedule(int inSeconds, int interval, string title, string text, int id, IDictionary<string, string> userData, string profile, int badge)
+        void Schedule(int inSeconds, int interval, string title, string text, int id)
         {
             if (!m_Initialized)
             {
@@ -129,7 +109,7 @@ namespace UTNotifications
             }
             if (!m_Enabled) return;
             CancelNotification(id);
-            var notification = new ReceivedNotification { id = id, title = title, text = text, userData = userData, notificationProfile = profile, badgeNumber = badge };
+            var notification = new ReceivedNotification { id = id, title = title, text = text };
             Insert(new ScheduledNotification { notification = notification, triggerTime = Time.realtimeSinceStartup + inSeconds, intervalSeconds = interval });
         }
 
