@@ -201,15 +201,7 @@ public class DataUtils : SingletonData<DataUtils>
     /// </summary>
     public static MethodInfo getMethod(object obj, string name, bool nonPublic)
     {
-        var flags = BindingFlags.Instance | BindingFlags.Public | (nonPublic ? BindingFlags.NonPublic : 0);
-        foreach (MethodInfo mi in obj.GetType().GetMethods(flags))
-        {
-            if (mi.Name == name && mi.GetParameters().Length == 1)
-            {
-                return mi;
-            }
-        }
-        return null;
+        return getMethod(obj, name, 1, nonPublic);
     }
 
     /// <summary>
@@ -217,8 +209,13 @@ public class DataUtils : SingletonData<DataUtils>
     /// </summary>
     public static MethodInfo getMethod(object obj, string name, object[] ps)
     {
-        int count = ps == null ? 0 : ps.Length;
-        foreach (MethodInfo mi in obj.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        return getMethod(obj, name, ps == null ? 0 : ps.Length, true);
+    }
+
+    static MethodInfo getMethod(object obj, string name, int count, bool nonPublic)
+    {
+        var flags = BindingFlags.Instance | BindingFlags.Public | (nonPublic ? BindingFlags.NonPublic : 0);
+        foreach (MethodInfo mi in obj.GetType().GetMethods(flags))
         {
             if (mi.Name == name && mi.GetParameters().Length == count)
             {

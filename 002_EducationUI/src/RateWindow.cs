@@ -11,7 +11,10 @@ public class RateWindow : PopupWindow
     private RateNode _rateNode;
     private GButton[] _stars;
 
-    public int rating { get; private set; }
+    public int rating
+    {
+        get { return _rateNode.status.selectedIndex; }
+    }
 
     protected override void OnInit()
     {
@@ -34,7 +37,6 @@ public class RateWindow : PopupWindow
 
     private void selectRating(int stars)
     {
-        rating = stars;
         _rateNode.status.selectedIndex = stars;
         for (int i = 0; i < _stars.Length; i++)
         {

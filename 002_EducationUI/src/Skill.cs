@@ -5,8 +5,6 @@ using System.Collections.Generic;
 /// </summary>
 public class Skill
 {
-    public string type;
-
     public string tag;
 
     /// <summary>

@@ -32,7 +32,6 @@ public class SkillManager
             removeSkills(s => s == old);
         }
         Skill skill = DataUtils.Instance.getObject<Skill>(type);
-        skill.type = type;
         skill.tag = tag;
         skill.needRemove = needRemove;
         _configs?.TryGetValue(type, out skill.config);

@@ -21,16 +21,10 @@ namespace GuideUI
 
         public const string URL = "ui://gu1deu1pgl0";
 
-        private GuideNodeLayerTouchStatus _touchStatus = GuideNodeLayerTouchStatus.Block;
-
         public GuideNodeLayerTouchStatus TouchStatus
         {
-            get { return _touchStatus; }
-            set
-            {
-                _touchStatus = value;
-                touchable = value == GuideNodeLayerTouchStatus.Block;
-            }
+            get { return touchable ? GuideNodeLayerTouchStatus.Block : GuideNodeLayerTouchStatus.Through; }
+            set { touchable = value == GuideNodeLayerTouchStatus.Block; }
         }
 
         public static GuideNodeLayer CreateInstance()
