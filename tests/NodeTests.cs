@@ -8,7 +8,7 @@ public class NodeTests : GameTest
 {
     static CCLabelTTF Label(string title) => CCLabelTTF.label(title, "Arial", 10);
 
-    static string Chain(INode from)
+    internal static string Chain(INode from)
     {
         var titles = new System.Collections.Generic.List<string>();
         for (INode n = from; n != null; n = n.next) titles.Add(n.title ?? "-");

@@ -7,13 +7,6 @@ using Xunit;
 /// <summary>SkeletonAnimation: Spine playback, the node side, bone and slot queries, pooled instances.</summary>
 public class SkeletonTests : GameTest
 {
-    static string Chain(INode from)
-    {
-        var titles = new System.Collections.Generic.List<string>();
-        for (INode n = from; n != null; n = n.next) titles.Add(n.title ?? "-");
-        return string.Join(",", titles);
-    }
-
     [Fact]
     public void AnimationsPlayByNameOnceOrLoopingAndChain()
     {
@@ -66,7 +59,7 @@ public class SkeletonTests : GameTest
         root.addChild(after, 2, "after");
         root.addChild(sa, 1, "sa");
         sa.addChild(label, 0, "label");
-        Assert.Equal("-,sa,label,after", Chain(root));
+        Assert.Equal("-,sa,label,after", NodeTests.Chain(root));
         Assert.Same(label, root.getChild("label", true));
         SingletonData<BattleUtils>.Instance.refreshZorder(false, root);
         Assert.Equal(1, sa.render.sortingOrder);
@@ -94,7 +87,7 @@ public class SkeletonTests : GameTest
         Assert.True(label.render.enabled);
 
         sa.removeFromParent();
-        Assert.Equal("-,after", Chain(root));
+        Assert.Equal("-,after", NodeTests.Chain(root));
         Assert.Null(sa.parent);
         Assert.False(sa.gameObject.activeSelf);
     }

@@ -157,14 +157,12 @@ public sealed class LocalizableDataHandler : ConfigHandler<LocalizableDataHandle
 }
 
 /// <summary>
-/// Formats dates in the current language.
+/// Formats dates in the current language. The game formats no dates, so a language change has
+/// nothing to redo.
 /// </summary>
 public static class DateTimeFormatter
 {
-    public static string language { get; private set; }
-
     public static void ChangeLanguage()
     {
-        language = Common.GetCurrentLanguage();
     }
 }
