@@ -1,5 +1,6 @@
 using System.Linq;
 using DG.Tweening;
+using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -58,10 +59,43 @@ public class NodeTests : GameTest
         Assert.Equal(new Color(0.5f, 1f, 0.5f, 0.4f), child.displayColor);
         Assert.Equal(0.4f, child.render.material.color.a, 3);
 
+        // The own alpha is what a new value is compared with; a colour keeps the cascaded alpha;
+        // labels of one font each fade their own copy of its material.
+        CCLabelTTF grandchild = Label("grandchild");
+        grandchild.cascadeOpacityEnabled = true;
+        child.addChild(grandchild);
+        child.alpha = 0.4f;
+        child.color = Color.red;
+        grandchild.alpha = 0.5f;
+        Assert.Equal(0.4f, child.alpha);
+        Assert.Equal(new Color(0.5f, 0f, 0f, 0.2f), child.displayColor);
+        Assert.Equal(0.1f, grandchild.displayColor.a, 3);
+        Assert.Equal(0.2f, child.render.material.color.a, 3);
+
         parent.visible = false;
         Assert.False(child.render.enabled);
         parent.visible = true;
         Assert.True(child.render.enabled);
+    }
+
+    [Fact]
+    public void AZOrderChangeMovesTheNodeAmongItsSiblings()
+    {
+        CCNode root = CCNode.node<CCNode>("Root");
+        SkeletonAnimation a = "human".getSkeletonAnimation(1f);
+        CCLabelTTF a1 = Label("a1"), a2 = Label("a2"), b = Label("b"), c = Label("c"), d = Label("d");
+        root.addChild(b, 2, "b");
+        root.addChild(a, 1, "a");
+        root.addChild(c, 3, "c");
+        a.addChild(a1, 1, "a1");
+        a.addChild(a2, 2, "a2");
+
+        a.zOrder = 9;
+        a1.zOrder = 3;
+        root.addChild(d, 5, "d");
+        Assert.Equal(new INode[] { b, c, d, a }, root.childrenArray);
+        Assert.Equal(new INode[] { a2, a1 }, a.childrenArray);
+        Assert.Equal("-,b,c,d,a,a2,a1", Chain(root));
     }
 
     class PhaseNode : CCNode

@@ -198,8 +198,7 @@ public class CCNode : MonoBehaviour, INode, INodeSetter {
     }
     public virtual float alpha {
         set {
-            // The same-value check compares against the display alpha, not the stored alpha.
-            if (_displayColor.a == value) {
+            if (_color.a == value) {
                 return;
             }
             // Both alphas are set first, then the cascade may lower the display alpha by the
@@ -256,6 +255,9 @@ public class CCNode : MonoBehaviour, INode, INodeSetter {
             }
             if (renderExist) {
                 render.sortingOrder = _zOrder;
+            }
+            if (parentExist) {
+                parent.reorderChild(this);
             }
             removeSortingList();
             addSortingList();
@@ -373,11 +375,10 @@ public class CCNode : MonoBehaviour, INode, INodeSetter {
             return _color;
         }
         set {
-            float a = _color.a;
-            // Only RGB changes here. The previous alpha is restored on both colours, so the alpha
-            // of the value passed in is ignored.
-            _displayColor = _color = value;
-            _displayColor.a = _color.a = a;
+            // Only RGB changes here. Both alphas keep their values, so the alpha of the value
+            // passed in is ignored.
+            _color = new Color(value.r, value.g, value.b, _color.a);
+            _displayColor = new Color(value.r, value.g, value.b, _displayColor.a);
             cascadeColorIfNeeded();
             handleColorChanged();
         }
@@ -571,6 +572,11 @@ public class CCNode : MonoBehaviour, INode, INodeSetter {
         child.zLayer = layer;
         child.zOrder = z;
         child.layer = _layer;
+        child.onEnter();
+        child.onEnterTransitionDidFinish();
+    }
+    public void reorderChild(INode child) {
+        _children.Remove(child);
         int index = 0;
         // The child is inserted after the last child whose z is less than or equal to its own, so
         // children with equal z keep the order they were added in.
@@ -581,8 +587,6 @@ public class CCNode : MonoBehaviour, INode, INodeSetter {
             }
         }
         _children.Insert(index, child);
-        child.onEnter();
-        child.onEnterTransitionDidFinish();
     }
 
     public void remove() {

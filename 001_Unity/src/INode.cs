@@ -47,6 +47,7 @@ public interface INode
     void removeFromParent();
     void removeChild(INode child, bool cleanup);
     void addChild(INode child);
+    void reorderChild(INode child);
     void getSortingList(out INode bi, out INode ei);
     void updateSortingList(ref int sortingOrder);
     Vector2 convertToNodeSpace(Vector2 vector);

@@ -8,11 +8,22 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material m_Material;
+        bool m_Instanced;
 
         public bool enabled { get; set; } = true;
         public string sortingLayerName { get; set; } = "Default";
         public int sortingOrder { get; set; }
-        public Material material { get => m_Material ??= new Material((Shader)null); set => m_Material = value; }
+        /// <summary>As in Unity, the first read gives the renderer its own copy of the assigned material.</summary>
+        public Material material
+        {
+            get
+            {
+                if (!m_Instanced) m_Material = m_Material == null ? new Material((Shader)null) : new Material(m_Material);
+                m_Instanced = true;
+                return m_Material;
+            }
+            set { m_Material = value; m_Instanced = false; }
+        }
     }
 
     public class MeshRenderer : Renderer { }
@@ -49,6 +60,7 @@ namespace UnityEngine
     public class Material : Object
     {
         public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; }
 
         public Shader shader { get; set; }
         public Texture mainTexture { get; set; }

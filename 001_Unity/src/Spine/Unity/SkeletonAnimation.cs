@@ -527,9 +527,7 @@ namespace Spine.Unity {
                 return color.a;
             }
             set {
-                // The check is against the displayed alpha, not the own alpha, so with cascading
-                // on, an own value equal to the current product can be skipped.
-                if (_displayColor.a == value)
+                if (_color.a == value)
                 {
                     return;
                 }
@@ -575,6 +573,9 @@ namespace Spine.Unity {
                 //sr
                 if (renderExist) {
                     render.sortingOrder = _zOrder;
+                }
+                if (parentExist) {
+                    parent.reorderChild(this);
                 }
                 // The node is unlinked and relinked so its place in the prev/next chain matches
                 // the new zOrder.
@@ -687,11 +688,10 @@ namespace Spine.Unity {
                 return _color;
             }
             set {
-                float a = _color.a;
-                // Only RGB is taken from the new colour; the existing alpha is kept, and alpha is
+                // Only RGB is taken from the new colour; both alphas are kept, and alpha is
                 // changed only through the alpha property.
-                _displayColor = _color = value;
-                _displayColor.a = _color.a = a;
+                _color = new Color(value.r, value.g, value.b, _color.a);
+                _displayColor = new Color(value.r, value.g, value.b, _displayColor.a);
 
                 cascadeColorIfNeeded();
                 // player
@@ -878,6 +878,11 @@ namespace Spine.Unity {
             child.zLayer = layer;
             child.zOrder = z;
             child.layer = this._layer;
+            child.onEnter();
+            child.onEnterTransitionDidFinish();
+        }
+        public void reorderChild(INode child) {
+            _children.Remove(child);
             int i = 0;
             // The list is scanned from the end for the last child whose zOrder is less than or
             // equal to the new one, and the child is inserted after it; equal zOrders keep
@@ -889,8 +894,6 @@ namespace Spine.Unity {
                 }
             }
             _children.Insert(i, child);
-            child.onEnter();
-            child.onEnterTransitionDidFinish();
         }
         public void remove()
         {
