@@ -573,7 +573,7 @@ public class Global
 
             // Escape does nothing while the spinner is visible or before the common package is
             // loaded.
-            if (_loadingNode != null && _loadingNode.show)
+            if (_loadingNode != null && _loadingNode.visible)
             {
                 return;
             }
