@@ -165,6 +165,10 @@ public class DataTests : GameTest
         data.addEnergy(5000);
         Assert.True(reached);
         Assert.Equal(2000, data.totalEnergy);
+        data.lateUpdate(0);
+        Frames(1);
+        Restart();
+        Assert.Equal(2000, Start().totalEnergy);
     }
 
     [Fact]

@@ -71,7 +71,7 @@ public class PopupTests : GameTest
         Assert.True(HostInput.Click(pane.GetChild("restoreButton")));
         Frames(2);
         Assert.Contains("QueryPaySupport 1", LightGameSDKHost.Calls);
-        Assert.Equal("Nothing to restore", OnRoot<NoticeInformationNode>().infoNode.titleLabel.text);
+        Assert.Equal("Restore failed: payment is not supported", OnRoot<NoticeInformationNode>().infoNode.titleLabel.text);
         Assert.False(DataHandler<ShopDataHandler>.Instance.adsRemoved);
 
         Assert.True(HostInput.Click(pane.GetChild("closeButton")));
@@ -96,7 +96,8 @@ public class PopupTests : GameTest
         Assert.Equal(gold + 1e8, node.mainData.totalGold);
         Assert.Equal(gem + 1e8, node.mainData.totalGem);
 
-        Assert.True(HostInput.Click(Row(3)));   // "testUIAds": TestNode has no such method, nothing runs
+        Assert.True(HostInput.Click(Row(3)));
+        Assert.IsType<EnergyAddWindow>(Popups.GetTopWindow()).Hide();
         TextWriter console = Console.Out;
         var log = new StringWriter();
         Console.SetOut(log);
@@ -104,6 +105,8 @@ public class PopupTests : GameTest
         finally { Console.SetOut(console); }
         Assert.Contains("number 1000=>1K", log.ToString());
         Assert.Contains("number 1000000=>1M", log.ToString());
+        Assert.Contains("number 999999999999=>999B", log.ToString());
+        Assert.Contains("number 9999999999999=>9.99T", log.ToString());
 
         TapticEngine.Triggered.Clear();
         for (int i = 6; i < 13; i++) Assert.True(HostInput.Click(Row(i)));

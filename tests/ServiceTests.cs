@@ -124,7 +124,7 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
-    public void FirstLoginSchedulesTheDailyReminderWhichReschedulesWhenItFires()
+    public void EveryStartSchedulesTheDailyReminderWhichReschedulesWhenItFires()
     {
         EducationTests.Enter();
         var manager = UTNotifications.Manager.Instance;
@@ -139,6 +139,11 @@ public class ServiceTests : GameTest
         var next = Assert.Single(manager.Scheduled);
         Assert.NotSame(reminder, next);
         AssertDueAtNoonOrEight(next);
+
+        // A second start on the same data logs in again and schedules the reminder anew.
+        Restart();
+        EducationTests.Enter();
+        AssertDueAtNoonOrEight(Assert.Single(UTNotifications.Manager.Instance.Scheduled));
     }
 
     [Fact]
@@ -285,6 +290,27 @@ public class ServiceTests : GameTest
     }
 
     [Fact]
+    public void LoginSwitchAndBindGoToTheSdkAndReportItsFailure()
+    {
+        var sdk = StartSdk();
+        var failed = new List<int>();
+        Action<LGSDKBaseResult> onFailed = r => failed.Add(r.Errno);
+        LGSDKManager.OnAccountLoginFailed += onFailed;
+        try
+        {
+            sdk.NormalLogin();
+            sdk.SwitchAccount();
+            sdk.VisitorAccountBind();
+            Frames(2);
+        }
+        finally
+        {
+            LGSDKManager.OnAccountLoginFailed -= onFailed;
+        }
+        Assert.Equal(new[] { -1, -1, -1 }, failed);
+    }
+
+    [Fact]
     public void AntiAddictionResultsMapToTheirCertWindows()
     {
         var sdk = StartSdk();
@@ -315,6 +341,9 @@ public class ServiceTests : GameTest
         var items = new (string section, string item, string toast, string call)[]
         {
             ("login_function", "check_if_visitors", "isVisitor : True", null),
+            ("login_function", "login", "login OnFail:{-1} | errorMsg:{login is not supported}", "Login"),
+            ("login_function", "switch_account", "switch OnFail:{-1} | errMsg:{login is not supported}", "SwitchAccount"),
+            ("login_function", "guest_account_binding", "Account bind OnFail:{-1} | errMsg:{login is not supported}", "BindAccount"),
             ("login_function", "clear_account_token", "clear token", "ClearToken"),
             ("payment_function", "payment", "code = -1 error=payment is not supported; unpaid", "Pay app_name=product_01&notify_interval=600"),
             ("payment_function", "check_if_payment_is_supported", "code = -1 error=payment is not supported", "QueryPaySupport 600"),
@@ -325,7 +354,7 @@ public class ServiceTests : GameTest
             ("appreciation_functions", "webview_browser", null, "StartBrowser https://community.example/uapp/front/community?from=2"),
             ("screen_recording", "start", "example screen record OnFail : -1,errMsg:screen recording is not supported", "ScreenRecordOperate START"),
             ("screen_recording", "on_click_sharing_of_dou_yin", "请先录制视频", null),
-            ("dou_yin_share", "share_pictures", "sd card is not ready", null),
+            ("dou_yin_share", "share_pictures", "DouYinShare OnFail:-1,errMsg:Douyin share is not supported", "DouYinShare PICTURE"),
             ("dou_yin_share", "on_click_quality_video_sharing", "HighQuality video share fail:-1:Douyin share is not supported", "HighQualityVideoShare"),
             ("cross_promotion", "show_cross_promotion_window", null, "ShowFloatWindow 0 0 "),
             ("feedback_system", "user_feedback", null, "OpenUserFeedback"),

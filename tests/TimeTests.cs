@@ -76,4 +76,13 @@ public class TimeTests : GameTest
         Assert.InRange(ntp.ZeroTimeStamp - ntp.time, 1, 25 * 3600);
         Assert.True(account.dataRoot.canSwitch);
     }
+
+    [Fact]
+    public void TheEducationSceneSynchronisesTheTimeOnTheHubsTicks()
+    {
+        EducationTests.Enter();
+        Assert.False(NTPManger.Instance.isEffective);
+        Frames(6 * 60);
+        Assert.True(NTPManger.Instance.isEffective);
+    }
 }

@@ -101,8 +101,8 @@ public static class ObjectConvert
         if (Math.Abs(value) >= 1000) {
             return value.ToString("0.##e+0", CultureInfo.InvariantCulture) + Units[unit];
         }
-        double scale = unit == 0 || Math.Abs(value) >= 100 ? 1 : Math.Abs(value) >= 10 ? 10 : 100;
-        value = Math.Truncate(value * scale + 1e-9) / scale;
+        decimal scale = unit == 0 || Math.Abs(value) >= 100 ? 1 : Math.Abs(value) >= 10 ? 10 : 100;
+        value = (double)(Math.Truncate((decimal)value * scale) / scale);
         return value.ToString("0.##", CultureInfo.InvariantCulture) + Units[unit];
     }
 

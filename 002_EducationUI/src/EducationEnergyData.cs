@@ -209,9 +209,7 @@ public class EnergyData : UnitSimpleData<EnergyConfig>
 				base.reloadDataByData(parameters);
 				currentCount = parameters.intValue("currentCount");
 
-				// Loaded values are clamped to 1000, which is below maxLimit, so a stored count
-				// above 1000 is cut back on load.
-				currentCount = Mathf.Min(currentCount, 1000);
+				currentCount = Mathf.Min(currentCount, maxLimit);
 
 				refreshTargetTime = parameters.intValue("refreshTargetTime");
 				// Older saves without limitCount fall back to the configured limit.

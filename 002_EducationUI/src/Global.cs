@@ -1004,6 +1004,8 @@ public class Global
             return;
         }
         _currentDelay5 = 0.0f;
+        EducationUI.EducationNode.Instance?.ntpUpdateNetworkStatus();
+        EducationUI.EducationNode.Instance?.ntpUpdate(_delay5);
     }
     #endregion
     #endregion

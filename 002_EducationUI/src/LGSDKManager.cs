@@ -474,17 +474,20 @@ public class LGSDKManager : MonoBehaviour
     public void NormalLogin()
         {
             Debug.Log("LGSDKManager NormalLogin");
+            lightGame.Login(new LoginCallback());
         }
 
         //切换账号
         public void SwitchAccount()
         {
             Debug.Log("LGSDKManager SwitchAccount");
+            lightGame.SwitchAccount(new SwitchAccountCallback());
         }
 
         public void VisitorAccountBind()
         {
             Debug.Log("LGSDKManager VisitorAccountBind");
+            lightGame.BindAccount(new AccountBindCallback());
         }
 
         //判断游客账号

@@ -42,7 +42,7 @@ public class LoadingWindow : Window
         ConfigHandler<ModuleManager>.Instance.LoadGameData();
         // The sound system starts with the saved music and sound switches and volumes.
         SingletonData<SoundManager>.Instance.configAll();
-        SingletonData<SettingManager>.Instance.firstLogin = DataHandler<UserBaseDataHandler>.Instance.registerStatus == RegisterStatus.Over;
+        SingletonData<SettingManager>.Instance.firstLogin = true;
         Global.Instance.LoadNewScene(SceneName.Education);
     }
 }

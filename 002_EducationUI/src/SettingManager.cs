@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Run-wide settings and state: the UI font, the shared UI packages, the current scene and
-/// whether this run began with a new account.
+/// whether the game has logged in since the data was last reset (every start logs in).
 /// </summary>
 public class SettingManager : SingletonData<SettingManager>
 {

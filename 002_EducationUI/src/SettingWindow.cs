@@ -68,8 +68,8 @@ public class SettingWindow : PopupWindow
     }
 
     /// <summary>
-    /// Asks the billing SDK; it has no owned purchase to hand back, so the answer is always that
-    /// nothing was restored.
+    /// Asks the billing SDK: on success (code 0) it has no owned purchase to hand back, so nothing
+    /// is restored; otherwise the SDK's error is shown.
     /// </summary>
     private void restoreBtnEvent()
     {
@@ -81,7 +81,7 @@ public class SettingWindow : PopupWindow
         public void OnResponse(int code, string msg)
         {
             UnityEngine.Debug.Log("restore purchases: " + code + " " + msg);
-            Global.Instance.showNoticeInformationNodeByString(Common.LocalizedStringForKey("Nothing to restore"));
+            Global.Instance.showNoticeInformationNodeByString(code == 0 ? Common.LocalizedStringForKey("Nothing to restore") : string.Format(Common.LocalizedStringForKey("Restore failed: {0}"), msg));
         }
 
         public void iOSIsCanPayResult(LightIsCanPayResultInfo info)

@@ -4,6 +4,7 @@
 // LightGameSDKHost.RewardNextShownAd does a shown rewarded ad complete and verify its reward;
 // otherwise a shown video is skipped (nothing to play here) and verifies false.
 using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
 
 public class LGAdManager
@@ -272,8 +273,8 @@ public class LGDouyinShareDTO
     internal string backClass;
     internal DyMicroAPPInfo microAppInfo;
 
-    /// <summary>The share folder on external storage; this host has none, so it answers "".</summary>
-    public static string GetBaseDir() => "";
+    /// <summary>The share folder, made under the persistent data path; it ends with a separator.</summary>
+    public static string GetBaseDir() => Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "share")).FullName + Path.DirectorySeparatorChar;
 
     public void SetShareType(Type type) => shareType = type;
     public void AddFilePath(string path) => filePaths.Add(path);

@@ -94,6 +94,27 @@ public class LightGameSDK
 
     public CustomerSystemService GetCustomerSystemService() => customerSystem;
 
+    // There is no account service here: login, switch and bind each answer OnFail.
+    static LGSDKBaseResult LoginNotSupported => new LGSDKBaseResult { Errno = ErrNotSupported, ErrMsg = "login is not supported" };
+
+    public void Login(ILGLoginCallback callback)
+    {
+        LightGameSDKHost.Record("Login");
+        LGCallbackQueue.Later(() => callback.OnFail(LoginNotSupported));
+    }
+
+    public void SwitchAccount(ILGSwitchAccountCallback callback)
+    {
+        LightGameSDKHost.Record("SwitchAccount");
+        LGCallbackQueue.Later(() => callback.OnFail(LoginNotSupported));
+    }
+
+    public void BindAccount(ILGAccountBindCallback callback)
+    {
+        LightGameSDKHost.Record("BindAccount");
+        LGCallbackQueue.Later(() => callback.OnFail(LoginNotSupported));
+    }
+
     /// <summary>No account ever logs in here, so the user is always a visitor.</summary>
     public bool IsVisitor() => true;
 

@@ -595,6 +595,7 @@ namespace EducationUI
             // before startUI (the stage list reads mainData.stageDataRoot), and startBattle before
             // startUnit. startDataOver runs last, once every part is wired.
             startNotification();
+            startNtp();
             startAds();
             startStack();
             startData();
@@ -659,6 +660,7 @@ namespace EducationUI
             stopUnit();
             stopData();
             stopAds();
+            stopNtp();
             stopNotification();
             stopStack();
             // stopBattle runs after stopUnit and stopData, and it destroys the battle scene, whose

@@ -241,6 +241,10 @@ namespace TestUI
             }
         }
 
+        private void testUIAds() {
+            SingletonData<PopupManager>.Instance.ShowWindow(new EnergyAddWindow());
+        }
+
         private void testPopupRateWindow() {
             var window = new RateWindow();
             SingletonData<PopupManager>.Instance.ShowWindow(window);

@@ -12,11 +12,19 @@ namespace FenvaDex.Union
         {
             switch (itemNameId)
             {
-                // These three ids share one case and only leave the switch here.
                 case "login":
+                {
+                    LightGameSDK.GetSDK().Login(new LoginCallback(this));
+                    break;
+                }
                 case "switch_account":
+                {
+                    LightGameSDK.GetSDK().SwitchAccount(new SwitchAccountCallback());
+                    break;
+                }
                 case "guest_account_binding":
                 {
+                    LightGameSDK.GetSDK().BindAccount(new AccountBindCallback());
                     break;
                 }
                 case "check_if_visitors":
