@@ -112,9 +112,10 @@ public class BattleTests : GameTest
         List<Human> humans = Units<Human>(node, UnitGroup.Human);
         Human inFrame = humans[0], outside = humans[1];
         Camera stageCamera = GameObject.Find("Stage Camera").GetComponent<Camera>();
-        Vector3 corner = stageCamera.WorldToScreenPoint(camera.cameraNode.convertToWorldSpace(Vector3.zero));
-        PlaceOnScreen(inFrame, node.battleCamera, corner);
-        PlaceOnScreen(outside, node.battleCamera, new Vector2(-3000, -3000));
+        // In the frame's lower right, and up-left of its top-left corner (outside the frame).
+        BattleCameraNode frame = camera.cameraNode;
+        PlaceOnScreen(inFrame, node.battleCamera, stageCamera.WorldToScreenPoint(frame.convertToWorldSpace(new Vector3(frame.width * 0.9f, frame.height * 0.9f))));
+        PlaceOnScreen(outside, node.battleCamera, stageCamera.WorldToScreenPoint(frame.convertToWorldSpace(new Vector3(-100, -100))));
 
         Assert.True(HostInput.Click(battle));
         Assert.Equal(CameraObjectStatus.Show, camera.status);
@@ -129,7 +130,21 @@ public class BattleTests : GameTest
         Assert.True(HostInput.Click(battle));
         Assert.Equal(CameraObjectStatus.Result, camera.status);
         Assert.True(battle.photoResultNode.successAni.playing);
-        Frames(60);
+        // Each 0.2 s tick shows a reward node at rewardNodePos, which goes back to the pool after its animation.
+        var rewards = new HashSet<BattleShowRewardNode>();
+        for (int i = 0; i < 150; i++)
+        {
+            Frames(1);
+            foreach (var reward in battle.photoResultNode.GetChildren().OfType<BattleShowRewardNode>())
+            {
+                Assert.True(reward.visible && reward.showAni.playing);
+                Assert.Equal(battle.photoResultNode.rewardNodePos.xy, reward.xy);
+                rewards.Add(reward);
+            }
+        }
+        Assert.NotEmpty(rewards);
+        Assert.Empty(battle.photoResultNode.GetChildren().OfType<BattleShowRewardNode>());
+        Assert.Equal(rewards, rewards.Select(_ => node.popBattleShowRewardNode()).ToHashSet());
 
         Assert.True(HostInput.Click(battle));
         Assert.Equal(CameraObjectStatus.Stay, camera.status);
@@ -157,8 +172,16 @@ public class BattleTests : GameTest
 
         Assert.True(HostInput.Click(node.uiNode.stageList.GetChildAt(0)));
         Assert.Equal(BattleStatus.Battle, node.battleState);
-        Assert.Equal(50, node.unitMgr.activeUnits(UnitGroup.Human).Count());
-        Frames(5);
+        List<Human> humans = Units<Human>(node, UnitGroup.Human);
+        Assert.Equal(50, humans.Count);
+        // The pooled nodes carry one set of pathfinding parts, and the walk reaches its targets.
+        Assert.All(humans, h => Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { h.gameObject.GetComponents<AIPath>().Length,
+            h.gameObject.GetComponents<AIDestinationSetter>().Length, h.gameObject.GetComponents<Pathfinding.RVO.RVOController>().Length,
+            h.gameObject.GetComponents<SimpleSmoothModifier>().Length }));
+        Assert.Single(Enumerable.Range(0, UnitGroup.Max).SelectMany(g => node.unitMgr.activeUnits(g)).SelectMany(u => u.gameObject.GetComponents<AstarPath>()));
+        List<Vector3> targets = humans.Select(h => h.moveObject.target.transform.position).ToList();
+        Frames(150);
+        Assert.All(humans.Zip(targets), p => Assert.NotEqual(p.Second, p.First.moveObject.target.transform.position));
     }
 
     [Fact]

@@ -482,13 +482,17 @@ public class CameraObject
             return;
         }
 
-        // One reward tick per 0.2 s until rewardCount reaches zero. The timer resets to 0, so any
-        // overshoot past 0.2 s is dropped.
+        // One reward node per 0.2 s until rewardCount reaches zero; each goes back to the pool when
+        // its animation ends. The timer resets to 0, so any overshoot past 0.2 s is dropped.
         _rewardCreatCurrentDelay += dt;
         if(_rewardCreatCurrentDelay > _rewardCreatDelay)
         {
             rewardCount -- ;
             _rewardCreatCurrentDelay = 0;
+            BattleShowRewardNode rewardNode = educationNode.popBattleShowRewardNode();
+            battleNode.photoResultNode.AddChild(rewardNode);
+            rewardNode.xy = battleNode.photoResultNode.rewardNodePos.xy;
+            rewardNode.showAni.Play(() => educationNode.pushBattleShowRewardNode(rewardNode));
         }
     }
 

@@ -354,6 +354,10 @@ public class Human : Unit
 
     private void stopAStar()
     {
+        GameObject.DestroyImmediate(aiPath);
+        GameObject.DestroyImmediate(aiDestinationSetter);
+        GameObject.DestroyImmediate(rvoController);
+        GameObject.DestroyImmediate(smoothModifier);
     }
 
     public virtual void beginContactWithHuman(Contact2D contact)

@@ -41,8 +41,8 @@ public class HumanMove : HumanState
         //获取FGUI融合的摄像机(同样类型的摄像机
         Camera cameraUI = GameObjectCreate.getComponent<Camera>(GameObject.Find("Stage Camera"));
         
-        //相机节点左上角换算为世界坐标，再转换为屏幕坐标
-        Vector3 stageCameraPosition = FairyGUI.FairyGUIConvert.convertToWorldSpace(cameraNode, new Vector3(0,0,0));
+        //相机节点中心换算为世界坐标，再转换为屏幕坐标
+        Vector3 stageCameraPosition = FairyGUI.FairyGUIConvert.convertToWorldSpace(cameraNode, new Vector3(cameraNode.width / 2, cameraNode.height / 2, 0));
         // Both points are turned into screen pixels so the camera frame and the human can be
         // compared in one space.
         stageCameraPosition = cameraUI.WorldToScreenPoint(stageCameraPosition);

@@ -241,5 +241,8 @@ public class Room : Unit
     /// <summary>
     private void stopAStar()
     {
+        GameObject.DestroyImmediate(aStarPath);
+        GameObject.DestroyImmediate(rvoNavmesh);
+        GameObject.DestroyImmediate(rvoSimulator);
     }
 };

@@ -47,8 +47,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; set; } = 750;
-        public static int height { get; set; } = 1334;
+        public static int width { get; set; } = 1500;
+        public static int height { get; set; } = 2668;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
     }
 
