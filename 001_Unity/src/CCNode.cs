@@ -565,7 +565,7 @@ public class CCNode : MonoBehaviour, INode, INodeSetter {
     }
     public void addChild(INode child, string layer, int z, string name) {
         // The order matters here. Setting parent links the draw list, and the later zOrder set
-        // relinks it once the child's real z is known.
+        // puts the child in _children (reorderChild) and relinks it once its real z is known.
         child.tf.SetParent(tf, false);
         child.parent = this;
         child.title = name;

@@ -872,7 +872,8 @@ namespace Spine.Unity {
             // relative to its new parent.
             child.tf.SetParent(tf, false);
             // The parent is assigned before zOrder, so a zOrder of 0 can take the parent's value
-            // and sorting links are made under this node.
+            // and sorting links are made under this node; the zOrder set puts the child in
+            // _children (reorderChild).
             child.parent = this;
             child.title = name;
             child.zLayer = layer;
