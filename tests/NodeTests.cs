@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using DG.Tweening;
 using Spine.Unity;
@@ -190,6 +191,27 @@ public class NodeTests : GameTest
         Assert.True(drawn.vertices[18] == new Vector3(20, 20, 0));
         Assert.Equal((Color32)Color.green, drawn.colors32[16]);
         Assert.Equal((Color32)Color.clear, drawn.colors32[0]);
+
+        // A frame sizes the grid: 60x40 pixels at scale 2 make 30x20, so cell 4 spans the same square.
+        byte[] png = new byte[24];
+        png[19] = 60;
+        png[23] = 40;
+        Directory.CreateDirectory(Path.Combine(DataPath, "Sprites"));
+        File.WriteAllBytes(Path.Combine(DataPath, "Sprites", "grid.png"), png);
+        Resources.root = DataPath;
+        try
+        {
+            SingletonData<BattleUtils>.Instance.scale = 2;
+            CCSpriteGridNode framed = CCSpriteGridNode.gridNode("grid");
+            framed.setGridWidthAndHeight(3, 2);
+            framed.setColor(4, Color.green);
+            Frames(1);
+            Assert.True(framed.GetComponent<MeshFilter>().mesh.vertices[18] == new Vector3(20, 20, 0));
+        }
+        finally
+        {
+            Resources.root = null;
+        }
     }
 
     [Fact]
