@@ -121,11 +121,15 @@ public class BattleTests : GameTest
         Assert.Equal(CameraObjectStatus.Show, camera.status);
         Assert.IsType<HumanPhoto>(inFrame.stateMachine.currentState);
         Assert.IsType<HumanMove>(outside.stateMachine.currentState);
+        // A tap before the photo has come waits for it.
+        Assert.True(HostInput.Click(battle));
+        Assert.Equal(CameraObjectStatus.Show, camera.status);
         Frames(30);
         Assert.False(camera.cameraNode.visible);
         var photo = Assert.IsType<BattlePhotoNode>(battle.photoResultNode.GetChildAt(battle.photoResultNode.numChildren - 1));
         Assert.NotNull(photo.photoLoader2.texture);
         Assert.True(photo.photoLoader2.visible);
+        RenderTexture shot = photo.photoRecordData.renderTexture;
 
         Assert.True(HostInput.Click(battle));
         Assert.Equal(CameraObjectStatus.Result, camera.status);
@@ -153,6 +157,7 @@ public class BattleTests : GameTest
         Assert.DoesNotContain(inFrame, node.unitMgr.activeUnits(UnitGroup.Human));
         Assert.Null(photo.parent);
         Assert.True(camera.cameraNode.visible);
+        Assert.True(shot == null);
     }
 
     [Fact]
@@ -258,6 +263,20 @@ public class BattleTests : GameTest
         Assert.Null(human.stateMachine.currentState);
         Assert.Equal(49, node.unitMgr.activeUnits(UnitGroup.Human).Count());
         Frames(5);
+
+        // Closing the battle deletes the parked room, which leaves the pool with it.
+        Assert.True(HostInput.Click(node.battleNode.closeButton));
+        Assert.Null(room.node);
+        Assert.Empty(node.unitMgr.unitStacks[UnitGroup.Room].stack);
+    }
+
+    [Fact]
+    public void ABattleSceneRunsItsFramesWithNoListeners()
+    {
+        BattleScene scene = new GameObject("BattleScene").AddComponent<BattleScene>();
+        Frames(2);
+        Assert.Empty(EngineHost.Exceptions);
+        Assert.Equal(7, scene.container.childrenArray.Count());
     }
 
     [Fact]

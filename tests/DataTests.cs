@@ -44,6 +44,15 @@ public class DataTests : GameTest
 
         DataHandler<ShopDataHandler>.Instance.ReloadUserData();
         Assert.Equal("2", DataHandler<ShopDataHandler>.Instance.GetUserDataString("bought"));
+
+        // Clearing by prefix empties the tables named with the prefix, and only those.
+        DataHandler<ShopDataHandler>.Instance.hasTableExtraPrefix = true;
+        DataHandler<StageDataHandler>.Instance.hasConfigExtraPrefix = true;
+        string stage = PlayerPrefs.GetString("stage");
+        Modules.ClearGameDataByPrefix();
+        DataHandler<ShopDataHandler>.Instance.ReloadUserData();
+        Assert.Null(DataHandler<ShopDataHandler>.Instance.GetUserDataString("bought"));
+        Assert.Equal(stage, PlayerPrefs.GetString("stage"));
     }
 
     [Fact]
@@ -253,6 +262,10 @@ public class DataTests : GameTest
         account.addSwitchCount();
         Assert.False(account.dataRoot.canSwitch);
         Assert.Contains("\"count\":3", PlayerPrefs.GetString("account"));
+        // A new limit from the config reaches the switch data already loaded.
+        account.updateByConfig(new Dictionary<string, object> { ["switch"] = new Dictionary<string, object> { ["limit"] = 4 } });
+        Assert.True(account.dataRoot.lastSwitchChance);
+        Assert.True(account.dataRoot.canSwitch);
 
         int target = account.dataRoot.switchData.refreshTimeObject.targetTime;
         Assert.Equal(NTPManger.Instance.ZeroTimeStamp, target);

@@ -308,6 +308,30 @@ public class ServiceTests : GameTest
             LGSDKManager.OnAccountLoginFailed -= onFailed;
         }
         Assert.Equal(new[] { -1, -1, -1 }, failed);
+
+        // A success reaches the listeners, and the session token and mobile number stay out of the log.
+        var user = new LGUser { NickName = "nick", Token = "session-token-1", OpenID = "open-1", Mobile = "13800000000", IsLogin = true };
+        var succeeded = new List<LGUser>();
+        Action<LGUser> onSucceeded = succeeded.Add;
+        LGSDKManager.OnAccountLoginSuccess += onSucceeded;
+        System.IO.TextWriter console = Console.Out;
+        var log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            new LoginCallback().OnSuc(user);
+            new SwitchAccountCallback().OnSuc(user);
+            new AccountBindCallback().OnSuc(user);
+        }
+        finally
+        {
+            Console.SetOut(console);
+            LGSDKManager.OnAccountLoginSuccess -= onSucceeded;
+        }
+        Assert.Equal(new[] { user, user, user }, succeeded);
+        Assert.Contains("open-1", log.ToString());
+        Assert.DoesNotContain("session-token-1", log.ToString());
+        Assert.DoesNotContain("13800000000", log.ToString());
     }
 
     [Fact]

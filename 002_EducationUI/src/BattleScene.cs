@@ -113,25 +113,23 @@ public class BattleScene : CCNode {
     }
 
     public override void update(float dt) {
-        this.updateEvent((float) dt);
+        this.updateEvent?.Invoke((float) dt);
         base.update(dt);
     }
 
     public override void midUpdate(float dt) {
-        this.midUpdateEvent((float) dt);
+        this.midUpdateEvent?.Invoke((float) dt);
         base.midUpdate(dt);
     }
 
     public override void lateUpdate(float dt) {
         // Z-order is refreshed before late handlers run, so they see this frame's sorting.
         SingletonData<BattleUtils>.Instance.refreshZorder(false, this);
-        this.lateUpdateEvent((float) dt);
+        this.lateUpdateEvent?.Invoke((float) dt);
         base.lateUpdate(dt);
     }
 
     public override void fixedUpdate(float dt) {
-        // This is the only event raised with a null check; the other three throw if nothing is
-        // subscribed.
         this.fixedUpdateEvent?.Invoke(dt);
         base.fixedUpdate(dt);
     }

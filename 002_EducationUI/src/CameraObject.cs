@@ -313,8 +313,9 @@ public class CameraObject
             onTakePhotoAction?.Invoke();
             status = CameraObjectStatus.Show;
         }
-        else if (status == CameraObjectStatus.Show)
+        else if (status == CameraObjectStatus.Show && _photoNode != null)
         {
+            // Result waits for the photo that the camera animation brings.
             status = CameraObjectStatus.Result;
         }
         else if (status == CameraObjectStatus.Result)

@@ -90,8 +90,8 @@ public class Contact2D {
 
 	/// <summary>
 	/// Trigger contacts come without a point array, so a pooled buffer is borrowed, filled by
-	/// GetContacts, averaged, then returned to the pool. The buffer must not be kept after the
-	/// push.
+	/// GetContacts, its filled slots averaged, then returned to the pool. The buffer must not be
+	/// kept after the push.
 	/// </summary>
 	public Contact2D(Unit ownObject, Collider2D other) {
 		this.ownUnit = ownObject;
@@ -99,8 +99,8 @@ public class Contact2D {
 		this.otherUnit = other.gameObject.GetComponent<UnitNode>().unit;
 		this.otherCollider = other;
 		var cps = SingletonData<DataUtils>.Instance.popContactPoint2D();
-		other.GetContacts(cps);
-		updateContactPoint(cps);
+		int count = other.GetContacts(cps);
+		updateContactPoint(cps, count);
 		SingletonData<DataUtils>.Instance.pushContactPoint2D(cps, true);
 		updateOtherColliderName();
 	}
@@ -109,7 +109,7 @@ public class Contact2D {
 		this.ownUnit = ownObject;
 		this.otherUnit = coll.gameObject.GetComponent<UnitNode>().unit;
 		this.otherCollider = coll.collider;
-		updateContactPoint(coll.contacts);
+		updateContactPoint(coll.contacts, coll.contacts == null ? 0 : coll.contacts.Length);
 		updateOtherColliderName();
 	}
 
@@ -122,21 +122,21 @@ public class Contact2D {
 	}
 
 	/// <summary>
-	/// The contact point is the average of all points; for example (0,0) and (2,4) give (1,2). With
-	/// no points it falls back to zero.
+	/// The contact point is the average of the first count points; for example (0,0) and (2,4)
+	/// give (1,2). With no points it falls back to zero.
 	/// </summary>
-	void updateContactPoint(ContactPoint2D[] contacts) {
-		if(contacts == null || contacts.Length == 0) {
+	void updateContactPoint(ContactPoint2D[] contacts, int count) {
+		if(contacts == null || count == 0) {
 			this.contactPoint = Vector2.zero;
 			return;
 		}
 		float x = 0, y = 0;
-		foreach(var contact in contacts) {
-			var point = contact.point;
+		for(int i = 0; i < count; i++) {
+			var point = contacts[i].point;
 			x += point.x;
 			y += point.y;
 		}
-		this.contactPoint = new Vector3(x, y) / contacts.Length;
+		this.contactPoint = new Vector3(x, y) / count;
 	}
 
 	void updateOtherColliderName() {

@@ -428,7 +428,7 @@ public abstract class DataHandler<T> : IDataHandler, IConfigHandler where T : ne
 
     public void ClearGameDataByPrefix()
     {
-        if(hasConfigExtraPrefix == false)
+        if(hasTableExtraPrefix == false)
         {
             return;
         }

@@ -153,8 +153,8 @@ public sealed class LoginCallback : ILGLoginCallback {
     }
 
     public void OnSuc (LGUser user) {
-        // The log line includes the user's token and mobile number.
-        Debug.Log ("login onSuc:" + user.NickName + "," + user.Token + "," + user.OpenID + "," + user.Avatar + "," + user.Mobile + "," + user.LoginType + "," + user.IsLogin.ToString ());
+        // The session token and mobile number stay out of the log.
+        Debug.Log ("login onSuc:" + user.NickName + "," + user.OpenID + "," + user.Avatar + "," + user.LoginType + "," + user.IsLogin.ToString ());
 
         LGSDKManager.Instance.AccountOnLoginSuccess (user);
     }
@@ -169,7 +169,7 @@ public sealed class SwitchAccountCallback : ILGSwitchAccountCallback {
     }
 
     public void OnSuc (LGUser user) {
-        Debug.Log ("switch account onSuc:" + user.NickName + "," + user.Token + "," + user.OpenID + "," + user.Avatar + "," + user.Mobile + "," + user.LoginType + "," + user.IsLogin.ToString ());
+        Debug.Log ("switch account onSuc:" + user.NickName + "," + user.OpenID + "," + user.Avatar + "," + user.LoginType + "," + user.IsLogin.ToString ());
 
         LGSDKManager.Instance.AccountOnLoginSuccess (user);
     }
@@ -184,7 +184,7 @@ public sealed class AccountBindCallback : ILGAccountBindCallback {
     }
 
     public void OnSuc (LGUser user) {
-        Debug.Log ("Account bind onSuc:" + user.NickName + "," + user.Token + "," + user.OpenID + "," + user.Avatar + "," + user.Mobile + "," + user.LoginType + "," + user.IsLogin.ToString ());
+        Debug.Log ("Account bind onSuc:" + user.NickName + "," + user.OpenID + "," + user.Avatar + "," + user.LoginType + "," + user.IsLogin.ToString ());
 
         LGSDKManager.Instance.AccountOnLoginSuccess (user);
     }

@@ -45,7 +45,7 @@ public class PhotoRecordData
     }
 
     /// <summary>
-    /// Destroys only the shot camera object; the render texture and NTexture are just dereferenced
+    /// Destroys the shot camera object and the render texture; the NTexture is just dereferenced
     /// here.
     /// </summary>
     public void stop()
@@ -56,6 +56,7 @@ public class PhotoRecordData
         _camera = null;
         
         unitManager = null;
+        UnityEngine.Object.Destroy(renderTexture);
         renderTexture = null;
     }
 

@@ -1701,7 +1701,7 @@ public class Unit : NSObject, LocusProtocol
         {
             return;
         }
-        if (!enterStack)
+        if (!enterStack && !dispose)
         {
             return;
         }
@@ -1784,8 +1784,8 @@ public class Unit : NSObject, LocusProtocol
     {
         var rect = new Rect();
         var size = this.size;
-        // Sets the rect's center to half a size below bodyCenter, so the tested area is shifted
-        // toward the lower left of the body.
+        // The empty rect's center set puts its corner at bodyCenter minus half the size; the size
+        // set then keeps that corner, so the tested area is centred on the body.
         rect.center = bodyCenter - size * 0.5f;
         rect.size = size;
         return rect.Contains(p);

@@ -41,12 +41,16 @@ public class UnitBaseSkill : SkillInterval
     }
 
     /// <summary>
-    /// Resets completion so a reused skill runs again.
+    /// Resets completion so a reused skill runs again; one stopped earlier gets a new status object.
     /// </summary>
     public override void startWithUnit(Unit unit)
     {
         base.startWithUnit(unit);
         _normalOver = false;
+        if (needStatusObject && _statusObject == null)
+        {
+            _statusObject = new StatusObject();
+        }
     }
 
     public override void update(float dt)

@@ -69,8 +69,8 @@ namespace FenvaDex.Union
 
             public void OnSuc(LGUser user)
             {
-                Debug.Log("login onSuc:" + user.NickName + "," + user.Token + "," + user.OpenID +
-                    "," + user.Avatar + "," + user.Mobile + "," + user.LoginType + "," + user.IsLogin +
+                Debug.Log("login onSuc:" + user.NickName + "," + user.OpenID +
+                    "," + user.Avatar + "," + user.LoginType + "," + user.IsLogin +
                    "," + user.isRealNameVerified + "," + user.isAdult);
                 // Stores the OpenID so GoPay can read it back later through
                 // LiteDataUtil.GetOpenId.
@@ -114,8 +114,8 @@ namespace FenvaDex.Union
 
             public void OnSuc(LGUser user)
             {
-                Debug.Log("Account bind onSuc:" + user.NickName + "," + user.Token + "," + user.OpenID +
-                          "," + user.Avatar + "," + user.Mobile + "," + user.LoginType + "," + user.IsLogin);
+                Debug.Log("Account bind onSuc:" + user.NickName + "," + user.OpenID +
+                          "," + user.Avatar + "," + user.LoginType + "," + user.IsLogin);
                 // Binding also overwrites the stored OpenID with the one returned for the bound
                 // account.
                 LiteDataUtil.SetOpenId(user.OpenID);
