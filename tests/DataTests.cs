@@ -166,7 +166,7 @@ public class DataTests : GameTest
         EnergyAddData ads = data.energyAddData;
         data.addEnergyByAddData(ads);
         Assert.Equal((37, 2), (data.totalEnergy, ads.remainAdsCount));
-        Assert.True(ads.updateByNtpTime(NTPManger.nextZeroTime(NTPManger.Instance.time, 1)));
+        Assert.True(ads.updateByNtpTime(NTPManger.nextZeroTime(now + 100000, 1)));
         Assert.Equal(3, ads.remainAdsCount);
 
         bool reached = false;

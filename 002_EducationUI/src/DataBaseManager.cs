@@ -80,14 +80,13 @@ sealed class DatabaseManager : Singleton<DatabaseManager> {
     }
 
     protected override void OnDestroy () {
-        // Duplicate instances that returned early from Awake have a null _db, so this call throws
-        // for them.
+        // Duplicate instances that returned early from Awake have a null _db and close nothing.
         base.OnDestroy ();
-        _db.closeDB ();
+        _db?.closeDB ();
     }
 
     void Update () {
-        _db.update (Time.deltaTime);
+        _db?.update (Time.deltaTime);
     }
 
     /// <summary>
@@ -284,8 +283,8 @@ public class SqliteAccess : IDatabaseAccess {
         dbName = "game.db";
         tableName = "game";
         dataCache = new Dictionary<string, object> ();
-        // The connection is opened in the constructor; if opening fails, only a warning is logged
-        // and command stays null.
+        // The connection is opened in the constructor; if opening fails, a warning is logged and
+        // the error is thrown on.
         db = SqliteHelper.DbInDefaultPath (dbName);
     }
 
@@ -294,6 +293,10 @@ public class SqliteAccess : IDatabaseAccess {
     }
 
     public void openDB () {
+        // A connection closed by closeDB is opened again first.
+        if (!db.isOpen) {
+            db.Open (SqliteHelper.DefaultPathForDb (dbName));
+        }
         // The columns have no declared type, and key is the primary key, so each key holds at most
         // one row.
         var sqlQuery = string.Format ("CREATE TABLE IF NOT EXISTS {0} (key PRIMARY KEY, value)", tableName);
@@ -336,7 +339,6 @@ public class SqliteAccess : IDatabaseAccess {
     }
 
     public string getValue (string key) {
-        // After closeDB this only runs CREATE TABLE on the null command and does not reconnect.
         if (!db.isOpen) {
             openDB ();
         }
@@ -436,6 +438,7 @@ public class SqliteHelper {
             Debug.Log ("SqliteHelper: Connected to database " + dbPath);
         } catch (SqliteException e) {
             Debug.LogWarning ("SqliteHelper: " + e.ToString ());
+            throw;
         }
     }
 

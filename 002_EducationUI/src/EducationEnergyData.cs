@@ -388,8 +388,8 @@ public class EnergyDataRoot : UnitSimpleData<EnergyConfigRoot>, IUpdateTimeObjec
     public bool updateByNtpTime(int ntpTime)
     {
         bool b = false;
-        b = b || energy.updateByNtpTime(ntpTime);
-        b = b || add.updateByNtpTime(ntpTime);
+        b |= energy.updateByNtpTime(ntpTime);
+        b |= add.updateByNtpTime(ntpTime);
         return b;
     }
 

@@ -37,20 +37,20 @@ public class Feedback {
             var content = string.Format ("{0}\n{1}", message, feedback);
             var uri = string.Format ("mailto:{0}", toMail);
 
-            var intentClass = new AndroidJavaClass ("android.content.Intent");
-            var intentObject = new AndroidJavaObject ("android.content.Intent");
+            using var intentClass = new AndroidJavaClass ("android.content.Intent");
+            using var intentObject = new AndroidJavaObject ("android.content.Intent");
 
             // ACTION_SENDTO with a mailto: URI limits the chooser to e-mail apps.
             intentObject.Call<AndroidJavaObject> ("setAction", intentClass.GetStatic<string> ("ACTION_SENDTO"));
 
-            var uriClass = new AndroidJavaClass ("android.net.Uri");
-            var uriObject = uriClass.CallStatic<AndroidJavaObject> ("parse", uri);
+            using var uriClass = new AndroidJavaClass ("android.net.Uri");
+            using var uriObject = uriClass.CallStatic<AndroidJavaObject> ("parse", uri);
 
             intentObject.Call<AndroidJavaObject> ("setData", uriObject);
             intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_SUBJECT"), subject);
             intentObject.Call<AndroidJavaObject> ("putExtra", intentClass.GetStatic<string> ("EXTRA_TEXT"), content); // 保存文字
 
-            var unityActivity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+            using var unityActivity = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
             unityActivity.GetStatic<AndroidJavaObject> ("currentActivity").Call ("startActivity", intentObject);
         } catch {
             Debug.LogWarning ("AndroidSendMail failed");

@@ -203,14 +203,14 @@ public class UserAvatarData
         }
         if (_resultCallBack != null)
         {
-            // Exceptions thrown by the callback are swallowed so that they cannot break the
-            // loader.
+            // Exceptions thrown by the callback are logged so that they cannot break the loader.
             try
             {
                 _resultCallBack(parameters);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Debug.LogException(e);
             }
         }
     }
@@ -232,8 +232,9 @@ public class UserAvatarData
             {
                 _resultCallBack(parameters);
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                Debug.LogException(e);
             }
         }
     }

@@ -49,6 +49,7 @@ public class UserBindData : UnitSimpleData<UserBindConfig>
         this.accountName = accountName;
         this.accountType = accountType;
         this.accountSubType = accountSubType;
+        avatarPath = string.IsNullOrEmpty(accountType) || string.IsNullOrEmpty(accountId) ? null : Global.Instance.GetPlatformAvatarPath(accountType, accountId);
     }
 
     // toCacheData

@@ -367,9 +367,8 @@ namespace EducationUI
             battleScene.lateUpdateEvent -= battleLateUpdateEvent;
             battleScene.fixedUpdateEvent -= battleFixedUpdateEvent;
 
-            // DestroyImmediate removes only the BattleScene component; the "BattleScene"
-            // GameObject created in awakeBattleScene remains.
-            UnityEngine.Object.DestroyImmediate(battleScene);
+            // The "BattleScene" GameObject created in awakeBattleScene goes with its component.
+            UnityEngine.Object.DestroyImmediate(battleScene.gameObject);
             battleScene = null;
         }
 

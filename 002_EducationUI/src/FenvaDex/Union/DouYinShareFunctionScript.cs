@@ -41,9 +41,10 @@ namespace FenvaDex.Union
         /// </summary>
         private string GetActivityClassPath(AndroidJavaObject activityObj)
         {
-            return activityObj
-                .Call<AndroidJavaObject>("getComponentName")
-                .Call<string>("getClassName");
+            using (var componentName = activityObj.Call<AndroidJavaObject>("getComponentName"))
+            {
+                return componentName.Call<string>("getClassName");
+            }
         }
     
         /// <summary>

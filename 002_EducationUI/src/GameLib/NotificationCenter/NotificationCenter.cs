@@ -49,11 +49,14 @@ namespace GameLib.NotificationCenter
             // posts of that name return silently.
             if (limit)
             {
-                if (_postNotificationNames.Contains(name))
+                lock (_locker)
                 {
-                    return;
+                    if (_postNotificationNames.Contains(name))
+                    {
+                        return;
+                    }
+                    _postNotificationNames.Add(name);
                 }
-                _postNotificationNames.Add(name);
             }
             // The lock is also held while handlers run. A handler that posts or registers again on
             // this thread re-enters, because Monitor locks are reentrant.
@@ -249,32 +252,35 @@ namespace GameLib.NotificationCenter
         /// </summary>
         public void Clear()
         {
-            _postNotificationNames.Clear();
-            Debug.Log("start 通知name个数 " + _dic.Count);
-
-            System.Collections.IDictionaryEnumerator nidE = _dic.GetEnumerator();
-
-            while (nidE.MoveNext())
+            lock (_locker)
             {
-                var odic = nidE.Value as Dictionary<object, NotificationDelegate>;
-                if (odic.Count > 0)
+                _postNotificationNames.Clear();
+                Debug.Log("start 通知name个数 " + _dic.Count);
+
+                System.Collections.IDictionaryEnumerator nidE = _dic.GetEnumerator();
+
+                while (nidE.MoveNext())
                 {
-                    Debug.Log(nidE.Key + "----------- start ---------" + odic.Count);
-                    System.Collections.IDictionaryEnumerator oidE = odic.GetEnumerator();
-
-                    while (oidE.MoveNext())
+                    var odic = nidE.Value as Dictionary<object, NotificationDelegate>;
+                    if (odic.Count > 0)
                     {
-                        Debug.Log((oidE.Key.GetType().Name));
+                        Debug.Log(nidE.Key + "----------- start ---------" + odic.Count);
+                        System.Collections.IDictionaryEnumerator oidE = odic.GetEnumerator();
 
+                        while (oidE.MoveNext())
+                        {
+                            Debug.Log((oidE.Key.GetType().Name));
+
+                        }
+                    }
+                    else
+                    {
+                        Debug.Log(nidE.Key + "----------- 0个 ---------");
                     }
                 }
-                else
-                {
-                    Debug.Log(nidE.Key + "----------- 0个 ---------");
-                }
-            }
 
-            Debug.Log("end 通知name个数 " + _dic.Count);
+                Debug.Log("end 通知name个数 " + _dic.Count);
+            }
         }
     }
 }
