@@ -422,8 +422,7 @@ public class CCNode : MonoBehaviour, INode, INodeSetter {
             // this sequence is in progress.
             INode[] childrenArray = _children.ToArray;
             for (int i = 0; i < childrenArray.Length; i++) {
-                INode node = childrenArray[i];
-                yield return node;
+                yield return childrenArray[i];
             }
         }
     }
@@ -745,7 +744,7 @@ public class CCNode : MonoBehaviour, INode, INodeSetter {
         return TransformConvert.convertToWorldSpace(tf, vector);
     }
     public Vector2 transformPoint(Vector2 pt, GObject targetNode) {
-        return FairyGUIConvert.convertToNodeSpace(targetNode, (Vector3)convertToWorldSpace(pt));
+        return FairyGUIConvert.convertToNodeSpace(targetNode, convertToWorldSpace(pt));
     }
     public Vector2 transformPoint(Vector2 pt, INode targetNode) {
         return targetNode.convertToNodeSpace(convertToWorldSpace(pt));
@@ -771,13 +770,12 @@ public class CCNode : MonoBehaviour, INode, INodeSetter {
         }
         // The list span for this subtree is this node plus childrenCount links following it. It is
         // found before the node is spliced in after the last sibling that is not drawn above it.
-        INode bi = null, ei = null;
-        getSortingList(out bi, out ei);
+        INode first = null, last = null;
+        getSortingList(out first, out last);
         INode targetNode = null;
         IEnumerator<INode> e = parent.childrenArray.GetEnumerator();
-        INode node = this;
         while (e.MoveNext()) {
-            if (e.Current != node) {
+            if (e.Current != this) {
                 if (e.Current.zOrder > zOrder) {
                     break;
                 }
@@ -791,22 +789,22 @@ public class CCNode : MonoBehaviour, INode, INodeSetter {
             prev = targetNode;
             next = targetNode.next;
         } else {
-            INode bti = null, eti = null;
-            targetNode.getSortingList(out bti, out eti);
-            prev = eti;
-            next = eti.next;
+            INode targetFirst = null, targetLast = null;
+            targetNode.getSortingList(out targetFirst, out targetLast);
+            prev = targetLast;
+            next = targetLast.next;
         }
         if (prev != null) {
-            prev.next = bi;
+            prev.next = first;
         }
-        if (bi != null) {
-            bi.prev = prev;
+        if (first != null) {
+            first.prev = prev;
         }
         if (next != null) {
-            next.prev = ei;
+            next.prev = last;
         }
-        if (ei != null) {
-            ei.next = next;
+        if (last != null) {
+            last.next = next;
         }
         // Marks the draw order as stale so sorting orders can be assigned again.
         SingletonData<BattleUtils>.Instance.zOrderDirty = true;
@@ -815,39 +813,39 @@ public class CCNode : MonoBehaviour, INode, INodeSetter {
         if (!parentExist) {
             return;
         }
-        INode bi = null, ei = null;
-        getSortingList(out bi, out ei);
-        INode prev = (bi == null) ? null : bi.prev;
-        INode next = (ei == null) ? null : ei.next;
+        INode first = null, last = null;
+        getSortingList(out first, out last);
+        INode prev = (first == null) ? null : first.prev;
+        INode next = (last == null) ? null : last.next;
         if (prev != null) {
             prev.next = next;
         }
         if (next != null) {
             next.prev = prev;
         }
-        if (bi != null) {
-            bi.prev = null;
+        if (first != null) {
+            first.prev = null;
         }
-        if (ei != null) {
-            ei.next = null;
+        if (last != null) {
+            last.next = null;
         }
         SingletonData<BattleUtils>.Instance.zOrderDirty = true;
     }
-    public void getSortingList(out INode bi, out INode ei) {
-        bi = ei = null;
+    public void getSortingList(out INode first, out INode last) {
+        first = last = null;
         int count = childrenCount + 1;
-        INode temp = this;
+        INode node = this;
         // Starting from this node, count-1 next links are followed, and the node reached at the
         // last step becomes the end of the span.
         for (int i = 0; i < count; i++) {
             if (i == 0) {
-                bi = temp;
+                first = node;
             }
             if (i == count - 1) {
-                ei = temp;
+                last = node;
             }
-            if (temp != null) {
-                temp = temp.next;
+            if (node != null) {
+                node = node.next;
             }
         }
     }

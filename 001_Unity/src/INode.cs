@@ -48,7 +48,7 @@ public interface INode
     void removeChild(INode child, bool cleanup);
     void addChild(INode child);
     void reorderChild(INode child);
-    void getSortingList(out INode bi, out INode ei);
+    void getSortingList(out INode first, out INode last);
     void updateSortingList(ref int sortingOrder);
     Vector2 convertToNodeSpace(Vector2 vector);
     Vector2 convertToWorldSpace(Vector2 vector);

@@ -99,8 +99,8 @@ namespace Spine.Unity {
                 {
                     // FindAnimation returns null for an unknown name, and reading Duration on that
                     // null throws, so every name except the last must exist in the skeleton data.
-                    Spine.Animation a = this.skeleton.Data.FindAnimation(key);
-                    seq.AppendInterval(a.Duration);
+                    Spine.Animation animation = this.skeleton.Data.FindAnimation(key);
+                    seq.AppendInterval(animation.Duration);
                 }
                 i++;
             }
@@ -114,8 +114,8 @@ namespace Spine.Unity {
         {
             // An unknown animation name returns 0 and starts no sequence, so nothing is stopped,
             // hidden or removed.
-            Spine.Animation a = this.skeleton.Data.FindAnimation(name);
-            if (a == null)
+            Spine.Animation animation = this.skeleton.Data.FindAnimation(name);
+            if (animation == null)
             {
                 return 0f;
             }
@@ -136,13 +136,13 @@ namespace Spine.Unity {
                 seq.AppendCallback(() => { this.visible = true; });
             }
             seq.AppendCallback(() => { setAnimationForTrack(0, name, false); });
-            seq.AppendInterval(a.Duration);
+            seq.AppendInterval(animation.Duration);
             // When the animation ends, removeFromParent runs, which recycles this node through
             // remove() or detaches it from its parent.
             seq.OnComplete(() => { removeFromParent(); });
             // The returned time is the delay plus one play of the animation. For example, a 0.5 s
             // delay and a 1.2 s animation give 1.7.
-            return a.Duration + delay;
+            return animation.Duration + delay;
         }
         // ---兼容老模式
         public float runRemoveActionByAnimation(string name, bool removeGraph = true)
@@ -152,8 +152,8 @@ namespace Spine.Unity {
         // ---兼容老模式
         public float runRemoveActionByAnimation(string name, float delay, bool show, bool removeGraph = true)
         {
-            Spine.Animation a = this.skeleton.Data.FindAnimation(name);
-            if (a == null)
+            Spine.Animation animation = this.skeleton.Data.FindAnimation(name);
+            if (animation == null)
             {
                 return 0f;
             }
@@ -170,7 +170,7 @@ namespace Spine.Unity {
                 seq.AppendCallback(FairyGUIAction.showCallBack(graph));
             }
             seq.AppendCallback(() => { setAnimationForTrack(0, name, false); });
-            seq.AppendInterval(a.Duration);
+            seq.AppendInterval(animation.Duration);
             if (removeGraph)
             {
                 seq.OnComplete(FairyGUIAction.removeCallBack(graph));
@@ -181,7 +181,7 @@ namespace Spine.Unity {
                 // no longer shows this skeleton.
                 seq.OnComplete(() => { graph.SetNativeObject(null); });
             }
-            return a.Duration + delay;
+            return animation.Duration + delay;
         }
         public void runRemoveActionByFadeOut(float duration)
         {
@@ -205,9 +205,9 @@ namespace Spine.Unity {
             foreach (string key in list)
             {
                 seq.AppendCallback(() => setAnimationForTrack(0, key, false));
-                Spine.Animation a = this.skeleton.Data.FindAnimation(key);
+                Spine.Animation animation = this.skeleton.Data.FindAnimation(key);
                 // Every name must exist, because a null animation here throws on Duration.
-                seq.AppendInterval(a.Duration);
+                seq.AppendInterval(animation.Duration);
             }
             seq.OnComplete(FairyGUIAction.removeCallBack(graph));
         }
@@ -217,8 +217,8 @@ namespace Spine.Unity {
         }
 
         public float runHideActionByAnimation(string name, float delay, bool show) {
-            Spine.Animation a = this.skeleton.Data.FindAnimation(name);
-            if (a == null) {
+            Spine.Animation animation = this.skeleton.Data.FindAnimation(name);
+            if (animation == null) {
                 return 0f;
             }
             FairyGUIAction.stopActionByTag(graph, "Animate");
@@ -232,11 +232,11 @@ namespace Spine.Unity {
                 seq.AppendCallback(FairyGUIAction.showCallBack(graph));
             }
             seq.AppendCallback(() => { setAnimationForTrack(0, name, false); });
-            seq.AppendInterval(a.Duration);
+            seq.AppendInterval(animation.Duration);
             // Only the graph is hidden at the end; the skeleton stays on its last pose because the
             // animation does not loop.
             seq.OnComplete(FairyGUIAction.hideCallBack(graph));
-            return a.Duration + delay;
+            return animation.Duration + delay;
         }
 
         public override void Awake () {
@@ -358,28 +358,28 @@ namespace Spine.Unity {
 
         public Vector3 getRegionAttachmentPosition(Slot slot)
         {
-            RegionAttachment r = (RegionAttachment)slot.attachment;
+            RegionAttachment region = (RegionAttachment)slot.attachment;
             float x, y;
             // The cast throws if the slot's attachment is not a RegionAttachment or is null.
-            slot.bone.LocalToWorld(r.X, r.Y, out x, out y);
+            slot.bone.LocalToWorld(region.X, region.Y, out x, out y);
             return new Vector3(x, y);
         }
 
         public Vector3 getMeshAttachmentPosition(Slot slot)
         {
-            MeshAttachment m = (MeshAttachment)slot.attachment;
+            MeshAttachment mesh = (MeshAttachment)slot.attachment;
             float minX = float.MaxValue;
             float minY = float.MaxValue;
             float maxX = float.MinValue;
             float maxY = float.MinValue;
             // The array is one float longer than the vertex data; the loop reads only
             // WorldVerticesLength entries, as x,y pairs.
-            float[] v = new float[m.WorldVerticesLength + 1];
-            m.ComputeWorldVertices(slot, v);
-            for (int ii = 0; ii < m.WorldVerticesLength; ii += 2)
+            float[] vertices = new float[mesh.WorldVerticesLength + 1];
+            mesh.ComputeWorldVertices(slot, vertices);
+            for (int i = 0; i < mesh.WorldVerticesLength; i += 2)
             {
-                float x = v[ii];
-                float y = v[ii + 1];
+                float x = vertices[i];
+                float y = vertices[i + 1];
 
                 minX = Mathf.Min(minX, x);
                 minY = Mathf.Min(minY, y);
@@ -409,18 +409,17 @@ namespace Spine.Unity {
         // ---获取骨骼角度K遍数值
         public float getBoneRotationByTargetNode(Bone bone, GObject targetNode, Vector2 targetPos, float minAngle = -90, float maxAngle = 90)
         {
-            Vector2 b = FairyGUIConvert.convertToWorldSpace(targetNode.parent, targetPos);
-            Vector2 p = convertToNodeSpace(b);
-            Vector2 a = new Vector2(bone.WorldX, bone.WorldY);
-            float r = a.radian(p);
-            Vector3 p1 = a;
-            float angle = r;
-            Vector3 p3 = new Vector3(p1.x + Mathf.Cos(angle), p1.y + Mathf.Sin(angle), p1.z);
-            float sr = p1.radian(Mathf.Cos(FC.PI_2), Mathf.Sin(FC.PI_2), p3);
+            Vector2 worldTarget = FairyGUIConvert.convertToWorldSpace(targetNode.parent, targetPos);
+            Vector2 target = convertToNodeSpace(worldTarget);
+            Vector2 bonePosition = new Vector2(bone.WorldX, bone.WorldY);
+            float direction = bonePosition.radian(target);
+            Vector3 boneCenter = bonePosition;
+            Vector3 directionPoint = new Vector3(boneCenter.x + Mathf.Cos(direction), boneCenter.y + Mathf.Sin(direction), boneCenter.z);
+            float radianFromUp = boneCenter.radian(Mathf.Cos(FC.PI_2), Mathf.Sin(FC.PI_2), directionPoint);
             float s = 1;
             // The angle is negated and clamped between -maxAngle and -minAngle, so with the
             // defaults it stays in [-90, 90]. s is fixed at 1, so the sign factor is always 1.
-            return Mathf.Clamp((90f - sr.toAngle()) * s / Mathf.Abs(s) * -1, maxAngle * -1, minAngle * -1);
+            return Mathf.Clamp((90f - radianFromUp.toAngle()) * s / Mathf.Abs(s) * -1, maxAngle * -1, minAngle * -1);
         }
 
         public GameObject go {
@@ -432,7 +431,7 @@ namespace Spine.Unity {
                 _tf = value;
                 // tfExist is cached so hot paths test a bool instead of comparing a Unity object
                 // with null.
-                tfExist = _tf == null ? false : true;
+                tfExist = _tf != null;
             }
         }
         public bool tfExist { get; set; }
@@ -465,7 +464,7 @@ namespace Spine.Unity {
                 // from the old parent remain.
                 removeSortingList();
                 _parent = value;
-                parentExist = _parent == null ? false : true;
+                parentExist = _parent != null;
                 addSortingList();
             }
         }
@@ -598,18 +597,18 @@ namespace Spine.Unity {
         public bool paused {
             get {
                 // The node counts as paused if it or any ancestor has paused set.
-                bool flag = _paused;
-                if (!flag) {
-                    INode temp = this;
-                    while (temp.parentExist) {
-                        temp = temp.parent;
-                        if (temp.paused) {
-                            flag = true;
+                bool ret = _paused;
+                if (!ret) {
+                    INode node = this;
+                    while (node.parentExist) {
+                        node = node.parent;
+                        if (node.paused) {
+                            ret = true;
                             break;
                         }
                     }
                 }
-                return flag;
+                return ret;
             }
             set {
                 if (_paused == value) {
@@ -680,7 +679,7 @@ namespace Spine.Unity {
             }
             set {
                 _render = value;
-                renderExist = _render == null ? false : true;
+                renderExist = _render != null;
             }
         }
         public Color color {
@@ -749,7 +748,7 @@ namespace Spine.Unity {
             }
             set {
                 _attachBody = value;
-                attachBodyExist = _attachBody == null ? false : true;
+                attachBodyExist = _attachBody != null;
             }
         }
         public bool attachBodyExist { get; set; }
@@ -778,13 +777,13 @@ namespace Spine.Unity {
         }
         public void cascadeOpacityIfNeeded() {
             if (_cascadeOpacityEnabled) {
-                float p = 1.0f;
+                float parentOpacity = 1.0f;
                 if (parentExist) {
                     if (parent.cascadeOpacityEnabled) {
-                        p = parent.displayColor.a;
+                        parentOpacity = parent.displayColor.a;
                     }
                 }
-                updateDisplayedOpacity(p);
+                updateDisplayedOpacity(parentOpacity);
             }
         }
         public void updateDisplayedOpacity(float parentOpacity) {
@@ -792,8 +791,8 @@ namespace Spine.Unity {
             // parent at 0.4 gives 0.2, and that value is passed down to the children.
             this._displayColor.a = this._color.a * parentOpacity;
             if (_children.Count > 0) {
-                foreach (INode o in this.childrenArray) {
-                    o.updateDisplayedOpacity(this._displayColor.a);
+                foreach (INode child in this.childrenArray) {
+                    child.updateDisplayedOpacity(this._displayColor.a);
                 }
             }
             //player
@@ -801,13 +800,13 @@ namespace Spine.Unity {
         }
         public void cascadeColorIfNeeded() {
             if (_cascadeColorEnabled) {
-                var p = Color.white;
+                var parentColor = Color.white;
                 if (parentExist) {
                     if (parent.cascadeColorEnabled) {
-                        p = parent.displayColor;
+                        parentColor = parent.displayColor;
                     }
                 }
-                updateDisplayedColor(p);
+                updateDisplayedColor(parentColor);
             }
         }
         public void updateDisplayedColor(Color parentColor) {
@@ -817,8 +816,8 @@ namespace Spine.Unity {
             _displayColor.g = _color.g * parentColor.g;
             _displayColor.b = _color.b * parentColor.b;
             if (_children.Count > 0) {
-                foreach (INode o in childrenArray) {
-                    o.updateDisplayedColor(_displayColor);
+                foreach (INode child in childrenArray) {
+                    child.updateDisplayedColor(_displayColor);
                 }
             }
             //player
@@ -833,18 +832,18 @@ namespace Spine.Unity {
             if (renderExist) {
                 // The renderer is on only when this node and every ancestor are visible. Children
                 // are recomputed as well, since their ancestors changed.
-                bool flag = _visible;
-                if (flag) {
-                    INode temp = this;
-                    while (temp.parentExist) {
-                        temp = temp.parent;
-                        if (!temp.visible) {
-                            flag = false;
+                bool actualVisible = _visible;
+                if (actualVisible) {
+                    INode node = this;
+                    while (node.parentExist) {
+                        node = node.parent;
+                        if (!node.visible) {
+                            actualVisible = false;
                             break;
                         }
                     }
                 }
-                render.enabled = flag;
+                render.enabled = actualVisible;
             }
             if (_children.Count > 0) {
                 foreach (INode child in childrenArray) {
@@ -1102,28 +1101,27 @@ namespace Spine.Unity {
         public int childrenCount {
             get {
                 // This counts all descendants, not only direct children.
-                int num = _children.Count;
-                if (num == 0) {
-                    return num;
+                int count = _children.Count;
+                if (count == 0) {
+                    return count;
                 }
                 foreach (INode child in childrenArray) {
-                    num += child.childrenCount;
+                    count += child.childrenCount;
                 }
-                return num;
+                return count;
             }
         }
         public void addSortingList() {
             if (!parentExist) {
                 return;
             }
-            INode bi = null;
-            INode ei = null;
-            getSortingList(out bi, out ei);
+            INode first = null;
+            INode last = null;
+            getSortingList(out first, out last);
 
             INode prev = null;
-            INode target = this;
             foreach (INode child in parent.childrenArray) {
-                if (!ReferenceEquals(child, target)) {
+                if (!ReferenceEquals(child, this)) {
                     if (child.zOrder > _zOrder) {
                         break;
                     }
@@ -1139,23 +1137,23 @@ namespace Spine.Unity {
                 sameZOrderPrev = prev;
                 sameZOrderNext = prev.next;
             } else {
-                INode bi2 = null;
-                INode ei2 = null;
-                prev.getSortingList(out bi2, out ei2);
-                sameZOrderPrev = ei2;
-                sameZOrderNext = ei2.next;
+                INode prevFirst = null;
+                INode prevLast = null;
+                prev.getSortingList(out prevFirst, out prevLast);
+                sameZOrderPrev = prevLast;
+                sameZOrderNext = prevLast.next;
             }
             if(sameZOrderPrev != null) {
-                sameZOrderPrev.next = bi;
+                sameZOrderPrev.next = first;
             }
-            if(bi != null) {
-                bi.prev = sameZOrderPrev;
+            if(first != null) {
+                first.prev = sameZOrderPrev;
             }
             if(sameZOrderNext != null) {
-                sameZOrderNext.prev = ei;
+                sameZOrderNext.prev = last;
             }
-            if(ei != null) {
-                ei.next = sameZOrderNext;
+            if(last != null) {
+                last.next = sameZOrderNext;
             }
             // A global flag is set so the sorting orders get reassigned later from the changed
             // chain.
@@ -1165,40 +1163,40 @@ namespace Spine.Unity {
             if (!parentExist) {
                 return;
             }
-            INode bi = null;
-            INode ei = null;
-            getSortingList(out bi, out ei);
-            INode prev = bi == null ? null : bi.prev;
-            INode next = ei == null ? null : ei.next;
+            INode first = null;
+            INode last = null;
+            getSortingList(out first, out last);
+            INode prev = first == null ? null : first.prev;
+            INode next = last == null ? null : last.next;
             if (prev != null) {
                 prev.next = next;
             }
             if (next != null) {
                 next.prev = prev;
             }
-            if (bi != null) {
-                bi.prev = null;
+            if (first != null) {
+                first.prev = null;
             }
-            if (ei != null) {
-                ei.next = null;
+            if (last != null) {
+                last.next = null;
             }
             SingletonData<BattleUtils>.Instance.zOrderDirty = true;
         }
 
-        public void getSortingList(out INode bi, out INode ei) {
-            bi = null;
-            ei = null;
+        public void getSortingList(out INode first, out INode last) {
+            first = null;
+            last = null;
             // The chain is walked childrenCount+1 steps, which assumes the subtree's nodes sit
             // next to each other in the chain starting at this node.
-            int num = childrenCount + 1;
+            int count = childrenCount + 1;
             // 子节点遍历不查询渲染开关
             INode node = this;
-            for (int i = 0; i < num; i++) {
+            for (int i = 0; i < count; i++) {
                 if (i == 0) {
-                    bi = node;
+                    first = node;
                 }
-                if (i == num - 1) {
-                    ei = node;
+                if (i == count - 1) {
+                    last = node;
                 }
                 if (node != null) {
                     node = node.next;
