@@ -140,9 +140,6 @@ public class CCSpriteGridNode : CCNode
 			return;
 		}
 
-		if (_frameName == null)
-			return;
-
 		Sprite sprite = SingletonData<CacheUtils>.Instance.AddSprite(_frameName, anchorPoint, _bundleName);
 
         Texture2D texture = sprite.texture;
@@ -180,14 +177,14 @@ public class CCSpriteGridNode : CCNode
 	public override void handleColorChanged() {
 		base.handleColorChanged();
 
-		Color _displayColor2 = _displayColor;
-		_displayColor2.r *= _displayColor.a;
-		_displayColor2.g *= _displayColor.a;
-		_displayColor2.b *= _displayColor.a;
-		_verts.bl.color = _displayColor2;
-		_verts.br.color = _displayColor2;
-		_verts.tr.color = _displayColor2;
-		_verts.tl.color = _displayColor2;
+		Color premultiplied = _displayColor;
+		premultiplied.r *= _displayColor.a;
+		premultiplied.g *= _displayColor.a;
+		premultiplied.b *= _displayColor.a;
+		_verts.bl.color = premultiplied;
+		_verts.br.color = premultiplied;
+		_verts.tr.color = premultiplied;
+		_verts.tl.color = premultiplied;
 		_dirty = true;
 	}
 
@@ -209,22 +206,20 @@ public class CCSpriteGridNode : CCNode
 		// vertices and 36 indices.
 		var vertices = new Vector3[totalVertexCount];
 		for (uint i = 0; i < totalNum; i++) {
-			int ii = (int)i;
-			int ii4 = (int)i * 4;
-			vertices[ii4] = _vertex[ii].bl.position;
-			vertices[ii4 + 1] = _vertex[ii].tl.position;
-			vertices[ii4 + 2] = _vertex[ii].tr.position;
-			vertices[ii4 + 3] = _vertex[ii].br.position;
+			int first = (int)i * 4;
+			vertices[first] = _vertex[i].bl.position;
+			vertices[first + 1] = _vertex[i].tl.position;
+			vertices[first + 2] = _vertex[i].tr.position;
+			vertices[first + 3] = _vertex[i].br.position;
 		}
 
 		var uvs = new Vector2[totalVertexCount];
 		for (uint i = 0; i < totalNum; i++) {
-			int ii = (int)i;
-			int ii4 = (int)i * 4;
-			uvs[ii4] = _vertex[ii].bl.texCoord1;
-			uvs[ii4 + 1] = _vertex[ii].tl.texCoord1;
-			uvs[ii4 + 2] = _vertex[ii].tr.texCoord1;
-			uvs[ii4 + 3] = _vertex[ii].br.texCoord1;
+			int first = (int)i * 4;
+			uvs[first] = _vertex[i].bl.texCoord1;
+			uvs[first + 1] = _vertex[i].tl.texCoord1;
+			uvs[first + 2] = _vertex[i].tr.texCoord1;
+			uvs[first + 3] = _vertex[i].br.texCoord1;
 		}
 
 		int[] indices = new int[totalTriangleIndex];
@@ -232,23 +227,22 @@ public class CCSpriteGridNode : CCNode
 		// Triangles bl-tl-tr and tr-br-bl both wind clockwise with x right and y up.
 		int cnt = 0;
 		for (uint i = 0; i < totalVertexCount; i += 4) {
-			int a = (int)i;
-			indices[cnt++] = a;
-			indices[cnt++] = a + 1;
-			indices[cnt++] = a + 2;
-			indices[cnt++] = a + 2;
-			indices[cnt++] = a + 3;
-			indices[cnt++] = a;
+			int first = (int)i;
+			indices[cnt++] = first;
+			indices[cnt++] = first + 1;
+			indices[cnt++] = first + 2;
+			indices[cnt++] = first + 2;
+			indices[cnt++] = first + 3;
+			indices[cnt++] = first;
 		}
 
 		var colors = new Color32[totalVertexCount];
 		for (uint i = 0; i < totalNum; i++) {
-			int ii = (int)i;
-			int ii4 = (int)i * 4;
-			colors[ii4] = _vertex[ii].bl.color;
-			colors[ii4 + 1] = _vertex[ii].tl.color;
-			colors[ii4 + 2] = _vertex[ii].tr.color;
-			colors[ii4 + 3] = _vertex[ii].br.color;
+			int first = (int)i * 4;
+			colors[first] = _vertex[i].bl.color;
+			colors[first + 1] = _vertex[i].tl.color;
+			colors[first + 2] = _vertex[i].tr.color;
+			colors[first + 3] = _vertex[i].br.color;
 		}
 
 		// Clearing first keeps the old triangle indices from pointing past a shorter vertex array
@@ -316,13 +310,12 @@ public class CCSpriteGridNode : CCNode
 	}
 
 	/// <summary>
-	/// Here width and height are the cell's column and row. Each cell covers a 1/gridWidth by
-	/// 1/gridHeight share of size, e.g. column 1 of 4 spans 0.25 to 0.5 of size.x, but keeps the
-	/// full base texture coordinates.
+	/// Each cell covers a 1/gridWidth by 1/gridHeight share of size, e.g. column 1 of 4 spans 0.25
+	/// to 0.5 of size.x, but keeps the full base texture coordinates.
 	/// </summary>
-	void createSpriteGridVertexs(uint index, uint width, uint height) {
-		float lx = (float)width / _gridWidth;
-		float ly = (float)height / _gridHeight;
+	void createSpriteGridVertexs(uint index, uint column, uint row) {
+		float lx = (float)column / _gridWidth;
+		float ly = (float)row / _gridHeight;
 
 		float hx = 1.0f / _gridWidth;
 		float hy = 1.0f / _gridHeight;
