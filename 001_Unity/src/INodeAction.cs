@@ -23,7 +23,7 @@ public static class INodeAction
         }
     
         foreach (var tween in tweens) {
-            if (tween != null && tween.id != null && ((object)tween.id).Equals(tag)) {
+            if (tween != null && tween.id != null && tween.id.Equals(tag)) {
                 return tween;
             }
         }
@@ -37,7 +37,7 @@ public static class INodeAction
         }
  
         foreach (var tween in tweens) {
-            if (tween != null && tween.id != null && ((object)tween.id).Equals(tag)) {
+            if (tween != null && tween.id != null && tween.id.Equals(tag)) {
                 // Kill(true) completes the tween first, so it ends at its final values and fires
                 // its completion.
                 tween.Kill(true);
@@ -55,14 +55,13 @@ public static class INodeAction
         // held for about 1/30 s, so 21 values last about 0.7 s.
         node.stopActionByTag(CommonDefine.ShakeAnimate);
         node.xy = Vector2.zero;
-        var texs = muleShakeFloat;
         var sequence = DOTween.Sequence();
         sequence.target = node;
         sequence.id = CommonDefine.ShakeAnimate;
-        foreach (var tex in texs) {
-            // foreach gives each lambda its own value of tex.
-            sequence.AppendCallback(() => { node.xy = new Vector2(0,tex);});
-            sequence.AppendInterval(0.033333335f);
+        foreach (var offsetY in muleShakeFloat) {
+            // foreach gives each lambda its own value of offsetY.
+            sequence.AppendCallback(() => { node.xy = new Vector2(0,offsetY);});
+            sequence.AppendInterval(1f / 30);
         }
     }
 
@@ -70,14 +69,13 @@ public static class INodeAction
         // Works like the mule shake; 7 values last about 0.23 s.
         node.stopActionByTag(CommonDefine.ShakeAnimate);
         node.xy = Vector2.zero;
-        var texs = bulletWeakShakeFloat;
         var sequence = DOTween.Sequence();
         sequence.target = node;
         sequence.id = CommonDefine.ShakeAnimate;
-        foreach (var tex in texs)
+        foreach (var offsetY in bulletWeakShakeFloat)
         {
-            sequence.AppendCallback(() => { node.xy = new Vector2(0, tex); });
-            sequence.AppendInterval(0.033333335f);
+            sequence.AppendCallback(() => { node.xy = new Vector2(0, offsetY); });
+            sequence.AppendInterval(1f / 30);
         }
     }
 
@@ -167,8 +165,7 @@ public static class INodeAction
     }
 
     public static TweenCallback removeCallBack(this INode node) {
-        var n = node;
-        return ()=> n.removeFromParent();
+        return ()=> node.removeFromParent();
     }
 
     public static TweenCallback showCallBack(this INode node) {
@@ -180,7 +177,6 @@ public static class INodeAction
     }
 
     static TweenCallback setVisibleCallBack(this INode node,bool visible = true) {
-        var n = node;
-        return () => n.visible = visible;
+        return () => node.visible = visible;
     }
 }
