@@ -23,13 +23,13 @@ public class BoolObject
         }
         set
         {
-            _count += !value ? _a : _b;
+            _count += !value ? _falseStep : _trueStep;
             _result = _originResult ? _count == 0 : _count != 0;
         }
     }
 
-    private int _a = 1;
-    private int _b = -1;
+    private int _falseStep = 1;
+    private int _trueStep = -1;
 
     public void clear()
     {
@@ -42,13 +42,13 @@ public class BoolObject
         _result = result;
         if (result)
         {
-            _a = 1;
-            _b = -1;
+            _falseStep = 1;
+            _trueStep = -1;
         }
         else
         {
-            _a = -1;
-            _b = 1;
+            _falseStep = -1;
+            _trueStep = 1;
         }
         _count = 0;
     }

@@ -196,7 +196,6 @@ public class CommonConfig
     /// </summary>
     public static string GetChannel()
     {
-        string channelpr = String.Empty;
         return $"GooglePlay-{env}";
     }
 
