@@ -42,15 +42,15 @@ public class EducationController : MonoBehaviour
 
         Common.PropertyTestLog("Profile EducationController UnloadUnusedAssets ");
 
-        UIPanel ddx = this.GetComponent<UIPanel>();
+        UIPanel panel = this.GetComponent<UIPanel>();
         
-        ddx.packageName = "EducationUI";
-        ddx.componentName = ResourceName;
+        panel.packageName = "EducationUI";
+        panel.componentName = ResourceName;
         // CreateUI needs packageName and componentName set first.
-        ddx.CreateUI();
+        panel.CreateUI();
         
         // Published before EducationNode starts, so it can reach the panel.
-        eduPanel = ddx;
+        eduPanel = panel;
         
         EducationNode.Instance.start();
 
@@ -94,6 +94,6 @@ public class EducationController : MonoBehaviour
 
         Input.multiTouchEnabled = false;
 
-        Application.targetFrameRate = 60;
+        Application.targetFrameRate = CommonConfig.TargetFrameRate;
     }
 }
