@@ -20,7 +20,7 @@ public class LoadingController : MonoBehaviour
     void Start()
     {
         Input.multiTouchEnabled = false;
-        Application.targetFrameRate = 60;
+        Application.targetFrameRate = CommonConfig.TargetFrameRate;
         SingletonData<PopupManager>.Instance.clearStartOption();
         // Opaque black modal layer for popups.
         UIConfig.modalLayerColor = new Color(0, 0, 0, 1);
@@ -41,8 +41,7 @@ public class LoadingController : MonoBehaviour
         Common.PropertyTestLog("Profile LoadingController InitLoading ");
         LoadingUIBinder.BindAll();
         
-        LoadingWindow loading = new LoadingWindow();
-        loading.Show();
+        new LoadingWindow().Show();
         
         Common.PropertyTestLog("Profile LoadingController ShowWindow LoadingWindow ");
     }

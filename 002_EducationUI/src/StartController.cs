@@ -15,7 +15,7 @@ public class StartController : MonoBehaviour
 
     void Start()
     {
-        Application.targetFrameRate = 60;
+        Application.targetFrameRate = CommonConfig.TargetFrameRate;
         InitStart();
     }
 
