@@ -167,7 +167,7 @@ namespace EducationUI
 
         public void runGoldCollectAnimation(GObject startObj)
         {
-            ConfigHandler<ObjectDataHandler>.Instance.GetObjectConfig("resource", 1);
+            ConfigHandler<ObjectDataHandler>.Instance.GetObjectConfig("resource", Resource.Gold);
         }
 
         private void runGoldCollectAnimation(GObject startObj, ObjectConfig objectData, Vector2 endPos, bool callback)
@@ -468,16 +468,14 @@ namespace EducationUI
 
         private void settingBtnEvent()
         {
-            SettingWindow window = new SettingWindow();
-            SingletonData<PopupManager>.Instance.ShowWindow(window);
+            SingletonData<PopupManager>.Instance.ShowWindow(new SettingWindow());
         }
 
         private void testBtnEvent()
         {
             if (CommonConfig.supportTestTool)
             {
-                TestWindow window = new TestWindow();
-                SingletonData<PopupManager>.Instance.ShowWindow(window);
+                SingletonData<PopupManager>.Instance.ShowWindow(new TestWindow());
             }
         }
         
@@ -512,11 +510,11 @@ namespace EducationUI
         private void onChangeResource(int id)
         {
             // Resource id 1 is gold and 2 is gem; other ids change no display.
-            if (id == 1)
+            if (id == Resource.Gold)
             {
                 updateGoldUI();
             }
-            else if (id == 2)
+            else if (id == Resource.Gem)
             {
                 updateGemUI();
             }
@@ -625,12 +623,12 @@ namespace EducationUI
             {
                 // This key stays set once stored, so Register runs at most once per install, while
                 // HandleLogin runs on every first login.
-                String registerNotifcationKey = "RegisterNotifcation";
+                String registerNotificationKey = "RegisterNotifcation";
                 // Register Notification
-                if (Common.BoolFromUserDefaults(registerNotifcationKey) == false)
+                if (Common.BoolFromUserDefaults(registerNotificationKey) == false)
                 {
                     SingletonData<NotificationManager>.Instance.Register();
-                    Common.SetBoolToUserDefaults(true, registerNotifcationKey);
+                    Common.SetBoolToUserDefaults(true, registerNotificationKey);
                 }
                 // Schedule Notification
                 SingletonData<NotificationManager>.Instance.HandleLogin();
@@ -901,8 +899,7 @@ namespace EducationUI
 
         public HumanNode popHumanNode()
         {
-            HumanNode humanNode = popGObject<HumanNode>(GObjectStack.HumanNodeId);
-            return humanNode;
+            return popGObject<HumanNode>(GObjectStack.HumanNodeId);
         }
 
         public void pushUnitTextNode(GObject node)
@@ -932,9 +929,7 @@ namespace EducationUI
 
         public BattleShowRewardNode popBattleShowRewardNode()
         {
-            BattleShowRewardNode node;
-            node = popGObject<BattleShowRewardNode>(GObjectStack.BattleShowRewardNodeId);
-            return node;
+            return popGObject<BattleShowRewardNode>(GObjectStack.BattleShowRewardNodeId);
         }
 
         public void pushGObject(GObject o, int index)
@@ -1175,10 +1170,10 @@ namespace EducationUI
 
             // Keys 1 to 4 are user, gold, gem and energy; they must match the numbers used in
             // updateUserUI through updateEnergyUI and in onChangeResource.
-            addUIObject(1, laterUpdateUserUI);
-            addUIObject(2, lateUpdateGoldUI);
-            addUIObject(3, lateUpdateGemUI);
-            addUIObject(4, lateUpdateEnergyUI);
+            addUIObject(EduUI.User, lateUpdateUserUI);
+            addUIObject(EduUI.Gold, lateUpdateGoldUI);
+            addUIObject(EduUI.Gem, lateUpdateGemUI);
+            addUIObject(EduUI.Energy, lateUpdateEnergyUI);
 
             // Every display is flagged once so all four refresh on the first lateUpdate.
             foreach (var item in _uiObjs)
@@ -1197,18 +1192,18 @@ namespace EducationUI
         
         private void StageItemRenderer(int index, GObject item)
         {
-            if (item is StageNode temp)
+            if (item is StageNode stageNode)
             {
-                temp.reloadConfig(mainData.stageDataRoot.config.configList[index]);
+                stageNode.reloadConfig(mainData.stageDataRoot.config.configList[index]);
             }
         }
         
         private void StageListClickItem(EventContext context)
         {
             // context.data is the clicked list item; items that are not StageNode are ignored.
-            if (context.data is StageNode click)
+            if (context.data is StageNode stageNode)
             {
-                startBattleGame(click.stageConfig);
+                startBattleGame(stageNode.stageConfig);
             }
         }
         private void stopUI()
@@ -1243,12 +1238,12 @@ namespace EducationUI
             ui.action += action;
         }
 
-        private void addUpdateUI(int ui)
+        private void addUpdateUI(int key)
         {
-            EducationUITriggerObject t = _uiObjs.objectValue(ui);
-            if (t != null)
+            EducationUITriggerObject ui = _uiObjs.objectValue(key);
+            if (ui != null)
             {
-                t.trigger = true;
+                ui.trigger = true;
             }
         }
 
@@ -1256,25 +1251,25 @@ namespace EducationUI
         // Add UI refresh trigger
         public void updateUserUI()
         {
-            addUpdateUI(1);
+            addUpdateUI(EduUI.User);
         }
 
         public void updateGoldUI()
         {
-            addUpdateUI(2);
+            addUpdateUI(EduUI.Gold);
         }
 
         public void updateGemUI()
         {
-            addUpdateUI(3);
+            addUpdateUI(EduUI.Gem);
         }
 
         public void updateEnergyUI()
         {
-            addUpdateUI(4);
+            addUpdateUI(EduUI.Energy);
         }
 
-        private void laterUpdateUserUI()
+        private void lateUpdateUserUI()
         {
         }
 
