@@ -28,13 +28,13 @@ public class UnitTextNode : GComponent
 
 		// Rises to 10 above xy in 0.5s, then to 18 above in about 0.23s, then fades out in about
 		// 0.43s, about 1.17s in all.
-		Sequence t = textNode.CreateSequence();
-		t.Append(textNode.DoTweenMove(xy + new Vector2(-textNode.width/2, -10), 0.5f));
-		t.Append(textNode.DoTweenMove(xy + new Vector2(-textNode.width/2, -18), 0.7f / 3f));
-		t.Append(textNode.DoTweenFade(0, 1.3f / 3f));
+		Sequence seq = textNode.CreateSequence();
+		seq.Append(textNode.DoTweenMove(xy + new Vector2(-textNode.width/2, -10), 0.5f));
+		seq.Append(textNode.DoTweenMove(xy + new Vector2(-textNode.width/2, -18), 0.7f / 3f));
+		seq.Append(textNode.DoTweenFade(0, 1.3f / 3f));
 		// The node goes back to the pool only when the sequence completes, so killing it early
 		// leaves the node out of the pool.
-		t.OnComplete(delegate() {
+		seq.OnComplete(delegate() {
 			this.mainNode.pushUnitTextNode(textNode);
 		});
 	}
