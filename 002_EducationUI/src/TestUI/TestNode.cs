@@ -112,7 +112,7 @@ namespace TestUI
         private void awake() {
             // Set the renderer before SetVirtual and numItems so rows have a renderer from the
             // start.
-            adapterNode.list.itemRenderer =  (int index, FairyGUI.GObject obj) => this.listItemRenderer(index, obj);
+            adapterNode.list.itemRenderer =  (int index, FairyGUI.GObject item) => this.listItemRenderer(index, item);
             adapterNode.list.SetVirtual();
 
             this.reload ();
@@ -129,14 +129,14 @@ namespace TestUI
             // Row count follows the action table; a new entry shows up without other changes.
             adapterNode.list.numItems = this._actions.Count;
         }
-        private void listItemRenderer(int index, FairyGUI.GObject obj) {
+        private void listItemRenderer(int index, FairyGUI.GObject item) {
             Dictionary<string, object> dict = ListConvert.objectValue(this._actions, index);
-            (obj as TestCellNode).title = DictionaryConvert.stringValue(dict, "title");
+            (item as TestCellNode).title = DictionaryConvert.stringValue(dict, "title");
             // Virtual lists reuse cells, so the handler is removed before being added to avoid
             // stacking duplicates on each render.
-            FairyGUI.GObject uniqueNode = obj as TestCellNode;
-            uniqueNode.onClick.Remove(this.DispatchTouchEvent);
-            uniqueNode.onClick.Add(this.DispatchTouchEvent);
+            FairyGUI.GObject cell = item as TestCellNode;
+            cell.onClick.Remove(this.DispatchTouchEvent);
+            cell.onClick.Add(this.DispatchTouchEvent);
         }
 
         private void DispatchTouchEvent(FairyGUI.EventContext context) 
@@ -233,8 +233,8 @@ namespace TestUI
         private void testNumberChange() {
             // Inputs step through 10^n and 10^n-1 borders, from 1000 up to 9999999999999, plus two
             // very long digit strings past any integer type.
-            List<string> alist = new List<string>() { "1000" ,"9999","10000","99999","100000","999999","1000000","9999999","10000000","99999999","100000000","999999999","1000000000","9999999999","10000000000","99999999999","100000000000","999999999999","1000000000000","9999999999999","12345678901234567890123456890","1234567890123456789012345689012345678901234567890123456890123456789012345678901234568901234567890123456789012345689012345678901234567890123456890123456789012345678901234568901234567890123456789012345689012345678901234567890123456890" };
-            foreach (string val in alist) {
+            List<string> inputs = new List<string>() { "1000" ,"9999","10000","99999","100000","999999","1000000","9999999","10000000","99999999","100000000","999999999","1000000000","9999999999","10000000000","99999999999","100000000000","999999999999","1000000000000","9999999999999","12345678901234567890123456890","1234567890123456789012345689012345678901234567890123456890123456789012345678901234568901234567890123456789012345689012345678901234567890123456890123456789012345678901234568901234567890123456789012345689012345678901234567890123456890" };
+            foreach (string val in inputs) {
                 // Logs each input with its formatted result; 999 is the second argument to
                 // toMPString.
                 Debug.Log (string.Format("number {0}=>{1}", val, ObjectConvert.toMPString(val,999)));
@@ -246,8 +246,7 @@ namespace TestUI
         }
 
         private void testPopupRateWindow() {
-            var window = new RateWindow();
-            SingletonData<PopupManager>.Instance.ShowWindow(window);
+            SingletonData<PopupManager>.Instance.ShowWindow(new RateWindow());
         }
 
         public static TestNode CreateInstance()
