@@ -28,11 +28,11 @@ namespace GameLib.NotificationCenter
         private readonly object _locker = new object();
         public NotificationCenter()
         {
-            _dic = new Dictionary<string, Dictionary<object, NotificationDelegate>>();
+            _handlersByName = new Dictionary<string, Dictionary<object, NotificationDelegate>>();
             _postNotificationNames = new List<string>();
         }
 
-        private Dictionary<string, Dictionary<object, NotificationDelegate>> _dic;
+        private Dictionary<string, Dictionary<object, NotificationDelegate>> _handlersByName;
 
         private List<string> _postNotificationNames;
         /// <summary>
@@ -66,10 +66,10 @@ namespace GameLib.NotificationCenter
                 var msg = NotificationMessage.CreateMessage(name, source, userInfo);
                 // Copies the delegates into an array first, so a handler that registers or
                 // unregisters during the loop does not invalidate the dictionary enumeration.
-                var delagetes = _GetDelegates(name).ToArray();
-                for (int i = 0; i < delagetes.Count(); i++)
+                var delegates = _GetDelegates(name).ToArray();
+                for (int i = 0; i < delegates.Count(); i++)
                 {
-                    var del = delagetes[i];
+                    var del = delegates[i];
                     if (del != null)
                         del(msg);
                 }
@@ -146,84 +146,83 @@ namespace GameLib.NotificationCenter
                 return false;
             lock(_locker)
             {
-                System.Collections.IDictionaryEnumerator nidE = _dic.GetEnumerator();
+                System.Collections.IDictionaryEnumerator nameEnumerator = _handlersByName.GetEnumerator();
 
-                while (nidE.MoveNext())
+                while (nameEnumerator.MoveNext())
                 {
-                    var odic = nidE.Value as Dictionary<object, NotificationDelegate>;
+                    var handlersByTarget = nameEnumerator.Value as Dictionary<object, NotificationDelegate>;
 
 
                     // Scans every name and removes this target's entry wherever it appears.
-                    var value = ValueOrDefault(odic, target);
-                    if (value != null)
+                    if (ValueOrDefault(handlersByTarget, target) != null)
                     {
-                        odic.Remove(target);
+                        handlersByTarget.Remove(target);
                     }
                 }
             }
             return true;
         }
-       private void _AddValue(string key1, object key2, NotificationDelegate val)
+       private void _AddValue(string name, object target, NotificationDelegate action)
        {
-            var odic = ValueOrDefault(_dic, key1);
+            var handlersByTarget = ValueOrDefault(_handlersByName, name);
 
-            if (odic == null)
+            if (handlersByTarget == null)
             {
                 // Creates the inner table on first registration for a name.
-                odic = _dic[key1] = new Dictionary<object, NotificationDelegate>();
+                handlersByTarget = _handlersByName[name] = new Dictionary<object, NotificationDelegate>();
             }
 
-            if (ValueOrDefault(odic, key2) == null)
+            if (ValueOrDefault(handlersByTarget, target) == null)
             {
-                odic[key2] = val;
+                handlersByTarget[target] = action;
             }
             else
             {
                 // Delegate.Combine appends, so on a post the handlers run in registration order.
-                odic[key2] = (NotificationDelegate)Delegate.Combine(odic[key2], val);
+                handlersByTarget[target] = (NotificationDelegate)Delegate.Combine(handlersByTarget[target], action);
             }
        }
 
-        private bool _RemoveValue(string key1, object key2, NotificationDelegate val)
+        private bool _RemoveValue(string name, object target, NotificationDelegate action)
         {
 
-            var odic = ValueOrDefault(_dic, key1);
-            if (odic == null)
+            var handlersByTarget = ValueOrDefault(_handlersByName, name);
+            if (handlersByTarget == null)
                 return false;
 
-            if (ValueOrDefault(odic, key2) == null)
+            if (ValueOrDefault(handlersByTarget, target) == null)
                 return false;
 
             // If this removes the last handler, Delegate.Remove returns null and the key stays
             // with a null value. Post skips null entries and a later add starts fresh.
-            odic[key2] = (NotificationDelegate)Delegate.Remove(odic[key2], val);
+            handlersByTarget[target] = (NotificationDelegate)Delegate.Remove(handlersByTarget[target], action);
 
             return true;
         }
 
-        private bool _RemoveKey(string key1)
+        private bool _RemoveKey(string name)
         {
-            return _dic.Remove(key1);
+            return _handlersByName.Remove(name);
         }
 
-        private bool _RemoveKey(string key1, object key2)
+        private bool _RemoveKey(string name, object target)
         {
-            var odic = ValueOrDefault(_dic, key1);
-            if (odic == null)
+            var handlersByTarget = ValueOrDefault(_handlersByName, name);
+            if (handlersByTarget == null)
                 return false;
-            return odic.Remove(key2);
+            return handlersByTarget.Remove(target);
         }
 
         /// <summary>
         /// Lazily yields one combined delegate per target. Post snapshots it with ToArray under the
         /// lock.
         /// </summary>
-        private IEnumerable<NotificationDelegate> _GetDelegates(string key1)
+        private IEnumerable<NotificationDelegate> _GetDelegates(string name)
         {
-            var odic = ValueOrDefault(_dic, key1);
-            if (odic != null)
+            var handlersByTarget = ValueOrDefault(_handlersByName, name);
+            if (handlersByTarget != null)
             {
-                System.Collections.IDictionaryEnumerator enumerator = odic.GetEnumerator();
+                System.Collections.IDictionaryEnumerator enumerator = handlersByTarget.GetEnumerator();
                 while (enumerator.MoveNext())
                 {
                     yield return enumerator.Value as NotificationDelegate;
@@ -255,31 +254,31 @@ namespace GameLib.NotificationCenter
             lock (_locker)
             {
                 _postNotificationNames.Clear();
-                Debug.Log("start 通知name个数 " + _dic.Count);
+                Debug.Log("start 通知name个数 " + _handlersByName.Count);
 
-                System.Collections.IDictionaryEnumerator nidE = _dic.GetEnumerator();
+                System.Collections.IDictionaryEnumerator nameEnumerator = _handlersByName.GetEnumerator();
 
-                while (nidE.MoveNext())
+                while (nameEnumerator.MoveNext())
                 {
-                    var odic = nidE.Value as Dictionary<object, NotificationDelegate>;
-                    if (odic.Count > 0)
+                    var handlersByTarget = nameEnumerator.Value as Dictionary<object, NotificationDelegate>;
+                    if (handlersByTarget.Count > 0)
                     {
-                        Debug.Log(nidE.Key + "----------- start ---------" + odic.Count);
-                        System.Collections.IDictionaryEnumerator oidE = odic.GetEnumerator();
+                        Debug.Log(nameEnumerator.Key + "----------- start ---------" + handlersByTarget.Count);
+                        System.Collections.IDictionaryEnumerator targetEnumerator = handlersByTarget.GetEnumerator();
 
-                        while (oidE.MoveNext())
+                        while (targetEnumerator.MoveNext())
                         {
-                            Debug.Log((oidE.Key.GetType().Name));
+                            Debug.Log((targetEnumerator.Key.GetType().Name));
 
                         }
                     }
                     else
                     {
-                        Debug.Log(nidE.Key + "----------- 0个 ---------");
+                        Debug.Log(nameEnumerator.Key + "----------- 0个 ---------");
                     }
                 }
 
-                Debug.Log("end 通知name个数 " + _dic.Count);
+                Debug.Log("end 通知name个数 " + _handlersByName.Count);
             }
         }
     }

@@ -42,9 +42,9 @@ namespace GameLib.NotificationCenter
             // no data from the previous message survives.
             if (messagePools.Count > 0)
             {
-                var message1 = messagePools.Dequeue();
-                message1.Reset(message, source, userInfo);
-                return message1;
+                var pooledMessage = messagePools.Dequeue();
+                pooledMessage.Reset(message, source, userInfo);
+                return pooledMessage;
             }
             else
             {
