@@ -40,7 +40,7 @@ public class Global
             // false.
             if (this.pauseStatus)
             {
-                int jianGe = NTPManger.Instance.time - _onPauseTime;
+                int pausedSeconds = NTPManger.Instance.time - _onPauseTime;
                 ReloadGame(false);
             }
             ChannelManager.Instance.InitOrActiviteAccountSDK();
@@ -175,42 +175,42 @@ public class Global
         Screen.orientation = ScreenOrientation.Portrait;
         CreateAvatarDirectory();
         CommonConfig.Device = "ANDROID";
-        using (AndroidJavaClass jcLocal = new AndroidJavaClass("java.util.Locale"))
+        using (AndroidJavaClass localeClass = new AndroidJavaClass("java.util.Locale"))
         {
-            using (AndroidJavaObject joLocal = jcLocal.CallStatic<AndroidJavaObject>("getDefault"))
+            using (AndroidJavaObject locale = localeClass.CallStatic<AndroidJavaObject>("getDefault"))
             {
-                string country = joLocal.Call<string>("getISO3Country");
+                string country = locale.Call<string>("getISO3Country");
                 // An empty ISO3 country leaves any earlier MobileRegionJson unchanged.
                 if (!string.IsNullOrEmpty(country))
                 {
                     CommonConfig.MobileRegionJson = JsonParse.SerializeObject(new List<string> { country });
                 }
 
-                Debug.Log("默认语言代码: " + joLocal.Call<string>("getLanguage"));
-                Debug.Log("默认地区代码: " + joLocal.Call<string>("getCountry"));
+                Debug.Log("默认语言代码: " + locale.Call<string>("getLanguage"));
+                Debug.Log("默认地区代码: " + locale.Call<string>("getCountry"));
                 Debug.Log("---------------------------------------");
-                Debug.Log("默认语言描述: " + joLocal.Call<string>("getDisplayLanguage"));
-                Debug.Log("默认地区描述: " + joLocal.Call<string>("getDisplayCountry"));
-                Debug.Log("默认语言,地区描述: " + joLocal.Call<string>("getDisplayName"));
+                Debug.Log("默认语言描述: " + locale.Call<string>("getDisplayLanguage"));
+                Debug.Log("默认地区描述: " + locale.Call<string>("getDisplayCountry"));
+                Debug.Log("默认语言,地区描述: " + locale.Call<string>("getDisplayName"));
                 Debug.Log("---------------------------------------");
-                Debug.Log("语言环境三字母缩写: " + joLocal.Call<string>("getISO3Language"));
-                Debug.Log("国家环境三字母缩写: " + joLocal.Call<string>("getISO3Country"));
+                Debug.Log("语言环境三字母缩写: " + locale.Call<string>("getISO3Language"));
+                Debug.Log("国家环境三字母缩写: " + locale.Call<string>("getISO3Country"));
                 Debug.Log("---------------------------------------");
             }
         }
         // 获取时区偏移
-        using (AndroidJavaClass jclocale = new AndroidJavaClass("java.util.TimeZone"))
+        using (AndroidJavaClass timeZoneClass = new AndroidJavaClass("java.util.TimeZone"))
         {
-            using (AndroidJavaObject joLocal = jclocale.CallStatic<AndroidJavaObject>("getDefault"))
+            using (AndroidJavaObject timeZone = timeZoneClass.CallStatic<AndroidJavaObject>("getDefault"))
             {
-                int timeoffset = joLocal.Call<int>("getRawOffset");
+                int timeoffset = timeZone.Call<int>("getRawOffset");
                 Debug.Log("current timeOffset = " + timeoffset);
                 // getRawOffset is in milliseconds and leaves out daylight saving. Integer division
                 // truncates toward zero, so +5:30 (19800000) gives 5 and -3:30 (-12600000) gives
                 // -3.
                 CommonConfig.TimeZone = timeoffset / 3600000;
 
-                string name = joLocal.Call<string>("getDisplayName");
+                string name = timeZone.Call<string>("getDisplayName");
                 Debug.Log("current getDisplayName " + name);
             }
         }
@@ -248,8 +248,7 @@ public class Global
         Common.PropertyTestLog("Profile Global InitBuglySDK ");
         Common.PropertyTestLog("Profile Global CheckStatisticWithKey ");
 
-        AdsManager adsManager = SingletonData<AdsManager>.Instance;
-        Debug.Log("adsManager init" + ObjectConvert.toString(adsManager));
+        Debug.Log("adsManager init" + ObjectConvert.toString(SingletonData<AdsManager>.Instance));
         SingletonData<NotificationManager>.Instance.Awake();
         Common.PropertyTestLog("Profile Global NotificationManager ");
     }
@@ -261,20 +260,20 @@ public class Global
     {
         Common.Log("GRoot.inst.width " + GRoot.inst.width);
         Common.Log("GRoot.inst.height " + GRoot.inst.height);
-        float tempScale1 = 1;
+        float widthScale = 1;
         // Each axis scales only when the root is larger than the design size, and the larger ratio
         // wins. A root 1.2x the design height at equal width gives 1.2, and the result is never
         // below 1.
         if (GRootWH.x > ScreenParams.Width)
         {
-            tempScale1 = GRootWH.x / ScreenParams.Width;
+            widthScale = GRootWH.x / ScreenParams.Width;
         }
-        float tempScale2 = 1;
+        float heightScale = 1;
         if (GRootWH.y > ScreenParams.Height)
         {
-            tempScale2 = GRootWH.y / ScreenParams.Height;
+            heightScale = GRootWH.y / ScreenParams.Height;
         }
-        FullScreenSaScale = Mathf.Max(tempScale1, tempScale2);
+        FullScreenSaScale = Mathf.Max(widthScale, heightScale);
         Common.Log("this.FullScreenSaScale " + FullScreenSaScale);
     }
 
@@ -320,7 +319,7 @@ public class Global
     {
         // This checks the active scene's build index, while IsInEduScene below checks the stored
         // sceneType. The two can disagree.
-        return SceneManager.GetActiveScene().buildIndex == 2;
+        return SceneManager.GetActiveScene().buildIndex == (int)SceneName.Education;
     }
 
     public bool IsInEduScene()
@@ -330,10 +329,9 @@ public class Global
 
     public void GetIpInfo()
     {
-        WWWGetJsonTextHelper.LoadJsonText(CommonConfig.GetIPInfoURL, (obj) =>
+        WWWGetJsonTextHelper.LoadJsonText(CommonConfig.GetIPInfoURL, (jsonText) =>
         {
-            string content = ObjectConvert.toString(obj);
-            GetIpInfoHandler(content);
+            GetIpInfoHandler(ObjectConvert.toString(jsonText));
         });
     }
 
@@ -430,22 +428,22 @@ public class Global
     {
         // The file name is the SHA1 of userId joined with AvatarJointKey. The server path below
         // uses the same name, so the local and remote files match.
-        string str = string.Format("{0}{1}", userId, AvatarJointKey);
-        return string.Format("{0}{1}.png", _avatarImagePath, StringConvert.SHA1(str));
+        string avatarKey = string.Format("{0}{1}", userId, AvatarJointKey);
+        return string.Format("{0}{1}.png", _avatarImagePath, StringConvert.SHA1(avatarKey));
     }
 
     public string GetUserAvatarServerPath(string userId)
     {
-        string str = string.Format("{0}{1}", userId, AvatarJointKey);
-        return string.Format("{0}{1}.png", CommonConfig.AvatarUrl, StringConvert.SHA1(str));
+        string avatarKey = string.Format("{0}{1}", userId, AvatarJointKey);
+        return string.Format("{0}{1}.png", CommonConfig.AvatarUrl, StringConvert.SHA1(avatarKey));
     }
 
     public string GetPlatformAvatarPath(string platformKey, string platformId)
     {
         // Platform avatars hash platformKey + platformId + "avatar", which keeps them apart from
         // user avatars in the same folder.
-        string str = string.Format("{0}{1}avatar", platformKey, platformId);
-        return string.Format("{0}{1}.png", _avatarImagePath, StringConvert.SHA1(str));
+        string avatarKey = string.Format("{0}{1}avatar", platformKey, platformId);
+        return string.Format("{0}{1}.png", _avatarImagePath, StringConvert.SHA1(avatarKey));
     }
 
     public void UpdateAvatarImagePath(string userId, string platformKey, string platformId)
@@ -524,22 +522,22 @@ public class Global
             return;
         }
         _currentDelay = 0;
-        string str = string.Empty;
+        string text = string.Empty;
         Vector2 pos = Vector2.zero;
         // With one queued notice pos stays zero, so the toast is centered. With more, pos comes
         // from the next-to-last item, because the loop breaks before the last one sets it.
         for (int i = 0; i < _showNoticeStructs.Count; i++)
         {
-            NoticeStruct structItem = _showNoticeStructs[i];
-            str += structItem.text;
+            NoticeStruct notice = _showNoticeStructs[i];
+            text += notice.text;
             if (i == _showNoticeStructs.Count - 1)
             {
                 break;
             }
-            str += System.Environment.NewLine;
-            pos = structItem.pos;
+            text += System.Environment.NewLine;
+            pos = notice.pos;
         }
-        playNoticeInformationNode(str, pos);
+        playNoticeInformationNode(text, pos);
         _showNoticeStructs.Clear();
     }
 
@@ -558,14 +556,14 @@ public class Global
 
 
     #region 退出问题
-    private bool _quitflag = false;
+    private bool _closingOnEscape = false;
     private void CheckQuit()
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
             // While a window close started by Escape is still running, further presses are
-            // ignored. _quitflag is cleared when that window leaves the stage.
-            if (_quitflag)
+            // ignored. _closingOnEscape is cleared when that window leaves the stage.
+            if (_closingOnEscape)
             {
                 return;
             }
@@ -588,16 +586,16 @@ public class Global
                 // when no window is open.
                 if (window.CanQuit())
                 {
-                    _quitflag = true;
+                    _closingOnEscape = true;
                     window.CloseWindowDoEvent(new OnRemovedFromStageEvent(() =>
                     {
-                        _quitflag = false;
+                        _closingOnEscape = false;
                     }));
                 }
             }
             else {
-                SimpleAlertWindow allertView = new SimpleAlertWindow(string.Empty, Common.LocalizedStringForKey("Do you really want to exit the game?"), quitApplication, null);
-                SingletonData<PopupManager>.Instance.ShowWindow(allertView);
+                SimpleAlertWindow alertWindow = new SimpleAlertWindow(string.Empty, Common.LocalizedStringForKey("Do you really want to exit the game?"), quitApplication, null);
+                SingletonData<PopupManager>.Instance.ShowWindow(alertWindow);
             }
         }
     }
@@ -615,10 +613,10 @@ public class Global
     {
         if (merge)
         {
-            NoticeStruct struStruct = new NoticeStruct();
-            struStruct.text = title;
-            struStruct.pos = pos;
-            _showNoticeStructs.Add(struStruct);
+            NoticeStruct notice = new NoticeStruct();
+            notice.text = title;
+            notice.pos = pos;
+            _showNoticeStructs.Add(notice);
         }
         else
         {
@@ -729,8 +727,7 @@ public class Global
             _guideLayer = GuideNodeLayer.CreateInstance();
             GRoot.inst.AddChild(_guideLayer);
             _guideLayer.sortingOrder = ScreenParams.GuideLayerSortingOrder;
-            Vector2 wh = Instance.GRootWH;
-            _guideLayer.size = wh;
+            _guideLayer.size = Instance.GRootWH;
             Common.ChangeGraphicsLayer(_guideLayer.displayObject, "21");
         }
         // A guide layer is always hidden after this call, whether new or existing, until something
