@@ -522,23 +522,23 @@ public class LGSDKManager : MonoBehaviour
         //实名认证成功
         public void RealNameVerifiedSucc(bool isAdult, string source)
         {
-            RealNameVerifiedActionObject rnva;
-            rnva = new RealNameVerifiedActionObject();
-            rnva.type = 0;
-            rnva.isAdult = isAdult;
-            rnva.source = source;
-            _realNameVerifiedActionObjects.Add(rnva);
+            RealNameVerifiedActionObject actionObject;
+            actionObject = new RealNameVerifiedActionObject();
+            actionObject.type = RealNameVerifiedActionObject.TypeRealNameVerifiedSucc;
+            actionObject.isAdult = isAdult;
+            actionObject.source = source;
+            _realNameVerifiedActionObjects.Add(actionObject);
         }
 
         //实名认证失败
         public void RealNameVerifiedFail(LGSDKBaseResult result, string source)
         {
-            RealNameVerifiedActionObject rnva;
-            rnva = new RealNameVerifiedActionObject();
-            rnva.type = 1;
-            rnva.result = result;
-            rnva.source = source;
-            _realNameVerifiedActionObjects.Add(rnva);
+            RealNameVerifiedActionObject actionObject;
+            actionObject = new RealNameVerifiedActionObject();
+            actionObject.type = RealNameVerifiedActionObject.TypeRealNameVerifiedFail;
+            actionObject.result = result;
+            actionObject.source = source;
+            _realNameVerifiedActionObjects.Add(actionObject);
         }
 
         //获取玩家实名信息成功
@@ -546,33 +546,33 @@ public class LGSDKManager : MonoBehaviour
         {
             if (isRealNameVerified)
             {
-                RealNameVerifiedActionObject rnva;
-                rnva = new RealNameVerifiedActionObject();
-                rnva.type = 2;
-                rnva.result = null;
-                rnva.source = source;
-                _realNameVerifiedActionObjects.Add(rnva);
+                RealNameVerifiedActionObject actionObject;
+                actionObject = new RealNameVerifiedActionObject();
+                actionObject.type = RealNameVerifiedActionObject.TypeDeviceRealNameVerifiedInfoSucc;
+                actionObject.result = null;
+                actionObject.source = source;
+                _realNameVerifiedActionObjects.Add(actionObject);
             }
             else
             {
-                RealNameVerifiedActionObject rnva;
-                rnva = new RealNameVerifiedActionObject();
-                rnva.type = 3;
-                rnva.result = null;
-                rnva.source = source;
-                _realNameVerifiedActionObjects.Add(rnva);
+                RealNameVerifiedActionObject actionObject;
+                actionObject = new RealNameVerifiedActionObject();
+                actionObject.type = RealNameVerifiedActionObject.TypeDeviceRealNameVerifiedInfoFail;
+                actionObject.result = null;
+                actionObject.source = source;
+                _realNameVerifiedActionObjects.Add(actionObject);
             }
         }
 
         //获取玩家实名信息失败
         public void DeviceRealNameVerifiedInfoFail(LGSDKBaseResult result, string source)
         {
-            RealNameVerifiedActionObject rnva;
-            rnva = new RealNameVerifiedActionObject();
-            rnva.type = 3;
-            rnva.result = null;
-            rnva.source = source;
-            _realNameVerifiedActionObjects.Add(rnva);
+            RealNameVerifiedActionObject actionObject;
+            actionObject = new RealNameVerifiedActionObject();
+            actionObject.type = RealNameVerifiedActionObject.TypeDeviceRealNameVerifiedInfoFail;
+            actionObject.result = null;
+            actionObject.source = source;
+            _realNameVerifiedActionObjects.Add(actionObject);
         }
 
 
@@ -585,31 +585,31 @@ public class LGSDKManager : MonoBehaviour
             }
             else
             {
-                foreach (var t in _realNameVerifiedActionObjects)
+                foreach (var actionObject in _realNameVerifiedActionObjects)
                 {
                     // 0~实名认证成功；1~实名认证失败；2~获取玩家实名信息成功；3~获取玩家实名信息失败
-                    if (t.type == 0)
+                    if (actionObject.type == RealNameVerifiedActionObject.TypeRealNameVerifiedSucc)
                     {
                         if (realNameVerifiedSuccAction != null)
                         {
-                            realNameVerifiedSuccAction(t.isAdult);
+                            realNameVerifiedSuccAction(actionObject.isAdult);
                         }
                     }
-                    else if (t.type == 1)
+                    else if (actionObject.type == RealNameVerifiedActionObject.TypeRealNameVerifiedFail)
                     {
                         if (realNameVerifiedFailAction != null)
                         {
                             realNameVerifiedFailAction();
                         }
                     }
-                    else if (t.type == 2)
+                    else if (actionObject.type == RealNameVerifiedActionObject.TypeDeviceRealNameVerifiedInfoSucc)
                     {
                         if (getDeviceRealNameVerifiedSuccAction != null)
                         {
                             getDeviceRealNameVerifiedSuccAction();
                         }
                     }
-                    else if (t.type == 3)
+                    else if (actionObject.type == RealNameVerifiedActionObject.TypeDeviceRealNameVerifiedInfoFail)
                     {
                         if (getDeviceRealNameVerifiedFailAction != null)
                         {
