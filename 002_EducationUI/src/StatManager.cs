@@ -58,7 +58,7 @@ public class StatManager : Singleton<StatManager>
         float onlinetime = Time.realtimeSinceStartup - lastOpenTime;
         // Logout point 3 marks a quit; it goes through the same fan-out as gt_game_logout calls
         // made by the game.
-        Singleton<StatManager>.Instance.gt_game_logout((int)onlinetime, 3);
+        Singleton<StatManager>.Instance.gt_game_logout((int)onlinetime, LogoutMethod.Kill);
         // Called after the logout stat so the singleton is still usable while reporting.
         base.OnApplicationQuit();
     }
