@@ -107,9 +107,9 @@ namespace FenvaDex.Union
         {
             public void OnFail(LGSDKBaseResult result)
             {
-                var bankInfo = "Account bind OnFail:{" + result.Errno + "} | errMsg:{" + result.ErrMsg + "}";
-                Debug.Log(bankInfo);
-                ToastManager.Instance.ShowToast(bankInfo);
+                var bindInfo = "Account bind OnFail:{" + result.Errno + "} | errMsg:{" + result.ErrMsg + "}";
+                Debug.Log(bindInfo);
+                ToastManager.Instance.ShowToast(bindInfo);
             }
 
             public void OnSuc(LGUser user)
@@ -119,9 +119,9 @@ namespace FenvaDex.Union
                 // Binding also overwrites the stored OpenID with the one returned for the bound
                 // account.
                 LiteDataUtil.SetOpenId(user.OpenID);
-                var bankInfo = "bind success OpenID:{" + user.OpenID + "} | isVerified:{" + user.isRealNameVerified +
+                var bindInfo = "bind success OpenID:{" + user.OpenID + "} | isVerified:{" + user.isRealNameVerified +
                                "} | isAdult:{" + user.isAdult + "}";
-                ToastManager.Instance.ShowToast(bankInfo);
+                ToastManager.Instance.ShowToast(bindInfo);
             }
         }
         
