@@ -36,9 +36,9 @@ internal sealed class SoundManager : SingletonData<SoundManager>
     {
         Common.PropertyTestLog("Profile SoundManager OnInit " );
         // 加载声音预制
-        Transform go = SingletonData<FileUtils>.Instance.LoadFromFile<Transform>("AudioController.prefab");
+        Transform prefab = SingletonData<FileUtils>.Instance.LoadFromFile<Transform>("AudioController.prefab");
         Common.PropertyTestLog("Profile SoundManager LoadFromFile " ); 
-        GameObject AudioControllerObj = Object.Instantiate(go).gameObject;
+        GameObject AudioControllerObj = Object.Instantiate(prefab).gameObject;
         Common.PropertyTestLog("Profile SoundManager Instantiate " ); 
         AudioControllerObj.hideFlags = HideFlags.HideInHierarchy;
         AudioControllerObj.SetActive(true);
