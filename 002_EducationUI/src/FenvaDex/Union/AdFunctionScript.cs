@@ -111,7 +111,7 @@ namespace FenvaDex.Union
                     break;
 
                 case "load_banner_ad":
-                    LoadNativeBannnerAd();
+                    LoadNativeBannerAd();
                     break;
 
                 case "show_banner_ad":
@@ -271,7 +271,7 @@ namespace FenvaDex.Union
         #endregion
 
         #region 原生banner广告
-        private void LoadNativeBannnerAd()
+        private void LoadNativeBannerAd()
         {
             // A loaded banner object is held until ShowNativeBannerAd consumes it. Until then, new
             // loads are refused.
@@ -304,7 +304,7 @@ namespace FenvaDex.Union
             }
             mNativeAdManager.Call("showNativeBannerAd", activity, lgNativeBannerAdObj);
             // Cleared after the show call so the same banner object is not passed twice. The next
-            // show needs a fresh LoadNativeBannnerAd.
+            // show needs a fresh LoadNativeBannerAd.
             lgNativeBannerAdObj = null;
         }
 
@@ -320,10 +320,10 @@ namespace FenvaDex.Union
                 // The activity is resolved once and kept for later banner shows.
                 activity = LightGameSDK.GetActivity();
             }
-            var _class = new AndroidJavaClass("com.fenvadex.android.NativeAdManager");
+            var nativeAdManagerClass = new AndroidJavaClass("com.fenvadex.android.NativeAdManager");
             // This is a static Java factory call. It returns the Java-side manager that handles
             // "showNativeBannerAd".
-            mNativeAdManager = _class.CallStatic<AndroidJavaObject>("getNativeAdManager");
+            mNativeAdManager = nativeAdManagerClass.CallStatic<AndroidJavaObject>("getNativeAdManager");
             return mNativeAdManager;
         }
         #endregion
@@ -634,15 +634,15 @@ namespace FenvaDex.Union
             public void OnRewardVideoAdLoad(System.Object ad)
             {
                 Debug.Log("OnRewardVideoAdLoad");
-                LGRewardVideoAd lGRewardVideoAd = (LGRewardVideoAd)ad;
+                LGRewardVideoAd rewardVideoAd = (LGRewardVideoAd)ad;
 
                 ToastManager.Instance.ShowToast("OnRewardVideoAdLoad");
 
                 // The second argument is passed through to the SDK as false.
-                lGRewardVideoAd.SetInteractionCallback(new LGRewardAdInteractionCallback(_adFunctionScript), false);
-                lGRewardVideoAd.SetDownloadCallback(new LGAppDownloadCallback());
+                rewardVideoAd.SetInteractionCallback(new LGRewardAdInteractionCallback(_adFunctionScript), false);
+                rewardVideoAd.SetDownloadCallback(new LGAppDownloadCallback());
 
-                _adFunctionScript.lgRewardVideoAd = lGRewardVideoAd;
+                _adFunctionScript.lgRewardVideoAd = rewardVideoAd;
                 Debug.Log("type:" + _adFunctionScript.lgRewardVideoAd.GetInteractionType());
             }
         }
@@ -790,9 +790,9 @@ namespace FenvaDex.Union
             /// </summary>
             public void OnTriggerSplashStrategy(int code, string message)
             {
-                String error = "OnTriggerSplashStrategy code:{" + code + "} | message:{" + message + "}";
-                Log.D(error);
-                ToastManager.Instance.ShowToast(error);
+                String info = "OnTriggerSplashStrategy code:{" + code + "} | message:{" + message + "}";
+                Log.D(info);
+                ToastManager.Instance.ShowToast(info);
             }
         }
 
@@ -890,9 +890,9 @@ namespace FenvaDex.Union
         {
             public void OnSelected(int var1, string var2)
             {
-                String error = "OnNativeAdDislike ID:{" + var1 + "} | Reason:{" + var2 + "}";
-                Debug.Log(error);
-                ToastManager.Instance.ShowToast(error);
+                String info = "OnNativeAdDislike ID:{" + var1 + "} | Reason:{" + var2 + "}";
+                Debug.Log(info);
+                ToastManager.Instance.ShowToast(info);
             }
 
             public void OnCancel()
@@ -907,9 +907,9 @@ namespace FenvaDex.Union
         {
             public void OnSelected(int var1, string var2)
             {
-                String error = "express AdDislike---ID:{" + var1 + "} | Reason:{" + var2 + "}";
-                Debug.Log(error);
-                ToastManager.Instance.ShowToast(error);
+                String info = "express AdDislike---ID:{" + var1 + "} | Reason:{" + var2 + "}";
+                Debug.Log(info);
+                ToastManager.Instance.ShowToast(info);
             }
 
             public void OnCancel()
@@ -942,10 +942,10 @@ namespace FenvaDex.Union
             {
                 Debug.Log("OnExpressFullScreenAdLoad");
                 ToastManager.Instance.ShowToast("OnExpressFullScreenAdLoad");
-                LGExpressFullscreenAd lgFullScreenAd = (LGExpressFullscreenAd)ad;
-                lgFullScreenAd.SetInteractionCallback(new LGExpressFullScreenAdInteractionCallback(_adFunctionScript));
-                lgFullScreenAd.SetDownloadCallback(new LGAppDownloadCallback());
-                _adFunctionScript.lgExpressFullScreenAd = lgFullScreenAd;
+                LGExpressFullscreenAd expressFullScreenAd = (LGExpressFullscreenAd)ad;
+                expressFullScreenAd.SetInteractionCallback(new LGExpressFullScreenAdInteractionCallback(_adFunctionScript));
+                expressFullScreenAd.SetDownloadCallback(new LGAppDownloadCallback());
+                _adFunctionScript.lgExpressFullScreenAd = expressFullScreenAd;
                 Debug.Log("type:" + _adFunctionScript.lgExpressFullScreenAd.GetInteractionType());
             }
         }
@@ -1038,10 +1038,10 @@ namespace FenvaDex.Union
             {
                 Debug.Log("OnExpressRewardAdLoad");
                 ToastManager.Instance.ShowToast("OnExpressRewardAdLoad");
-                LGExpressRewardAd lGRewardVideoAd = (LGExpressRewardAd)ad;
-                lGRewardVideoAd.SetInteractionCallback(new LGExpressRewardAdInteractionCallback(adFunctionScript));
-                lGRewardVideoAd.SetDownloadCallback(new LGAppDownloadCallback());
-                adFunctionScript.lgExpressRewardAd = lGRewardVideoAd;
+                LGExpressRewardAd expressRewardAd = (LGExpressRewardAd)ad;
+                expressRewardAd.SetInteractionCallback(new LGExpressRewardAdInteractionCallback(adFunctionScript));
+                expressRewardAd.SetDownloadCallback(new LGAppDownloadCallback());
+                adFunctionScript.lgExpressRewardAd = expressRewardAd;
                 Debug.Log("type:" + adFunctionScript.lgExpressRewardAd.GetInteractionType());
             }
         }
