@@ -113,19 +113,19 @@ public class BattleScene : CCNode {
     }
 
     public override void update(float dt) {
-        this.updateEvent?.Invoke((float) dt);
+        this.updateEvent?.Invoke(dt);
         base.update(dt);
     }
 
     public override void midUpdate(float dt) {
-        this.midUpdateEvent?.Invoke((float) dt);
+        this.midUpdateEvent?.Invoke(dt);
         base.midUpdate(dt);
     }
 
     public override void lateUpdate(float dt) {
         // Z-order is refreshed before late handlers run, so they see this frame's sorting.
         SingletonData<BattleUtils>.Instance.refreshZorder(false, this);
-        this.lateUpdateEvent?.Invoke((float) dt);
+        this.lateUpdateEvent?.Invoke(dt);
         base.lateUpdate(dt);
     }
 
