@@ -260,8 +260,7 @@ public class Human : Unit
     {
         // Each play method loops its animation and returns the duration that setAnimation reports,
         // so callers can time state changes.
-        float aniDuration = sa.setAnimation("hold", true);
-        return aniDuration;
+        return sa.setAnimation("hold", true);
     }
 
     /// <summary>
@@ -269,8 +268,7 @@ public class Human : Unit
     /// </summary>
     public float playMoveAnime()
     {
-        float aniDuration = sa.setAnimation("move", true);
-        return aniDuration;
+        return sa.setAnimation("move", true);
     }
 
     /// <summary>
@@ -278,8 +276,7 @@ public class Human : Unit
     /// </summary>
     public float playPhotoAnime()
     {
-        float aniDuration = sa.setAnimation("atk", true);
-        return aniDuration;
+        return sa.setAnimation("atk", true);
     }
     
     /// <summary>
@@ -287,8 +284,7 @@ public class Human : Unit
     /// </summary>
     public float playPhotoOverAnime()
     {
-        float aniDuration = sa.setAnimation("hold", true);
-        return aniDuration;
+        return sa.setAnimation("hold", true);
     }
     
     /// <summary>
