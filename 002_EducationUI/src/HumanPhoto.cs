@@ -28,20 +28,20 @@ public class HumanPhoto : HumanState
 
         // The state ends when the camera's show finishes, not when the animation ends; the handler
         // is removed in WillExit.
-        mainNode.battleNode.battleObject.cameraObject.onShowEndAction += OnShowEnter;
+        mainNode.battleNode.battleObject.cameraObject.onShowEndAction += OnShowEnd;
 
         // The animation starts only after the handler is attached.
         human.playPhotoAnime();
     }
 
-    private void OnShowEnter()
+    private void OnShowEnd()
     {
         stateOver();
     }
 
     public override void WillExit(State nextState, bool disposed)
     {
-        mainNode.battleNode.battleObject.cameraObject.onShowEndAction -= OnShowEnter;
+        mainNode.battleNode.battleObject.cameraObject.onShowEndAction -= OnShowEnd;
 
         base.WillExit(nextState, disposed);
     }
