@@ -53,14 +53,14 @@ public class HumanState : State
             {
                 //如果有下一个状态，则进入状态
                 
-                string nextStateStatus = nextStateType;
+                string nextType = nextStateType;
 
                 // With an empty next type, as in HumanDeath, no state is entered, but the phase
                 // still becomes Over.
-                if (nextStateStatus != string.Empty)
+                if (nextType != string.Empty)
                 {                    
                     // The next state is tried before this one is marked Over.
-                    machine.TryEnter(nextStateStatus);
+                    machine.TryEnter(nextType);
 
                 }
                 
