@@ -204,13 +204,13 @@ public class BattleObject
                 var config = DictionaryConvert.objectValue(educationData.buildingConfigRoot.buildingConfigs, objectConfig.Value.buildingId, (BuildingConfig)null);
                 if (config != null)
                 {
-                    var obj = new BuildingInstanceData();
-                    obj.buildingConfig = config;
-                    obj.pos = new Vector2(objectConfig.Value.posX, objectConfig.Value.posY);
-                    var building = unitManager.creatBuilding(obj);
+                    var instanceData = new BuildingInstanceData();
+                    instanceData.buildingConfig = config;
+                    instanceData.pos = new Vector2(objectConfig.Value.posX, objectConfig.Value.posY);
+                    var building = unitManager.creatBuilding(instanceData);
                     // The grid cell is centred on the grid and scaled. For example, pos (30,20)
                     // gives ((30-25),(20-25))*100 = (500,-500).
-                    building.position = (obj.pos - gridSize/2)*unitsPerGrid;
+                    building.position = (instanceData.pos - gridSize/2)*unitsPerGrid;
                 }
             }
         }
