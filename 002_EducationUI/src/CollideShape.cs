@@ -98,10 +98,10 @@ public class Contact2D {
 		// The other collider's object must carry a UnitNode, or this throws.
 		this.otherUnit = other.gameObject.GetComponent<UnitNode>().unit;
 		this.otherCollider = other;
-		var cps = SingletonData<DataUtils>.Instance.popContactPoint2D();
-		int count = other.GetContacts(cps);
-		updateContactPoint(cps, count);
-		SingletonData<DataUtils>.Instance.pushContactPoint2D(cps, true);
+		var contactPoints = SingletonData<DataUtils>.Instance.popContactPoint2D();
+		int count = other.GetContacts(contactPoints);
+		updateContactPoint(contactPoints, count);
+		SingletonData<DataUtils>.Instance.pushContactPoint2D(contactPoints, true);
 		updateOtherColliderName();
 	}
 
