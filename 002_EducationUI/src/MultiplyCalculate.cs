@@ -5,7 +5,7 @@ using System.Collections.Generic;
 /// contribution rather than stacking it, and the result is rebuilt in full on every change.
 /// </summary>
 public class MultiplyObjectByDouble {
-    Dictionary<string, double> _ps;
+    Dictionary<string, double> _entries;
 
     // 结果
     public double result;
@@ -18,7 +18,7 @@ public class MultiplyObjectByDouble {
     public MultiplyObjectByDouble(double baseValue = 1, int calculate = UnitCalculate.Mul) {
         _baseValue = baseValue;
         _calculate = calculate;
-        _ps = new Dictionary<string, double>();
+        _entries = new Dictionary<string, double>();
         reset();
     }
 
@@ -27,13 +27,13 @@ public class MultiplyObjectByDouble {
     /// 0. For example, 0.2 then 0.3 with byAdd gives 0.5.
     /// </summary>
     public void set(string key, double value, bool byAdd = false) {
-        _ps[key] = value + (byAdd ? get(key) : 0);
+        _entries[key] = value + (byAdd ? get(key) : 0);
         reset();
     }
 
     public double get(string key) {
         double value = 0;
-        _ps.TryGetValue(key, out value);
+        _entries.TryGetValue(key, out value);
         return value;
     }
 
@@ -44,7 +44,7 @@ public class MultiplyObjectByDouble {
     void reset() {
         this.result = _baseValue;
 
-        foreach(var pair in _ps) {
+        foreach(var pair in _entries) {
             if(_calculate == UnitCalculate.Add) {
                 result += pair.Value;
             }
@@ -58,13 +58,13 @@ public class MultiplyObjectByDouble {
     /// After clearing, the result goes back to the base value.
     /// </summary>
     public void clear() {
-        _ps.Clear();
+        _entries.Clear();
         reset();
     }
 }
 
 public class MultiplyObjectByFloat {
-    Dictionary<string, float> _ps;
+    Dictionary<string, float> _entries;
     public float result;
     float _baseValue;
     int _calculate;
@@ -72,25 +72,25 @@ public class MultiplyObjectByFloat {
     public MultiplyObjectByFloat(float baseValue = 1, int calculate = UnitCalculate.Mul) {
         _baseValue = baseValue;
         _calculate = calculate;
-        _ps = new Dictionary<string, float>();
+        _entries = new Dictionary<string, float>();
         reset();
     }
 
     public void set(string key, float value, bool byAdd = false) {
-        _ps[key] = value + (byAdd ? get(key) : 0);
+        _entries[key] = value + (byAdd ? get(key) : 0);
         reset();
     }
 
     public float get(string key) {
         float value = 0;
-        _ps.TryGetValue(key, out value);
+        _entries.TryGetValue(key, out value);
         return value;
     }
 
     void reset() {
         this.result = _baseValue;
 
-        foreach(var pair in _ps) {
+        foreach(var pair in _entries) {
             if(_calculate == UnitCalculate.Add) {
                 result += pair.Value;
             }
@@ -101,13 +101,13 @@ public class MultiplyObjectByFloat {
     }
 
     public void clear() {
-        _ps.Clear();
+        _entries.Clear();
         reset();
     }
 }
 
 public class MultiplyObjectByInt {
-    Dictionary<string, int> _ps;
+    Dictionary<string, int> _entries;
     public int result;
     int _baseValue;
     int _calculate;
@@ -115,19 +115,19 @@ public class MultiplyObjectByInt {
     public MultiplyObjectByInt(int baseValue = 1, int calculate = UnitCalculate.Mul) {
         _baseValue = baseValue;
         _calculate = calculate;
-        _ps = new Dictionary<string, int>();
+        _entries = new Dictionary<string, int>();
         reset();
     }
 
     public void set(string key, int value) {
-        _ps[key] = value;
+        _entries[key] = value;
         reset();
     }
 
     void reset() {
         this.result = _baseValue;
 
-        foreach(var pair in _ps) {
+        foreach(var pair in _entries) {
             if(_calculate == UnitCalculate.Add) {
                 result += pair.Value;
             }
@@ -143,7 +143,7 @@ public class MultiplyObjectByInt {
 /// empty set gives the base value.
 /// </summary>
 public class MultiplyObjectByBool {
-    Dictionary<string, bool> _ps;
+    Dictionary<string, bool> _entries;
     public bool result;
     bool _baseValue;
     int _calculate;
@@ -151,19 +151,19 @@ public class MultiplyObjectByBool {
     public MultiplyObjectByBool(bool baseValue = false, int calculate = UnitCalculate.Or) {
         _baseValue = baseValue;
         _calculate = calculate;
-        _ps = new Dictionary<string, bool>();
+        _entries = new Dictionary<string, bool>();
         reset();
     }
 
     public void set(string key, bool value) {
-        _ps[key] = value;
+        _entries[key] = value;
         reset();
     }
 
     void reset() {
         this.result = _baseValue;
 
-        foreach(var pair in _ps) {
+        foreach(var pair in _entries) {
             if(_calculate == UnitCalculate.Or) {
                 result |= pair.Value;
             }
