@@ -80,28 +80,26 @@ public class PhotoRecordData
         // Offsets the map so the point cameraPos lands at the centre of a card of size cameraSize.
         loader.xy = cameraSize / 2 - cameraPos;
 
-        float w = mainNode.width;
-        float h = mainNode.height;
         // Sized to the whole node so the crop rect from createRect falls inside it.
-        renderTexture = new RenderTexture((int)w, (int)h, 0);
+        renderTexture = new RenderTexture((int)mainNode.width, (int)mainNode.height, 0);
 
         foreach (var data in heroRecordDatas)
         {
             var config = DataHandler<HumanDataHandler>.Instance.configRoot.humanConfigs.objectValue(data.configIndex, null);
         }
 
-        var camera = GameObject.Find("Stage Camera");
-        var sourceCamera = camera.GetComponent<Camera>();
+        var stageCameraObject = GameObject.Find("Stage Camera");
+        var sourceCamera = stageCameraObject.GetComponent<Camera>();
 
         _cameraObject = new GameObject("CameraForShot");
         _camera = _cameraObject.AddComponent<Camera>();
 
         // 设置新摄像机位置与角度为导航摄像机相同
 
-        _cameraObject.transform.position = camera.transform.position;
+        _cameraObject.transform.position = stageCameraObject.transform.position;
         _camera.orthographic = true;
         _camera.orthographicSize = sourceCamera.orthographicSize;
-        _camera.transform.position = camera.transform.position;
+        _camera.transform.position = stageCameraObject.transform.position;
         _camera.transform.rotation = sourceCamera.transform.rotation;
         _camera.transform.localScale = sourceCamera.transform.localScale;
         _camera.nearClipPlane = sourceCamera.nearClipPlane;
@@ -154,9 +152,7 @@ public class PhotoRecordData
         loader.SetSize(mainNode.width, mainNode.height);
         loader.xy = cameraSize / 2 - cameraPos;
 
-        float w = mainNode.width;
-        float h = mainNode.height;
-        renderTexture = new RenderTexture((int)w, (int)h, 0);
+        renderTexture = new RenderTexture((int)mainNode.width, (int)mainNode.height, 0);
 
         var battleCamera = mainNode.battleCamera;
 
