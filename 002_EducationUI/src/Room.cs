@@ -133,19 +133,19 @@ public class Room : Unit
         
         // Four wall strips 50 units thick sit just outside the room edges, each twice the room
         // length so corners overlap.
-        float cx = 50f;
-        float cy = 50f;
+        float topBottomHalfHeight = 50f;
+        float sideHalfWidth = 50f;
         
-        PolygonCollider2DShape bottomShape = new PolygonCollider2DShape(roomSize.x * 2f, cx, new Vector2(roomSize.x * 0.5f, -cx));
+        PolygonCollider2DShape bottomShape = new PolygonCollider2DShape(roomSize.x * 2f, topBottomHalfHeight, new Vector2(roomSize.x * 0.5f, -topBottomHalfHeight));
         createFixture(bottomShape, "bottom");
         
-        PolygonCollider2DShape leftShape = new PolygonCollider2DShape(cy, roomSize.y * 2f, new Vector2(-cy, roomSize.y * 0.5f));
+        PolygonCollider2DShape leftShape = new PolygonCollider2DShape(sideHalfWidth, roomSize.y * 2f, new Vector2(-sideHalfWidth, roomSize.y * 0.5f));
         createFixture(leftShape, "left");
         
-        PolygonCollider2DShape topShape = new PolygonCollider2DShape(roomSize.x * 2f, cx, new Vector2(roomSize.x * 0.5f, cx + roomSize.y));
+        PolygonCollider2DShape topShape = new PolygonCollider2DShape(roomSize.x * 2f, topBottomHalfHeight, new Vector2(roomSize.x * 0.5f, topBottomHalfHeight + roomSize.y));
         createFixture(topShape, "top");
         
-        PolygonCollider2DShape rightShape = new PolygonCollider2DShape(cy, roomSize.y * 2f, new Vector2(roomSize.x + cy, roomSize.y * 0.5f));
+        PolygonCollider2DShape rightShape = new PolygonCollider2DShape(sideHalfWidth, roomSize.y * 2f, new Vector2(roomSize.x + sideHalfWidth, roomSize.y * 0.5f));
         createFixture(rightShape, "right");
     }
 
