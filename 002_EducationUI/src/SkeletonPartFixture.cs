@@ -195,17 +195,15 @@ public class SkeletonPartFixture
         float[] verts = _verts;
         float localCenterX = 0f;
         float localCenterY = 0f;
-        SkeletonAnimation ssa = sa;
-        Unit u = unit;
         
         ((RegionAttachment)slot.Attachment).ComputeWorldVertices(slot.Bone, verts, 0, 2);
         
         for (int j = 0; j < vertCount; j++)
         {
-            Vector3 v = ssa.transform.TransformPoint(verts[j * 2], verts[j * 2 + 1], 0);
+            Vector3 v = sa.transform.TransformPoint(verts[j * 2], verts[j * 2 + 1], 0);
             // Corners go from the skeleton's world space into the unit's local space, which is the
             // space the collider path uses.
-            v = u.gameObject.transform.InverseTransformPoint(v);
+            v = unit.gameObject.transform.InverseTransformPoint(v);
             vectors[j] = new Vector2(v.x, v.y);
             localCenterX += v.x;
             localCenterY += v.y;
