@@ -62,8 +62,7 @@ namespace Spine.Unity{
             {
                 // Null if the pooled object lacks a component of type T, for example when the key
                 // was first created with a different component type.
-                var sa = go.GetComponent<T>();
-                return sa;
+                return go.GetComponent<T>();
             }
             return null;
         }
