@@ -92,12 +92,12 @@ public class Unit : NSObject, LocusProtocol
     public static Unit getUnit(EducationUI.EducationNode mainNode, int group, string className, 
                         Dictionary<string, object> userInfo)
     {
-        var data = DataUtils.Instance.getObject<Unit>(className);
-        data.group = group;
-        data.create();
-        data.mainNode = mainNode;
-        data.createNow(userInfo);
-        return data;
+        var unit = DataUtils.Instance.getObject<Unit>(className);
+        unit.group = group;
+        unit.create();
+        unit.mainNode = mainNode;
+        unit.createNow(userInfo);
+        return unit;
     }
 
     public bool bodyExist;
@@ -912,11 +912,9 @@ public class Unit : NSObject, LocusProtocol
         {
             _opacity = value;
 
-            var temp = _opacity * _opacityRate;
-
             if (nodeExist)
             {
-                node.alpha = temp;
+                node.alpha = _opacity * _opacityRate;
             }
         }
     }
@@ -1229,21 +1227,21 @@ public class Unit : NSObject, LocusProtocol
     /// </summary>
     public void invokeContact(string func, Contact2D contact)
     {
-        Action<Contact2D> ac = null;
-        if (!_contactDelegates.TryGetValue(func, out ac))
+        Action<Contact2D> action = null;
+        if (!_contactDelegates.TryGetValue(func, out action))
         {
             MethodInfo mi = DataUtils.getMethod(this, func, true);
             if (mi != null)
             {
-                ac = (Action<Contact2D>)Delegate.CreateDelegate(typeof(Action<Contact2D>), this, mi);
+                action = (Action<Contact2D>)Delegate.CreateDelegate(typeof(Action<Contact2D>), this, mi);
             }
-            _contactDelegates[func] = ac;
+            _contactDelegates[func] = action;
         }
-        if (ac == null)
+        if (action == null)
         {
             return;
         }
-        ac(contact);
+        action(contact);
     }
 
     /// <summary>
@@ -1251,26 +1249,26 @@ public class Unit : NSObject, LocusProtocol
     /// </summary>
     public bool invokeMethod(string func, object[] ps = null)
     {
-        var is_invoke = false;
+        var invoked = false;
         if (ps == null || ps.Length == 0)
         {
-            var ac = getDelegate0(func, ps);
-            if (ac != null)
+            var action = getDelegate0(func, ps);
+            if (action != null)
             {
-                ac();
-                is_invoke = true;
+                action();
+                invoked = true;
             }
         }
         else if (ps.Length == 1)
         {
-            var ac = getDelegate1(func, ps);
-            if (ac != null)
+            var action = getDelegate1(func, ps);
+            if (action != null)
             {
-                ac(ps[0]);
-                is_invoke = true;
+                action(ps[0]);
+                invoked = true;
             }
         }
-        return is_invoke;
+        return invoked;
     }
 
     private Action getDelegate0(string func, object[] ps)
@@ -1285,17 +1283,17 @@ public class Unit : NSObject, LocusProtocol
     private T getDelegate<T>(string func, object[] ps, Dictionary<string, T> delegates)
         where T : class
     {
-        var ac = default(T);
-        if (!delegates.TryGetValue(func, out ac))
+        var action = default(T);
+        if (!delegates.TryGetValue(func, out action))
         {
             MethodInfo mi = DataUtils.getMethod(this, func, ps);
             if (mi != null)
             {
-                ac = Delegate.CreateDelegate(typeof(T), this, mi) as T;
+                action = Delegate.CreateDelegate(typeof(T), this, mi) as T;
             }
-            delegates[func] = ac;
+            delegates[func] = action;
         }
-        return ac;
+        return action;
     }
 
     public virtual Vector2 getBodyVelocity()
@@ -1401,12 +1399,12 @@ public class Unit : NSObject, LocusProtocol
         foreach (var item in colliderTable)
         {
             var key = item.Key;
-			var flag = true;
+			var shouldDestroy = true;
 			if (!deleteAll)
 			{
-				flag = !appendcolliderTable.Contains(key);
+				shouldDestroy = !appendcolliderTable.Contains(key);
 			}
-			if (flag)
+			if (shouldDestroy)
 			{
 				GameObject.DestroyImmediate(item.Key);
 			}
@@ -1597,40 +1595,37 @@ public class Unit : NSObject, LocusProtocol
 
     private void startUnitObject()
     {
-        var temp = _unitObjects.ToArray;
-        for (int i = 0; i < temp.Length; i++)
+        var unitObjects = _unitObjects.ToArray;
+        for (int i = 0; i < unitObjects.Length; i++)
         {
-            var obj = temp[i];
-            obj.start();
+            unitObjects[i].start();
         }
     }
 
     private void updateUnitObject(float dt)
     {
-        var temp = _unitObjects.ToArray;
-        for (int i = 0; i < temp.Length; i++)
+        var unitObjects = _unitObjects.ToArray;
+        for (int i = 0; i < unitObjects.Length; i++)
         {
-            var obj = temp[i];
-            obj.update(dt);
+            unitObjects[i].update(dt);
         }
     }
 
     private void stopUnitObject()
     {
-        var temp = _unitObjects.ToArray;
-        for (int i = 0; i < temp.Length; i++)
+        var unitObjects = _unitObjects.ToArray;
+        for (int i = 0; i < unitObjects.Length; i++)
         {
-            var obj = temp[i];
-            obj.stop();
+            unitObjects[i].stop();
         }
     }
 
     protected T createUnitObject<T>() where T : UnitObject, new()
     {
-        var t = new T();
-        t.unit = this;
-        _unitObjects.Add(t);
-        return t;
+        var unitObject = new T();
+        unitObject.unit = this;
+        _unitObjects.Add(unitObject);
+        return unitObject;
     }
 
 	public virtual bool needSortGroup { get { return false; } }
@@ -1644,10 +1639,10 @@ public class Unit : NSObject, LocusProtocol
         {
             return;
         }
-        var temp = sortGroupGameObject.AddComponent<SortingGroup>();
-        temp.sortingLayerName = NGraphics.sortingLayer;
-        temp.sortingOrder = sortGroupSortOrder;
-        sortGroup = temp;
+        var sortingGroup = sortGroupGameObject.AddComponent<SortingGroup>();
+        sortingGroup.sortingLayerName = NGraphics.sortingLayer;
+        sortingGroup.sortingOrder = sortGroupSortOrder;
+        sortGroup = sortingGroup;
         _sortGroupDirty = true;
     }
 
