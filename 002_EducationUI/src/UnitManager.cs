@@ -128,9 +128,7 @@ public class UnitManager
     {
         // Iterates a snapshot, so units added or removed while the caller enumerates don't break
         // the loop.
-        var arrays = _units[group].ToArray;
-
-        foreach (var unit in arrays)
+        foreach (var unit in _units[group].ToArray)
         {
             if (!unit.enable) continue;
             yield return unit;
@@ -143,8 +141,7 @@ public class UnitManager
         {
             // Snapshot again: a unit's update may create or delete units without invalidating this
             // iteration.
-            var arrays = list.ToArray;
-            foreach (var unit in arrays)
+            foreach (var unit in list.ToArray)
             {
                 unit.update(dt);
             }
@@ -155,8 +152,7 @@ public class UnitManager
     {
         foreach (var list in _units)
         {
-            var arrays = list.ToArray;
-            foreach (var unit in arrays)
+            foreach (var unit in list.ToArray)
             {
                 unit.midUpdate(dt);
             }
@@ -169,8 +165,7 @@ public class UnitManager
     {
         foreach (var list in _units)
         {
-            var arrays = list.ToArray;
-            foreach (var unit in arrays)
+            foreach (var unit in list.ToArray)
             {
                 unit.lateUpdate(dt);
             }
@@ -181,8 +176,7 @@ public class UnitManager
         foreach (var list in _units)
         {
             var needClean = false;
-            var arrays = list.ToArray;
-            foreach (var unit in arrays)
+            foreach (var unit in list.ToArray)
             {
                 if (unit.pushLater)
                 {
@@ -211,8 +205,7 @@ public class UnitManager
     {
         foreach (var list in _units)
         {
-            var arrays = list.ToArray;
-            foreach (var unit in arrays)
+            foreach (var unit in list.ToArray)
             {
                 unit.fixedUpdate(dt);
             }
@@ -225,8 +218,7 @@ public class UnitManager
     /// <returns></returns>
     public void pushUnits(int group)
     {
-        var arrays = _units[group].ToArray;
-        foreach (var unit in arrays)
+        foreach (var unit in _units[group].ToArray)
         {
             // Disabled units are skipped, so pushing twice doesn't re-pool an already idle unit.
             if (!unit.enable) continue;
@@ -257,8 +249,7 @@ public class UnitManager
     public void deleteUnits(int group)
     {
         var list = _units[group];
-        var arrays = list.ToArray;
-        foreach (var unit in arrays)
+        foreach (var unit in list.ToArray)
         {
             unit.deleteNow();
         }
@@ -279,8 +270,7 @@ public class UnitManager
     {
         for (var group = _units.Length - 1; group >= 0; --group)
         {
-            var arrays = _units[group].ToArray;
-            foreach (var unit in arrays)
+            foreach (var unit in _units[group].ToArray)
             {
                 unit.pause();
             }
@@ -291,8 +281,7 @@ public class UnitManager
     {
         for (var group = _units.Length - 1; group >= 0; --group)
         {
-            var arrays = _units[group].ToArray;
-            foreach (var unit in arrays)
+            foreach (var unit in _units[group].ToArray)
             {
                 unit.resume();
             }
