@@ -111,20 +111,20 @@ public class UnitSkeletonBody
             return;
 
         // Each animation is added at most once; a repeat is ignored.
-        bool can = IntConvert.isNotFound(_groups.FindIndex(s => s.sa == sa));
-        if(!can)
+        bool isNew = IntConvert.isNotFound(_groups.FindIndex(s => s.sa == sa));
+        if(!isNew)
             return;
 
-        SkeletonPartGroup s = new SkeletonPartGroup();
-        s.unit = unit;
-        s.unitNode = _unitNode ? _unitNode : unit.node;
-        s.sa = sa;
-        s.name = name;
-        s.continuous = continuous;
-        s.ignoreBody = ignoreBody;
-        s.prepareTime = prepareTime;
-        s.status = SkeletonPartGroupStatus.Prepare;
-        _groups.Add(s);
+        SkeletonPartGroup group = new SkeletonPartGroup();
+        group.unit = unit;
+        group.unitNode = _unitNode ? _unitNode : unit.node;
+        group.sa = sa;
+        group.name = name;
+        group.continuous = continuous;
+        group.ignoreBody = ignoreBody;
+        group.prepareTime = prepareTime;
+        group.status = SkeletonPartGroupStatus.Prepare;
+        _groups.Add(group);
 
         // The first group drives getCenter.
         _firstGroup = _groups.Count > 0 ? _groups[0] : null;
@@ -194,9 +194,9 @@ public class UnitSkeletonBody
     /// </summary>
     public void removeAllGroup()
     {
-        foreach(SkeletonPartGroup s  in _groups.ToArray)
+        foreach(SkeletonPartGroup group  in _groups.ToArray)
         {
-            s.stop();
+            group.stop();
         }
 
         // Clears the list and then returns it to the pool; the object cannot be used after this.
@@ -216,11 +216,11 @@ public class UnitSkeletonBody
     /// <summary>
     public void updateUserBody(SkeletonAnimation sa, string userData)
     {
-        foreach(SkeletonPartGroup s  in _groups.ToArray)
+        foreach(SkeletonPartGroup group  in _groups.ToArray)
         {
-            if(s.sa == sa)
+            if(group.sa == sa)
             {
-                s.updateUserBody(userData);
+                group.updateUserBody(userData);
                 return;
             }
         }

@@ -273,10 +273,10 @@ public class SkeletonPartGroup
             }
         }
 
-        Vector2 c = unit.bodyCenter;
+        Vector2 bodyCenter = unit.bodyCenter;
         // Centre is the unit body centre plus the mean of live collider centres; with none it is
         // the body centre alone.
-        _center = count == 0 ? c : new Vector2(c.x + x / count, c.y + y / count);
+        _center = count == 0 ? bodyCenter : new Vector2(bodyCenter.x + x / count, bodyCenter.y + y / count);
     }
 
     /// <summary>
