@@ -239,9 +239,9 @@ public class EnergyData : UnitSimpleData<EnergyConfig>
 				{
 						return;
 				}
-				int l = limitCount;
+				int previousLimit = limitCount;
 				limitCount = limit;
-				int add = limitCount - l;
+				int add = limitCount - previousLimit;
 				// Raising the cap fills energy up to at least the new cap, and lowering it never
 				// removes energy. For example, going from 10 to 15 with 3 energy adds max(5, 12) =
 				// 12, giving 15. Going from 15 to 10 with 12 energy adds max(-5, 0) = 0.
@@ -282,7 +282,7 @@ public class EnergyData : UnitSimpleData<EnergyConfig>
 				onRefreshUpdateEvent?.Invoke();
 		}
 
-		private void refreshTurntableOver()
+		private void refreshOver()
 		{
 				refreshRemainTime = 0;
 				refreshTargetTime = 0;
@@ -294,7 +294,7 @@ public class EnergyData : UnitSimpleData<EnergyConfig>
 		/** 根据时间更新是否充能了 */
 		public bool updateByNtpTime(int ntpTime)
 		{
-				bool b = false;
+				bool changed = false;
 				// A target time of 0 means no refill is running; one starts only while energy is
 				// below limitCount.
 				if (refreshTargetTime == 0)
@@ -304,43 +304,43 @@ public class EnergyData : UnitSimpleData<EnergyConfig>
 								return false;
 						}
 						refreshTargetTime = ntpTime + refreshTime;
-						b = true;
+						changed = true;
 				}
 				else if (currentCount >= limitCount)
 				{
-						refreshTurntableOver();
+						refreshOver();
 						return true;
 				}
 				if (ntpTime >= refreshTargetTime)
 				{
 						// One unit is added for reaching the target, plus one for each full
 						// refreshTime after it. For example, with refreshTime 300, a target of
-						// 1000, ntp time 1700, 2 energy and a limit of 10: m is 700, so 2 + 1 + 2
+						// 1000, ntp time 1700, 2 energy and a limit of 10: elapsed is 700, so 2 + 1 + 2
 						// = 5. The leftover 100 seconds give a remaining time of 200 and a new
 						// target of 1900.
 						int addCount = 1;
-						int m = ntpTime - refreshTargetTime;
+						int elapsed = ntpTime - refreshTargetTime;
 						// Division by zero occurs if refreshTime is configured as 0.
-						int addCount1 = m / refreshTime;
-						currentCount = Mathf.Min(limitCount, currentCount + addCount + addCount1);
+						int fullPeriods = elapsed / refreshTime;
+						currentCount = Mathf.Min(limitCount, currentCount + addCount + fullPeriods);
 						// This clears the timer first; it is restarted below only if energy is
 						// still under the cap.
-						refreshTurntableOver();
+						refreshOver();
 						if (currentCount < limitCount)
 						{
-								m = m - refreshTime * addCount1;
-								refreshRemainTime = refreshTime - m;
+								elapsed = elapsed - refreshTime * fullPeriods;
+								refreshRemainTime = refreshTime - elapsed;
 								refreshTargetTime = ntpTime + refreshRemainTime;
 								refreshUpdate();
 						}
-						b = true;
+						changed = true;
 				}
 				else
 				{
 						refreshRemainTime = refreshTargetTime - ntpTime;
 						refreshUpdate();
 				}
-				return b;
+				return changed;
 		}
 
 		//==========save
@@ -387,10 +387,10 @@ public class EnergyDataRoot : UnitSimpleData<EnergyConfigRoot>, IUpdateTimeObjec
 
     public bool updateByNtpTime(int ntpTime)
     {
-        bool b = false;
-        b |= energy.updateByNtpTime(ntpTime);
-        b |= add.updateByNtpTime(ntpTime);
-        return b;
+        bool changed = false;
+        changed |= energy.updateByNtpTime(ntpTime);
+        changed |= add.updateByNtpTime(ntpTime);
+        return changed;
     }
 
     public override System.Collections.Generic.Dictionary<string, object> toCacheData()
