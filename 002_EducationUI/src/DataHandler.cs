@@ -228,14 +228,14 @@ public abstract class DataHandler<T> : IDataHandler, IConfigHandler where T : ne
 
     public string GetUserDataString(string key)
     {
-        var obj = GetUserData(key);
-        if (obj == null)
+        var value = GetUserData(key);
+        if (value == null)
         {
             return null;
         }
         else
         {
-            return obj.ToString();
+            return value.ToString();
         }
     }
 
@@ -247,12 +247,12 @@ public abstract class DataHandler<T> : IDataHandler, IConfigHandler where T : ne
             return null;
         }
 
-        if (!dictionary.TryGetValue(key, out object obj))
+        if (!dictionary.TryGetValue(key, out object value))
         {
             return null;
         }
 
-        return obj;
+        return value;
     }
 
     public void SetUserData(string key, object value, bool saveData = true)
@@ -345,11 +345,11 @@ public abstract class DataHandler<T> : IDataHandler, IConfigHandler where T : ne
 
     private Dictionary<string, object> GetUserDataByDeserialize(string tableName)
     {
-        var str = GetUserDataTableString(tableName);
+        var json = GetUserDataTableString(tableName);
 
-        Debug.Log("tableName " + tableName + " json: " + str);
+        Debug.Log("tableName " + tableName + " json: " + json);
 
-        if (string.IsNullOrEmpty(str))
+        if (string.IsNullOrEmpty(json))
         {
             return null;
         }
@@ -360,11 +360,11 @@ public abstract class DataHandler<T> : IDataHandler, IConfigHandler where T : ne
         // with an empty table.
         try
         {
-            userDataObject = JsonParse.DeserializeObject<Dictionary<string, object>>(str);
+            userDataObject = JsonParse.DeserializeObject<Dictionary<string, object>>(json);
         }
         catch
         {
-            Debug.LogError("tableName " + tableName + " json: " + str);
+            Debug.LogError("tableName " + tableName + " json: " + json);
             userDataObject = null;
         }
 
@@ -376,28 +376,28 @@ public abstract class DataHandler<T> : IDataHandler, IConfigHandler where T : ne
         SetUserDataTableByString(tableName, str);
     }
 
-    private void SetUserDataTableByString(string tableName, string str)
+    private void SetUserDataTableByString(string tableName, string json)
     {
         if (encryptType == EncryptType.None)
         {
-            Singleton<DatabaseManager>.Instance.setValue(tableName, str, null);
+            Singleton<DatabaseManager>.Instance.setValue(tableName, json, null);
         }
         else if (encryptType == EncryptType.Common)
         {
-            Singleton<DatabaseManager>.Instance.setValue(tableName, str, EncryptKey);
+            Singleton<DatabaseManager>.Instance.setValue(tableName, json, EncryptKey);
         }
         else
         {
-            Singleton<DatabaseManager>.Instance.setValue(tableName, str, string.Empty);
+            Singleton<DatabaseManager>.Instance.setValue(tableName, json, string.Empty);
         }
     }
 
     private void SetUserDataBySerialize(string tableName, object userData)
     {
-        string str = JsonParse.SerializeObject(userData);
+        string json = JsonParse.SerializeObject(userData);
 
-        Debug.Log("SetUserDataBySerialize.tableName:" + tableName + ",str:" + str);
-        SetUserDataTableByString(tableName, str);
+        Debug.Log("SetUserDataBySerialize.tableName:" + tableName + ",str:" + json);
+        SetUserDataTableByString(tableName, json);
     }
 
     public void ReloadUserDataByPrefix()
@@ -419,10 +419,10 @@ public abstract class DataHandler<T> : IDataHandler, IConfigHandler where T : ne
 
         // Forces a synchronous load so the new config is in place when this returns, then restores
         // the caller's setting.
-        var loadAsync =  this.loadAsync;
+        var previousLoadAsync =  this.loadAsync;
         this.loadAsync = false;
         LoadConfig();
-        this.loadAsync = loadAsync;
+        this.loadAsync = previousLoadAsync;
         
     }
 
