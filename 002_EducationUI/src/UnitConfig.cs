@@ -227,9 +227,9 @@ public class UnitBaseConfig
         baseValues = DictionaryConvert.objectListValue<UnitBaseRangeConfig>(parameters, "base");
         if(baseValues.Count == 0) {
             double value = DictionaryConvert.doubleValue(parameters, "base");
-            UnitBaseRangeConfig bc = new UnitBaseRangeConfig();
-            bc.initializeByData(value, value);
-            baseValues.Add(bc);
+            UnitBaseRangeConfig range = new UnitBaseRangeConfig();
+            range.initializeByData(value, value);
+            baseValues.Add(range);
         }
         maxBaseValue = double.MinValue;
         minBaseValue = double.MaxValue;
@@ -252,9 +252,9 @@ public class UnitBaseConfig
             // A missing extra base defaults to 1, unlike the base value, so a multiplied cost is
             // not zeroed out.
             double value = DictionaryConvert.doubleValue(parameters, "baseExtra", 1);
-            UnitBaseRangeConfig bc = new UnitBaseRangeConfig();
-            bc.initializeByData(value, value);
-            baseExtras.Add(bc);
+            UnitBaseRangeConfig range = new UnitBaseRangeConfig();
+            range.initializeByData(value, value);
+            baseExtras.Add(range);
         }
         maxBaseExtra = double.MinValue;
         minBaseExtra = double.MaxValue;
@@ -331,9 +331,9 @@ public class UnitCostConfig : UnitBaseConfig {
     public UnitCostConfig(Dictionary<string, object> parameters, int calType = UnitCalculate.CostContainsBuy) : base(parameters, calType) {
         this.userLevel = new Dictionary<int, int>();
 
-        var level = DictionaryConvert.dictionaryValue<string, object>(parameters, "userLevel");
-        if(level != null) {
-            foreach(var pair in level) {
+        var userLevels = DictionaryConvert.dictionaryValue<string, object>(parameters, "userLevel");
+        if(userLevels != null) {
+            foreach(var pair in userLevels) {
                 this.userLevel[ObjectConvert.toInt(pair.Key)] = ObjectConvert.toInt(pair.Value);
             }
         }
@@ -376,9 +376,9 @@ public class UnitValueConfig : NSObject {
     {
         this.effects = new Dictionary<string, UnitBaseConfig>();
         foreach(var key in this.effectKeys) {
-            object eft = null;
-            if(parameters.TryGetValue(key, out eft)) {
-                this.effects[key] = new UnitBaseConfig(ObjectConvert.toDictionary(eft), effectType);
+            object effectParameters = null;
+            if(parameters.TryGetValue(key, out effectParameters)) {
+                this.effects[key] = new UnitBaseConfig(ObjectConvert.toDictionary(effectParameters), effectType);
             }
         }
         // The main effect is the entry under "effect"; it is absent if the config has none.
@@ -423,9 +423,9 @@ public class UnitValueConfig : NSObject {
         else if(eftCon.calType == UnitCalculate.EffectMultiplyPowExtra) {
             // Applies the recurrence v = extra[i-1]·v + baseExtra once per level above the
             // starting level, seeded from extra[0]·base + baseExtra.
-            var size = this.level;
+            var startLevel = this.level;
             var v = eftCon.getExtraValue(0) * baseValue + baseExtra;
-            for(int i = size + 1; i <= level; i++) {
+            for(int i = startLevel + 1; i <= level; i++) {
                 v = eftCon.getExtraValue(i - 1) * v + baseExtra;
             }
             return v;
