@@ -73,8 +73,8 @@ public class UserBaseData : UnitSimpleData<UserBaseConfig>
         usedTime = DictionaryConvert.doubleValue(parameters, "usedTime");
         // The test play-time key is hashed together with the app version, so each version keeps
         // its own counter and a new version starts reading from zero.
-        var md5key = StringConvert.SHA1(CommonConfig.StatTestUsedTimeKey + Application.version);
-        testUsedTime = DictionaryConvert.doubleValue(parameters, md5key);
+        var testUsedTimeKey = StringConvert.SHA1(CommonConfig.StatTestUsedTimeKey + Application.version);
+        testUsedTime = DictionaryConvert.doubleValue(parameters, testUsedTimeKey);
         registerTime = DictionaryConvert.intValue(parameters, "registerTime");
         status = DictionaryConvert.intValue(parameters, "status");
         isRealNameVerified = DictionaryConvert.boolValue(parameters, "isRealNameVerified");
@@ -179,11 +179,11 @@ public class UserBaseData : UnitSimpleData<UserBaseConfig>
 
     //处理绑定数据
     //加载数据
-    private void loadBindData(Dictionary<string, object> parameters, string key, UserBindConfig cc)
+    private void loadBindData(Dictionary<string, object> parameters, string key, UserBindConfig bindConfig)
     {
-        Dictionary<string, object> dic = DictionaryConvert.dictionaryValue(parameters, key);
+        Dictionary<string, object> bindParameters = DictionaryConvert.dictionaryValue(parameters, key);
         bindData = new UserBindData();
-        bindData.reloadData(dic, cc);
+        bindData.reloadData(bindParameters, bindConfig);
         cacheUserData(key);
     }
 
@@ -219,8 +219,8 @@ public class UserBaseData : UnitSimpleData<UserBaseConfig>
         cacheData["modifiedShowName"] = modifiedShowName;
         cacheData["usedTime"] = usedTime;
 
-        var md5key = StringConvert.SHA1(CommonConfig.StatTestUsedTimeKey + Application.version);
-        cacheData[md5key] = testUsedTime;
+        var testUsedTimeKey = StringConvert.SHA1(CommonConfig.StatTestUsedTimeKey + Application.version);
+        cacheData[testUsedTimeKey] = testUsedTime;
         cacheData["registerTime"] = registerTime;
         cacheData["status"] = status;
 
