@@ -43,7 +43,7 @@ public class UnlockSystemConfig : NSConfigObject
         battleCount = DictionaryConvert.intValue(parameters, "battleCount");
 
         // A missing type defaults to "stage" and is mapped to its numeric constant.
-        string str = (string)DictionaryConvert.stringValue(parameters, "type", "stage");
-        type = DictionaryConvert.intValue(UnlockSystemType.Types, str);
+        string typeName = DictionaryConvert.stringValue(parameters, "type", "stage");
+        type = DictionaryConvert.intValue(UnlockSystemType.Types, typeName);
     }
 };
