@@ -16,8 +16,8 @@ public class UnitPropertyObject
     
     public UnitPropertyObject()
     {
-        // Starts at a neutral 1; the second argument is passed as given.
-        baseRateValue = new MultiplyObjectByDouble(1d, 6);
+        // Starts at a neutral 1; the rates set on it are multiplied together.
+        baseRateValue = new MultiplyObjectByDouble(1d, UnitCalculate.Mul);
     }
     
     public void setBaseRate(string key, double value, bool byAdd = false)
