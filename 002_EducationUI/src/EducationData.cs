@@ -186,8 +186,7 @@ public class EducationData
     /** 消耗体力值 */
     public bool expendEnergyCount(int count, string source = "")
     {
-        bool b = energyData.expendCount(count);
-        if (b)
+        if (energyData.expendCount(count))
         {
             saveEnergy();
             return true;
@@ -213,8 +212,7 @@ public class EducationData
     /** 检查是否足够 */
     public bool checkEnergyEnough(double cost)
     {
-        double count = getEnergyLackCount(cost);
-        return count <= 0;
+        return getEnergyLackCount(cost) <= 0;
     }
 
     /** 获得能量差值 */
@@ -253,13 +251,13 @@ public class EducationData
     public double totalGold
     {
         // Resource id 1 is gold and id 2 is gem throughout this class.
-        get { return resourceCount(1); }
+        get { return resourceCount(Resource.Gold); }
     }
 
     /** 当前钻石总量 */
     public double totalGem
     {
-        get { return resourceCount(2); }
+        get { return resourceCount(Resource.Gem); }
     }
 
     /** 资源数量 */
@@ -283,22 +281,22 @@ public class EducationData
     //==========change
     public void addGold(double count)
     {
-        addResource(1, count);
+        addResource(Resource.Gold, count);
     }
 
     public void costGold(double count)
     {
-        costResource(1, count);
+        costResource(Resource.Gold, count);
     }
 
     public void addGem(double count)
     {
-        addResource(2, count);
+        addResource(Resource.Gem, count);
     }
 
     public void costGem(double count)
     {
-        costResource(2, count);
+        costResource(Resource.Gem, count);
     }
 
     public void addResource(int id, double count)
@@ -322,25 +320,25 @@ public class EducationData
     /** 检查金币是否足够 */
     public bool checkGoldEnough(double cost)
     {
-        return checkResourceEnough(1, cost);
+        return checkResourceEnough(Resource.Gold, cost);
     }
 
     /** 获得金币差值 */
     public double getGoldLackCount(double cost)
     {
-        return getResourceLackCount(1, cost);
+        return getResourceLackCount(Resource.Gold, cost);
     }
 
     /** 检查钻石是否足够 */
     public bool checkGemEnough(double cost)
     {
-        return checkResourceEnough(2, cost);
+        return checkResourceEnough(Resource.Gem, cost);
     }
 
     /** 获得钻石差值 */
     public double getGemLackCount(double cost)
     {
-        return getResourceLackCount(2, cost);
+        return getResourceLackCount(Resource.Gem, cost);
     }
 
     /** 检查是否足够 */
@@ -451,7 +449,7 @@ public class EducationData
     {
         get
         {
-            return stageDataRoot.datas.objectValue(1, (StageData)null);
+            return stageDataRoot.datas.objectValue(1, null);
         }
     }
 
@@ -470,7 +468,7 @@ public class EducationData
     /** 当前关卡数据 */
     public StageData currentStageData
     {
-        get { return stageDataRoot.datas.objectValue(currentStage, (StageData)null); }
+        get { return stageDataRoot.datas.objectValue(currentStage, null); }
     }
 
     //=========状态
@@ -478,9 +476,8 @@ public class EducationData
     {
         foreach (StageData stageData in this.stageDataRoot.dataList)
         {
-            // Status values are used as the stage data defines them: a stage with status 3 whose
-            // next stage still has status 1 unlocks that next stage at start.
-            if (stageData.status == 3 && stageData.next != null && stageData.next.status == 1)
+            // A passed stage whose next stage is still locked unlocks that next stage at start.
+            if (stageData.status == StageStatus.Pass && stageData.next != null && stageData.next.status == StageStatus.Lock)
             {
                 stageData.next.unlock();
             }
@@ -513,7 +510,7 @@ public class EducationData
 
     public void testPassStage(int stage)
     {
-        StageData stageData = stageDataRoot.datas.objectValue(stage, (StageData)null);
+        StageData stageData = stageDataRoot.datas.objectValue(stage, null);
         // Passes the stage with its configured maximum. The stage must exist, otherwise stageData
         // is null and this throws.
         stageDataRoot.passStage(stageData, stageData.config.max, true);
@@ -573,7 +570,7 @@ public class EducationData
 
     public double getNeedExp(int level)
     {
-        UserLevelConfig levelConfig = userData.config.levelConfigs.objectValue(level, (UserLevelConfig)null);
+        UserLevelConfig levelConfig = userData.config.levelConfigs.objectValue(level, null);
         if (levelConfig == null)
         {
             // A level with no config needs 0 exp.
@@ -588,12 +585,12 @@ public class EducationData
     /** 增加经验 */
     public void addExp(double addExp)
     {
-        UserData userData1 = userData;
-        int lvl = userData1.userLevel;
-        double exp = userData1.exp;
+        UserData user = userData;
+        int lvl = user.userLevel;
+        double exp = user.exp;
         // The level and exp are passed by ref. The level is only applied when addExp reports a
         // change, but changeExpEvent fires either way.
-        if (userData1.addExp(addExp, ref lvl, ref exp))
+        if (user.addExp(addExp, ref lvl, ref exp))
         {
             updateUserLevel(lvl, exp);
         }
@@ -603,9 +600,9 @@ public class EducationData
     /** 更新用户数据 */
     public void updateUserLevel(int level, double exp)
     {
-        UserData userData1 = userData;
-        int lastLevel = userData1.userLevel;
-        userData1.reloadLevelExp(level, exp);
+        UserData user = userData;
+        int lastLevel = user.userLevel;
+        user.reloadLevelExp(level, exp);
         // Only a rise in level raises changeLevelEvent; setting the same level or a lower one
         // saves without raising it.
         if (lastLevel < level)
