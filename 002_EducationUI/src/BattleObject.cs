@@ -38,7 +38,7 @@ public class BattleObject
     {
         get
         {
-            return battleNode.maindata;
+            return battleNode.mainData;
         }
     }
 

@@ -98,7 +98,7 @@ public class CameraObject
     {
         get
         {
-            return battleObject.battleNode.maindata;
+            return battleObject.battleNode.mainData;
         }
     }
 

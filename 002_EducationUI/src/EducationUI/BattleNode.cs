@@ -26,7 +26,7 @@ public class BattleNode : GComponent
 	public Transition startAni;
 	public const string URL = "ui://i5c3g3lsw2ydtadjh0";
 
-	public EducationData maindata{
+	public EducationData mainData{
 		get {
 			return mainNode.mainData;
 		}
