@@ -15,7 +15,7 @@ public class PhotoRecordData
     public Vector2 cameraPos;
     public Vector2 cameraSize;
 
-    public List<HumanRecordData> heroRecordDatas;
+    public List<HumanRecordData> humanRecordDatas;
 
     private BattlePhotoNode _photoNode;
     public UnitManager unitManager;
@@ -32,12 +32,12 @@ public class PhotoRecordData
     }
 
     /// <summary>
-    /// Must run before creatPhoto or stop, since stop clears heroRecordDatas and would throw on
+    /// Must run before creatPhoto or stop, since stop clears humanRecordDatas and would throw on
     /// null otherwise.
     /// </summary>
     public void start()
     {
-        heroRecordDatas = new List<HumanRecordData>();
+        humanRecordDatas = new List<HumanRecordData>();
 
         unitManager = new UnitManager();
         unitManager.mainNode = mainNode;
@@ -50,7 +50,7 @@ public class PhotoRecordData
     /// </summary>
     public void stop()
     {
-        heroRecordDatas.Clear();
+        humanRecordDatas.Clear();
 
         UnityEngine.Object.Destroy(_cameraObject);
         _camera = null;
@@ -83,7 +83,7 @@ public class PhotoRecordData
         // Sized to the whole node so the crop rect from createRect falls inside it.
         renderTexture = new RenderTexture((int)mainNode.width, (int)mainNode.height, 0);
 
-        foreach (var data in heroRecordDatas)
+        foreach (var data in humanRecordDatas)
         {
             var config = DataHandler<HumanDataHandler>.Instance.configRoot.humanConfigs.objectValue(data.configIndex, null);
         }
