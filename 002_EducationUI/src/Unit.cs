@@ -1559,9 +1559,9 @@ public class Unit : NSObject, LocusProtocol
 		}
     }
 
-	public void triggerSkillInterval(string t, string tag, bool needReset, Dictionary<string, object> parameters, bool needRemove=false)
+	public void triggerSkillInterval(string type, string tag, bool needReset, Dictionary<string, object> parameters, bool needRemove=false)
 	{
-        skillManager.triggerSkillInterval(t, tag, needReset, parameters, 0, needRemove);
+        skillManager.triggerSkillInterval(type, tag, needReset, parameters, 0, needRemove);
 	}
 
 	public void removeSkillByTag(string tag)
@@ -1574,9 +1574,9 @@ public class Unit : NSObject, LocusProtocol
         skillManager.removeSkillsByTags(tags);
 	}
 
-	public void removeSkillByPrefix(string tag)
+	public void removeSkillByPrefix(string prefix)
 	{
-        skillManager.removeSkillByPrefix(tag);
+        skillManager.removeSkillByPrefix(prefix);
 	}
 
     /// <summary>
