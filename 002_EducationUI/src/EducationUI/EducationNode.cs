@@ -844,7 +844,7 @@ namespace EducationUI
 
         }
 
-        public void ntpUpdate(float delay1)
+        public void ntpUpdate(float elapsed)
         {
             Debug.Log("ntpUpdate this.ntpStatus " + ntpStatus);
 
@@ -856,8 +856,8 @@ namespace EducationUI
             }
             else if (ntpStatus == NTPNetworkStatus.Timeing)
             {
-                _currentNTPDelay += delay1;
-                // Timeing retries every 60 seconds of accumulated delay1; the accumulator restarts
+                _currentNTPDelay += elapsed;
+                // Timeing retries every 60 seconds of accumulated elapsed time; the accumulator restarts
                 // from 0 without carrying over the excess.
                 if (_currentNTPDelay >= 60)
                 {
