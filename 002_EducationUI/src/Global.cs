@@ -408,7 +408,7 @@ public class Global
         }
     }
 
-    public string SaveSharePrice(byte[] data,string name)
+    public string SaveSharePicture(byte[] data,string name)
     {
         // The path is returned even when the write failed, so callers must not assume the file
         // exists.
