@@ -131,8 +131,8 @@ public class Room : Unit
     {
         base.popFixture();
         
-        // Four wall strips 50 units thick sit just outside the room edges, each twice the room
-        // length so corners overlap.
+        // Four wall strips 100 units thick sit just outside the room edges, each four times the
+        // room length so corners overlap (the shape takes half sizes).
         float topBottomHalfHeight = 50f;
         float sideHalfWidth = 50f;
         
