@@ -391,7 +391,7 @@ public class CameraObject
             battleNode.photoResultNode.AddChild(_photoNode);
             _photoNode.xy = battleNode.photoResultNode.photoNodePos.xy;
             _photoNode.scale = Vector2.zero;
-            float scale = battleNode.photoResultNode.photoNodePos.size.x / _photoNode.size.x * 1f;
+            float scale = battleNode.photoResultNode.photoNodePos.size.x / _photoNode.size.x;
             _photoNode.DoTweenScale(Vector2.one * scale, 4.0f / 15.0f);
             battleNode.photoResultNode.DoTweenFade(1, 4.0f / 15.0f);
             battleNode.photoResultNode.showPhotoAni.Play();

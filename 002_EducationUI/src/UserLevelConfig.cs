@@ -80,7 +80,7 @@ public class UserConfig : NSConfigObject
         maxUserLevel = 0;
         foreach(KeyValuePair<int,UserLevelConfig> item in levelConfigs)
         {
-            maxUserLevel = UnityEngine.Mathf.Max(maxUserLevel, item.Value.level); ;
+            maxUserLevel = UnityEngine.Mathf.Max(maxUserLevel, item.Value.level);
         }
     }
 };

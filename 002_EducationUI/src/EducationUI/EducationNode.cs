@@ -155,9 +155,6 @@ namespace EducationUI
                     return;
                 }
             }
-
-            float delay = interstitialAdDelay;
-            float delayConfig = interstitialAdTime;
         }
         
         private void lateUpdateAds(float dt)
